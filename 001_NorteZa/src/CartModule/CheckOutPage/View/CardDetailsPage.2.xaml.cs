@@ -1,0 +1,15 @@
+using NorteZa.CheckOutModule.Services;
+using NorteZa.CheckOutPage.Model;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
+using Rg.Plugins.Popup.Extensions;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace NorteZa.CartModule.CheckOutPage.View
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class CardDetailsPage : ContentPage
+    {
+    }
+}

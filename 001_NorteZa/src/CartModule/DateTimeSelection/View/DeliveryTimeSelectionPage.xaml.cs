@@ -1,0 +1,25 @@
+using NorteZa.Base_Classes;
+using NorteZa.CartModule.CheckOutPage.Event;
+using NorteZa.CartModule.CheckOutPage.ViewModel;
+using NorteZa.CartModule.CheckOutPage.View;
+using NorteZa.Renderers;
+using Xamarin.Forms;
+using Xamarin.Forms.Internals;
+using Xamarin.Forms.Xaml;
+
+namespace NorteZa.CartModule.DateTimeSelection.View
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class DeliveryTimeSelectionPage : ContentPage
+    {
+        /// <summary>
+        /// Code-behind only builds the XAML; the page's behaviour lives in whatever binding context
+        /// is assigned to it.
+        /// </summary>
+        public DeliveryTimeSelectionPage()
+        {
+            InitializeComponent();
+
+        }
+    }
+}

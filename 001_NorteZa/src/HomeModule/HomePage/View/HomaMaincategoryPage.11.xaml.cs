@@ -1,0 +1,13 @@
+using NorteZa.HomeModule.HomePage.ViewModel;
+using NorteZa.Order.ViewModel;
+using NorteZa.Utills;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace NorteZa.HomeModule.HomePage.View
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class HomaMaincategoryPage : ContentPage
+    {
+    }
+}

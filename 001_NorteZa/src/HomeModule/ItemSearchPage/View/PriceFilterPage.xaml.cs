@@ -1,0 +1,25 @@
+using NorteZa.Helpers;
+using NorteZa.HomeModule.ProductsPage.Model;
+
+
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+using Xamarin.Forms.Extended;
+using NorteZa.HomeModule.ProductsPage.View;
+using Xamarin.Essentials;
+using NorteZa.Helpers.PreferanceHelper;
+
+namespace NorteZa.HomeModule.ItemSearchPage.View
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class PriceFilterPage : ContentPage
+    {
+        public PriceFilterPage()
+        {
+			// Creates the XAML controls, including rangeslider; nothing here sets BindingContext,
+			// so bindings start empty.
+			InitializeComponent();
+        }
+
+	}
+}

@@ -1,0 +1,17 @@
+using UXDivers.Grial;
+using Xamarin.Essentials;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace NorteZa
+{
+	[XamlFilePath("Themes/LightTheme.xaml")]
+	public partial class LightTheme : ResourceDictionary
+	{
+		public LightTheme()
+		{
+			// Loads the XAML keys; StaticResource references need keys defined above them.
+			InitializeComponent ();
+		}
+	}
+}

@@ -1,0 +1,18 @@
+using Autofac;
+using NorteZa.Helpers.DIBaseViewModel;
+using NorteZa.Services.StaticDataService;
+
+namespace NorteZa.NexusModule.NexusRegistration.ViewModel
+{
+    /// <summary>
+    /// Has no state or commands; the page presumably shows static terms content.
+    /// </summary>
+    public class NexusRegistrationTermsAndConditionsViewModel : BaseViewModel
+    {
+
+        public NexusRegistrationTermsAndConditionsViewModel()
+        {
+
+        }
+    }
+}

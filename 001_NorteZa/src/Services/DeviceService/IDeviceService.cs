@@ -1,0 +1,7 @@
+namespace NorteZa.Services.DeviceService
+{
+    public interface IDeviceService
+    {
+        string GetIdentifier();
+    }
+}

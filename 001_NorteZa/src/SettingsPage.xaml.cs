@@ -1,0 +1,13 @@
+using Xamarin.Forms;
+
+namespace NorteZa
+{
+    public partial class SettingsPage : ContentPage
+    {
+        public SettingsPage()
+        {
+            // Builds the layout declared in SettingsPage.xaml; without it the page stays empty.
+            InitializeComponent();
+        }
+    }
+}

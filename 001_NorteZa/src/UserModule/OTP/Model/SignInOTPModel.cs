@@ -1,0 +1,12 @@
+namespace NorteZa.UserModule.OTP.Model
+{
+    /// <summary>
+    /// Has no members; the constructor does nothing.
+    /// </summary>
+    public class SignInOTPModel
+    {
+        public SignInOTPModel()
+        {
+        }
+    }
+}
