@@ -1,0 +1,10 @@
+namespace NorteZa.HomeModule.HomePage.Model
+{
+    /// <summary>
+    /// Body of the check order call. No screen builds one yet, so it has no fields and goes out as
+    /// an empty JSON object.
+    /// </summary>
+    public class CheckOrderRequestModel
+    {
+    }
+}

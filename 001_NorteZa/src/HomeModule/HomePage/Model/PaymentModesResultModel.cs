@@ -1,0 +1,19 @@
+using Newtonsoft.Json;
+
+namespace NorteZa.HomeModule.HomePage.Model
+{
+    /// <summary>
+    /// A utility payment mode (a biller) of a payment category, shown as a tile with its image.
+    /// </summary>
+    public class PaymentModesResultModel
+    {
+        [JsonProperty("id")]
+        public int id { get; set; }
+
+        [JsonProperty("name")]
+        public string name { get; set; }
+
+        [JsonProperty("imageUrl")]
+        public string imageUrl { get; set; }
+    }
+}

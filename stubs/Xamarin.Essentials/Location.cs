@@ -1,0 +1,22 @@
+// Stand-in for Xamarin.Essentials: a position in degrees.
+namespace Xamarin.Essentials
+{
+    public class Location
+    {
+        public Location()
+        {
+        }
+
+        public Location(double latitude, double longitude)
+        {
+            Latitude = latitude;
+            Longitude = longitude;
+        }
+
+        public double Latitude { get; set; }
+
+        public double Longitude { get; set; }
+
+        public override string ToString() => $"Latitude: {Latitude}, Longitude: {Longitude}";
+    }
+}
