@@ -24,7 +24,15 @@ namespace Acr.UserDialogs
 
         public override string ToString()
         {
-            string text = $"[{Kind}] {Title}: {Message}";
+            string text = "[" + Kind + "]";
+            if (Title != null)
+            {
+                text += " " + Title + ":";
+            }
+            if (Message != null)
+            {
+                text += " " + Message;
+            }
             return Answer == null ? text : text + " -> " + Answer;
         }
     }

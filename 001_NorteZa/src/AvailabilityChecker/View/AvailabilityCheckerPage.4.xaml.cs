@@ -1,5 +1,4 @@
 using NorteZa.AvailabilityChecker.Model;
-using NorteZa.Base.View;
 using NorteZa.Helpers;
 using Syncfusion.SfAutoComplete.XForms;
 using Syncfusion.SfAutoComplete.XForms.UIForAndroid;

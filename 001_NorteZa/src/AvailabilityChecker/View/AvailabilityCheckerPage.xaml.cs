@@ -3,7 +3,6 @@ using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using NorteZa.AvailabilityChecker.ViewModel;
 using NorteZa.AvailabilityChecker.Model;
-using NorteZa.ComMethod.ViewModel;
 
 namespace NorteZa.AvailabilityChecker.View
 {

@@ -7,7 +7,6 @@ using NorteZa.CategoryModule.Model;
 using NorteZa.Helpers;
 using NorteZa.HomeModule.HomePage.Model;
 using NorteZa.HomeModule.HomePage.ViewModel;
-using NorteZa.HomeModule.ItemListPage.ViewModel;
 using NorteZa.HomeModule.ItemSearchPage.ViewModel;
 using NorteZa.Services.NetworkServices.APIResponseModel;
 using NorteZa.Services.NetworkServices.DeserializeService;
@@ -22,7 +21,7 @@ namespace NorteZa.CategoryModule.ViewModel
     /// Picking an entry opens its items or the next level down. If the category has no
     /// subcategories, this page is replaced by a search for the category's name.
     /// </summary>
-    public class SubCategoryViewModel : DIBaseViewModel.BaseViewModel
+    public class SubCategoryViewModel : Helpers.DIBaseViewModel.BaseViewModel
     {
         #region private variables
         protected readonly IApiResponseDeserializer ApiResponseDeserializer;

@@ -1,6 +1,4 @@
-using NorteZa.Constants;
 using NorteZa.Feedback.ViewModel;
-using NorteZa.LoggingTraces;
 using Microsoft.AppCenter.Crashes;
 using System;
 using Xamarin.Forms;

@@ -1,4 +1,3 @@
-using NorteZa.SettingModule.MembershipPage;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

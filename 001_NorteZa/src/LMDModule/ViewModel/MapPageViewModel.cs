@@ -4,7 +4,6 @@ using System.Linq;
 using System.Net.Http;
 using System.Threading.Tasks;
 using System.Windows.Input;
-using NorteZa.Helpers.AppManager;
 using NorteZa.Helpers.DIBaseViewModel;
 using NorteZa.LMDModule.Model;
 using NorteZa.Services.NetworkServices.DeserializeService;

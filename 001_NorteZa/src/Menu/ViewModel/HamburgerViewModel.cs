@@ -1,7 +1,6 @@
 using NorteZa.AvailabilityChecker.ViewModel;
 using NorteZa.HomeModule.CataloguesAndDealsPage.ViewModel;
 using NorteZa.HomeModule.DonationCardPage;
-using NorteZa.HomeModule.DonationCardPage.DonationCardFormPage.Model;
 using NorteZa.Helpers.Common;
 using NorteZa.Helpers.DIBaseViewModel;
 using NorteZa.Helpers.Settings;
@@ -20,13 +19,9 @@ using System.Linq;
 using System.Threading.Tasks;
 using System.Windows.Input;
 using Xamarin.Forms;
-using NorteZa.Helpers.Logging;
 using NorteZa.Services.Common;
 using NorteZa.Services.RepositoryServices.ViewModelRepositoryService;
 using NorteZa.Utills.DependencyInjection;
-using NorteZa.UserModule.Profile.ViewModel;
-using NorteZa.DI.Abstraction;
-using NorteZa.HomeModule.MenuWebPage.ViewModel;
 using NorteZa.HomeModule.MenuWebPage.Model;
 
 namespace NorteZa.Menu.ViewModel

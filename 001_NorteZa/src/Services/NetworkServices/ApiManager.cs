@@ -136,10 +136,10 @@ namespace NorteZa.Services.NetworkServices
                 }));
                 return response;
             }
-            // Checks that the host answers on port 80 within 5000 ms before any request goes out.
+            // Checks that the host answers on the API port within 5000 ms before any request goes out.
             // This runs on every call, so a slow or missing host adds up to five seconds before
             // the 902 error comes back.
-            IsReachable = await _connectivity.IsRemoteReachable(RentenorApiConfig.ApiHostName, port:80, msTimeout: 5000);
+            IsReachable = await _connectivity.IsRemoteReachable(RentenorApiConfig.ApiHostName, port: RentenorApiConfig.ApiPort, msTimeout: 5000);
             // Both app-made errors use BadRequest so callers have one status to branch on. The
             // status, title and traceId in the body tell "no network" (901) apart from "host
             // unreachable" (902).

@@ -8,8 +8,10 @@ namespace NorteZa.Services.NetworkServices
 {
     /// <summary>
     /// Gives the Refit client of T for the back end at one base address. One client is built per
-    /// priority, on first use, and kept for the life of this instance. Bodies are written with
-    /// Newtonsoft.Json so the [JsonProperty] names of the request models are the names sent.
+    /// priority, on first use, and kept for the life of this instance; its requests go through
+    /// Fusillade's RateLimitedHttpMessageHandler at that priority, so calls the shopper waits for
+    /// go before background ones. Bodies are written with Newtonsoft.Json so the [JsonProperty]
+    /// names of the request models are the names sent.
     /// </summary>
     public class ApiService<T> : IApiService<T>
     {
@@ -25,18 +27,15 @@ namespace NorteZa.Services.NetworkServices
             this.apiBaseAddress = apiBaseAddress;
         }
 
-        /// <summary>
-        /// Every priority gets its own HttpClient, so background calls do not share a connection
-        /// pool with calls the shopper is waiting for.
-        /// </summary>
         public T GetApi(Priority priority)
         {
-            return apis.GetOrAdd(priority, _ => new Lazy<T>(CreateApi)).Value;
+            return apis.GetOrAdd(priority, p => new Lazy<T>(() => CreateApi(p))).Value;
         }
 
-        private T CreateApi()
+        private T CreateApi(Priority priority)
         {
-            var client = new HttpClient(new HttpClientHandler())
+            var handler = new RateLimitedHttpMessageHandler(new HttpClientHandler(), priority);
+            var client = new HttpClient(handler)
             {
                 BaseAddress = new Uri(apiBaseAddress)
             };

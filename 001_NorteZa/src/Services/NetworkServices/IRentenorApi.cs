@@ -41,20 +41,20 @@ namespace NorteZa.Services.NetworkServices
         /// breaks the route binding. Buffered bodies are serialized up front so a Content-Length is
         /// sent.
         /// </summary>
-        [Post(url: "/api/v1/{env}/availability-checker-service/availability")]
+        [Post("/api/v1/{env}/availability-checker-service/availability")]
         Task<HttpResponseMessage> Availability_CheckAvailability(string env, [Body(buffered: true)] AvailabilityCheckRequestModel obj, [Header("Authorization")]string bearerToken);
 
         /// <summary>
         /// Every method returns the raw HttpResponseMessage, so status checks and deserialization
         /// are left to the caller rather than Refit.
         /// </summary>
-        [Post(url: "/api/v1/{env}/availability-checker-service/homepage")]
+        [Post("/api/v1/{env}/availability-checker-service/homepage")]
         Task<HttpResponseMessage> Availability_GetHomePageCategories(string env, [Body(buffered: true)] AvailabilityCategoryRequestModel obj, [Header("Authorization")]string bearerToken);
 
-        [Post(url: "/api/v1/{env}/availability-checker-service/outlet")]
+        [Post("/api/v1/{env}/availability-checker-service/outlet")]
         Task<HttpResponseMessage> GetNearbyOutlets(string env, [Body(buffered: true)] GetNearbyOutletsRequestModel obj, [Header("Authorization")]string bearerToken);
 
-        [Post(url: "/api/v1/{env}/availability-checker-service/search")]
+        [Post("/api/v1/{env}/availability-checker-service/search")]
         Task<HttpResponseMessage> Availability_GetProductsForCategory(string env, [Body(buffered: true)] AvailabilityProductRequestModel obj, [Header("Authorization")] string bearerToken);
         #endregion
 
@@ -68,48 +68,48 @@ namespace NorteZa.Services.NetworkServices
         /// Refresh and sign-in send no Authorization header, since they are the calls that obtain
         /// the bearer token.
         /// </summary>
-        [Post(url: "/api/v1/{env}/user-service/accesstoken")]
+        [Post("/api/v1/{env}/user-service/accesstoken")]
         Task<HttpResponseMessage> RefreshToken(string env, [Body(buffered: true)] RefreshTockenRequestModel tokens);
 
         /// <summary>
         /// Called before any token exists; the response is the source of the bearer value passed to
         /// the other calls.
         /// </summary>
-        [Post(url: "/api/v1/{env}/user-service/authenticate")]
+        [Post("/api/v1/{env}/user-service/authenticate")]
         Task<HttpResponseMessage> SignInUser(string env, [Body(buffered: true)] LoginRequestModel user);
 
-        [Post(url: "/api/v1/{env}/user-service/nexus")]
+        [Post("/api/v1/{env}/user-service/nexus")]
         Task<HttpResponseMessage> NexusRegistration(string env, [Body(buffered: true)] NexusRegistrationRequestModel user, [Header("Authorization")]string bearerToken);
 
-        [Post(url: "/api/v1/{env}/user-service/account")]
+        [Post("/api/v1/{env}/user-service/account")]
         Task<HttpResponseMessage> CreateAccount(string env, [Body(buffered: true)] SignUpRequestModel user, [Header("Authorization")] string bearerToken);
 
         /// <summary>
         /// DeliveryAddress and HomeDeliveryAddress post to the same route and differ only in the
         /// request model serialized into the body.
         /// </summary>
-        [Post(url: "/api/v1/{env}/user-service/deliveryaddress")]
+        [Post("/api/v1/{env}/user-service/deliveryaddress")]
         Task<HttpResponseMessage> DeliveryAddress(string env, [Body(buffered: true)] CreateDeliveryRequestModel obj, [Header("Authorization")] string bearerToken);
 
-        [Post(url: "/api/v1/{env}/user-service/deliveryaddress")]
+        [Post("/api/v1/{env}/user-service/deliveryaddress")]
         Task<HttpResponseMessage> HomeDeliveryAddress(string env, [Body(buffered: true)] HomeDeliveryRequestModel obj, [Header("Authorization")] string bearerToken);
 
-        [Post(url: "/api/v1/{env}/user-service/profile")]
+        [Post("/api/v1/{env}/user-service/profile")]
         Task<HttpResponseMessage> Profile(string env, [Body(buffered: true)] ProfileRequestModel obj, [Header("Authorization")] string bearerToken);
 
-        [Post(url: "/api/v1/{env}/user-service/defaultinfo")]
+        [Post("/api/v1/{env}/user-service/defaultinfo")]
         Task<HttpResponseMessage> DefaultInfo(string env, [Body(buffered: true)] DefaultInfoRequestModel obj, [Header("Authorization")] string bearerToken);
 
-        [Post(url: "/api/v1/{env}/user-service/feedback")]
+        [Post("/api/v1/{env}/user-service/feedback")]
         Task<HttpResponseMessage> Feedback(string env, [Body(buffered: true)] FeedbackSubmitRequest obj, [Header("Authorization")] string bearerToken);
 
-        [Post(url: "/api/v1/{env}/user-service/review")]
+        [Post("/api/v1/{env}/user-service/review")]
         Task<HttpResponseMessage> Review(string env, [Body(buffered: true)] FeedbackRequestModel obj, [Header("Authorization")] string bearerToken);
 
-        [Post(url: "/api/v1/{env}/user-service/verifyemail")]
+        [Post("/api/v1/{env}/user-service/verifyemail")]
         Task<HttpResponseMessage> VerifyEmail(string env, [Body(buffered: true)] VerifyEmailRequestModel obj, [Header("Authorization")] string bearerToken);
 
-        [Post(url: "/api/v1/{env}/user-service/device")]
+        [Post("/api/v1/{env}/user-service/device")]
         Task<HttpResponseMessage> Device(string env, [Body(buffered: true)] DeviceDataRequest obj, [Header("Authorization")] string bearerToken);
         #endregion - User Module -
 
@@ -117,7 +117,7 @@ namespace NorteZa.Services.NetworkServices
         /// <summary>
         /// The request type is fully qualified here to pick the HomePage model by that name.
         /// </summary>
-        [Post(url: "/api/v1/{env}/user-service/UserDelete")]
+        [Post("/api/v1/{env}/user-service/UserDelete")]
         Task<HttpResponseMessage> UserDelete(string env, [Body(buffered: true)] NorteZa.HomeModule.HomePage.Model.UserDeleteRequestModel obj, [Header("Authorization")] string bearerToken);
         #endregion //User Profile Module
 
@@ -127,22 +127,22 @@ namespace NorteZa.Services.NetworkServices
         /// Both reference-data methods share one route; the body model decides which data comes
         /// back.
         /// </summary>
-        [Post(url: "/api/v1/{env}/shared-service/getreferencedata")]
+        [Post("/api/v1/{env}/shared-service/getreferencedata")]
         Task<HttpResponseMessage> GetCategoryReferenceData(string env, [Body(buffered: true)] CategoryRequestModel obj, [Header("Authorization")] string bearerToken);
 
-        [Post(url: "/api/v1/{env}/shared-service/getreferencedata")]
+        [Post("/api/v1/{env}/shared-service/getreferencedata")]
         Task<HttpResponseMessage> GetReferenceData(string env, [Body(buffered: true)] ReferenceDataRequest obj, [Header("Authorization")] string bearerToken);
 
-        [Post(url: "/api/v1/{env}/shared-service/homepage")]
+        [Post("/api/v1/{env}/shared-service/homepage")]
         Task<HttpResponseMessage> HomeCategories(string env, [Body(buffered: true)] HomaMaincategoryRequestModel obj, [Header("Authorization")] string bearerToken);
 
-        [Post(url: "/api/v1/{env}/shared-service/search")]
+        [Post("/api/v1/{env}/shared-service/search")]
         Task<HttpResponseMessage> Search(string env, [Body(buffered: true)] SearchRequestModel obj, [Header("Authorization")]string bearerToken);
 
         /// <summary>
         /// Open variant with no Authorization header, usable before the user signs in.
         /// </summary>
-        [Post(url: "/api/v1/{env}/shared-service/getreferencedataopen")]
+        [Post("/api/v1/{env}/shared-service/getreferencedataopen")]
         Task<HttpResponseMessage> GetReferenceDataOpen(string env, [Body(buffered: true)] ReferenceDataRequest obj);
 
         #endregion - Shared Data -
@@ -151,13 +151,13 @@ namespace NorteZa.Services.NetworkServices
         /// Same route as the version-check method below, but that one omits the token so it can run
         /// before authentication.
         /// </summary>
-        [Post(url: "/api/v1/{env}/shared-service/clientsettings")]
+        [Post("/api/v1/{env}/shared-service/clientsettings")]
         Task<HttpResponseMessage> ClientSettings(string env, [Body(buffered: true)] ClientSettingRequest obj, [Header("Authorization")] string bearerToken);
 
         /// <summary>
         /// Sends no bearer token, so it works while signed out.
         /// </summary>
-        [Post(url: "/api/v1/{env}/shared-service/clientsettings")]
+        [Post("/api/v1/{env}/shared-service/clientsettings")]
         Task<HttpResponseMessage> ClientSettingsVesrsionCheck(string env, [Body(buffered: true)] ClientSettingRequest obj);
 
         #region - Save Delivery Details Module -
@@ -169,7 +169,7 @@ namespace NorteZa.Services.NetworkServices
         /// Outlet search uses the shared autocomplete route, not the availability-checker outlet
         /// route.
         /// </summary>
-        [Post(url: "/api/v1/{env}/shared-service/autocomplete")]
+        [Post("/api/v1/{env}/shared-service/autocomplete")]
         Task<HttpResponseMessage> SearchNearbyOutlets(string env, [Body(buffered: true)] SearchOutletsRequestModel obj, [Header("Authorization")] string bearerToken);
         #endregion - Store Locator Module -
 
@@ -182,22 +182,22 @@ namespace NorteZa.Services.NetworkServices
 
         #region - New Feature -
         #region - Notification -
-        [Post(url: "/api/v1/{env}/shared-service/GetNotification")]
+        [Post("/api/v1/{env}/shared-service/GetNotification")]
         Task<HttpResponseMessage> GetNotification(string env, [Body(buffered: true)] NotificationRequestModel obj, [Header("Authorization")] string bearerToken);
         #endregion - Notification -
 
         #region - Campaign -
-        [Post(url: "/api/v1/{env}/shared-service/GetCustomPage")]
+        [Post("/api/v1/{env}/shared-service/GetCustomPage")]
         Task<HttpResponseMessage> GetCustomPage(string env, [Body(buffered: true)] CustomPageRequestModel obj, [Header("Authorization")] string bearerToken);
         #endregion - Campaign -
 
         #region - Brand -
-        [Post(url: "/api/v1/{env}/shared-service/GetCustomPageDetails")]
+        [Post("/api/v1/{env}/shared-service/GetCustomPageDetails")]
         Task<HttpResponseMessage> GetCustomPageDetails(string env, [Body(buffered: true)] GetCustomPageDetailsRequestModel obj, [Header("Authorization")] string bearerToken);
         #endregion - Brand -
 
         #region - Nexus -
-        [Post(url: "/api/v1/{env}/shared-service/GetNexusData")]
+        [Post("/api/v1/{env}/shared-service/GetNexusData")]
         Task<HttpResponseMessage> GetNexusData(string env, [Body(buffered: true)] GetNexusDataRequestModel obj, [Header("Authorization")] string bearerToken);
 
         #endregion - Nexus -
@@ -209,7 +209,7 @@ namespace NorteZa.Services.NetworkServices
         /// This overload has no Authorization header and takes a login model; it shares its route
         /// with the token-carrying MakePayment below.
         /// </summary>
-        [Post(url: "/api/v1/{env}/payment-service/makepayment")]
+        [Post("/api/v1/{env}/payment-service/makepayment")]
         Task<HttpResponseMessage> MakePayment(string env, [Body(buffered: true)] LoginRequestModel user);
         #endregion - Payment -
 
@@ -219,54 +219,54 @@ namespace NorteZa.Services.NetworkServices
         /// The path segment spelling must match the server route exactly; changing it changes the
         /// URL called.
         /// </summary>
-        [Post(url: "/api/v1/{env}/utilitiy-payments-service/getinitialutilitydata")]
+        [Post("/api/v1/{env}/utilitiy-payments-service/getinitialutilitydata")]
         Task<HttpResponseMessage> GetInitialUtilityData(string env, [Body(buffered: true)] UtilityInitialDataRequestModel obj, [Header("Authorization")]string bearerToken);
 
-        [Post(url: "/api/v1/{env}/utilitiy-payments-service/utilitytemplates")]
+        [Post("/api/v1/{env}/utilitiy-payments-service/utilitytemplates")]
         Task<HttpResponseMessage> UtilityTemplates(string env, [Body(buffered: true)] UtilityTemplatesRequestModel obj, [Header("Authorization")] string bearerToken);
 
-        [Post(url: "/api/v1/{env}/utilitiy-payments-service/transactions")]
+        [Post("/api/v1/{env}/utilitiy-payments-service/transactions")]
         Task<HttpResponseMessage> Transactions(string env, [Body(buffered: true)] UtilityTransactionsRequestModel obj, [Header("Authorization")] string bearerToken);
 
-        [Post(url: "/api/v1/{env}/utilitiy-payments-service/validateaccount")]
+        [Post("/api/v1/{env}/utilitiy-payments-service/validateaccount")]
         Task<HttpResponseMessage> ValidateAccount(string env, [Body(buffered: true)] ValidateAccountRequestModel obj, [Header("Authorization")]string bearerToken);
 
-        [Post(url: "/api/v1/{env}/utilitiy-payments-service/commission")]
+        [Post("/api/v1/{env}/utilitiy-payments-service/commission")]
         Task<HttpResponseMessage> Commission(string env, [Body(buffered: true)] CommissionRequestModel obj, [Header("Authorization")] string bearerToken);
 
-        [Post(url: "/api/v1/{env}/utilitiy-payments-service/checkout")]
+        [Post("/api/v1/{env}/utilitiy-payments-service/checkout")]
         Task<HttpResponseMessage> UtilitiesCheckout(string env, [Body(buffered: true)] UtilityPaymentCheckoutRequest obj, [Header("Authorization")] string bearerToken);
 
-        [Post(url: "/api/v1/{env}/utilitiy-payments-service/makepayment")]
+        [Post("/api/v1/{env}/utilitiy-payments-service/makepayment")]
         Task<HttpResponseMessage> UtilityMakePayment(string env, [Body(buffered: true)] UtilityMakePaymentRequestModel obj, [Header("Authorization")] string bearerToken);
 
         #endregion - Utility Payments - 
         #endregion - Checkout
 
         #region - Shopping Cart -
-        [Post(url: "/api/v1/{env}/order-service/checkout")]
+        [Post("/api/v1/{env}/order-service/checkout")]
         Task<HttpResponseMessage> Checkout(string env, [Body(buffered: true)] CartCheckoutRequestModel user, [Header("Authorization")] string bearerToken);
 
-        [Post(url: "/api/v1/{env}/order-service/myorders")]
+        [Post("/api/v1/{env}/order-service/myorders")]
         Task<HttpResponseMessage> MyOreders(string env, [Body(buffered: true)] OrderRequestModel obj, [Header("Authorization")] string bearerToken);
 
-        [Post(url: "/api/v1/{env}/order-service/myorderdetails")]
+        [Post("/api/v1/{env}/order-service/myorderdetails")]
         Task<HttpResponseMessage> MyOrederDetails(string env, [Body(buffered: true)] OrderDetailRequest obj, [Header("Authorization")] string bearerToken);
 
-        [Post(url: "/api/v1/{env}/order-service/validatecart")]
+        [Post("/api/v1/{env}/order-service/validatecart")]
         Task<HttpResponseMessage> ValidateCart(string env, [Body(buffered: true)] ValidateCartRequestModel obj, [Header("Authorization")] string bearerToken);
 
-        [Post(url: "/api/v1/{env}/order-service/quota")]
+        [Post("/api/v1/{env}/order-service/quota")]
         Task<HttpResponseMessage> CheckQuota(string env, [Body(buffered: true)] QuotaRequestModel obj, [Header("Authorization")] string bearerToken);
 
-        [Post(url: "/api/v1/{env}/order-service/validateorderdetails")]
+        [Post("/api/v1/{env}/order-service/validateorderdetails")]
         Task<HttpResponseMessage> ValidateOrderDetails(string env, [Body(buffered: true)] ValidateOrderDetailsRequest obj, [Header("Authorization")] string bearerToken);
 
-        [Post(url: "/api/v1/{env}/order-service/checkorder")]
+        [Post("/api/v1/{env}/order-service/checkorder")]
         Task<HttpResponseMessage> CheckOrder(string env, [Body(buffered: true)] CheckOrderRequestModel obj, [Header("Authorization")] string bearerToken);
 
 
-        [Post(url: "/api/v1/{env}/order-service/savecart")]
+        [Post("/api/v1/{env}/order-service/savecart")]
         Task<HttpResponseMessage> SaveCart(string env, [Body(buffered: true)] SaveCartRequestModel obj, [Header("Authorization")] string bearerToken);
         #endregion - Shopping Cart -
 
@@ -275,13 +275,13 @@ namespace NorteZa.Services.NetworkServices
         /// Redemption uses request, confirm and reverse calls on the order service; reverse is the
         /// path for undoing a request.
         /// </summary>
-        [Post(url: "/api/v1/{env}/order-service/NexusRedeemRequest")]
+        [Post("/api/v1/{env}/order-service/NexusRedeemRequest")]
         Task<HttpResponseMessage> NexusRedeemRequest(string env, [Body(buffered: true)] NexusRedeemRequest obj, [Header("Authorization")] string bearerToken);
 
-        [Post(url: "/api/v1/{env}/order-service/nexusRedeemConfirm")]
+        [Post("/api/v1/{env}/order-service/nexusRedeemConfirm")]
         Task<HttpResponseMessage> NexusRedeemConfirm(string env, [Body(buffered: true)] NexusRedeemConfirmRequest obj, [Header("Authorization")] string bearerToken);
 
-        [Post(url: "/api/v1/{env}/order-service/nexusRedeemReverse")]
+        [Post("/api/v1/{env}/order-service/nexusRedeemReverse")]
         Task<HttpResponseMessage> NexusRedeemReverse(string env, [Body(buffered: true)] NexusReverseRequest obj, [Header("Authorization")] string bearerToken);
 
 
@@ -289,7 +289,7 @@ namespace NorteZa.Services.NetworkServices
         /// Overloads MakePayment on the same route, told apart by parameter types; this one carries
         /// the bearer token.
         /// </summary>
-        [Post(url: "/api/v1/{env}/payment-service/makepayment")]
+        [Post("/api/v1/{env}/payment-service/makepayment")]
         Task<HttpResponseMessage> MakePayment(string env, [Body(buffered: true)] PaymentRequestModel obj, [Header("Authorization")] string bearerToken);
         #endregion - Nexus Redemption -
     }

@@ -45,6 +45,11 @@ namespace NorteZa.Services.NetworkServices
         public static string ApiHostName => new Uri(ApiUrl).Host;
 
         /// <summary>
+        /// Port of ApiUrl; the reachability check opens a connection to it.
+        /// </summary>
+        public static int ApiPort => new Uri(ApiUrl).Port;
+
+        /// <summary>
         /// The {env} segment of every route: /api/v1/{env}/...
         /// </summary>
         public static string Environment => "dev";

@@ -1,6 +1,5 @@
 using NorteZa.Services.DBServices;
 using NorteZa.Services.DBServices.DataBaseTables;
-using NorteZa.Services.SideMenu;
 using NorteZa.Services.TimeService;
 using Xamarin.Forms;
 

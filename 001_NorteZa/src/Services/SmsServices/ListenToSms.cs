@@ -1,4 +1,4 @@
-using NorteZa.Utills.Constants;
+using static NorteZa.Utills.Constants;
 using System;
 using Xamarin.Forms;
 

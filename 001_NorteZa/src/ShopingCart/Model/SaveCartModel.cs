@@ -1,4 +1,4 @@
-using NorteZa.UserModule.ProductsArea.Model;
+using NorteZa.CartModule.CheckOutPage.Model;
 using Newtonsoft.Json;
 using System.Collections.Generic;
 
@@ -45,7 +45,7 @@ namespace NorteZa.ShopingCart.Model
     /// </summary>
     public class SaveCartRequestModel {
         [JsonProperty("products")]
-        public List<UserModule.Delivery.Model.CartProduct> products { get; set; }
+        public List<UserModule.Delivery.Model.CartCheckoutProductAttributes> products { get; set; }
 
         /// <summary>
         /// These names are sent with an upper-case first letter, unlike the other fields, so the

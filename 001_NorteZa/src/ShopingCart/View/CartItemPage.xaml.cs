@@ -1,16 +1,5 @@
-using NorteZa.GoogleHelper;
-using NorteZa.GoogleHelper.BioAfter.CustomeAlertBOx;
-using NorteZa.Helper;
-using NorteZa.helpers;
-using NorteZa.Models;
-using NorteZa.ProductDetail.ApiClint;
-using NorteZa.ProductDetail.Helper;
 using NorteZa.Services;
-using NorteZa.ShopingCart.ApiClint;
-using NorteZa.ShopingCart.Contans;
 using NorteZa.ShopingCart.ViewModel;
-using NorteZa.Translate;
-using NorteZa.ViewModels;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

@@ -7,11 +7,8 @@ using System.Threading.Tasks;
 using System.Windows.Input;
 using Acr.UserDialogs;
 using NorteZa.CartModule.CheckOutPage.Model;
-using NorteZa.Helpers.Browser;
 using NorteZa.Helpers.Common;
 using NorteZa.Helpers.DIBaseViewModel;
-using NorteZa.Helpers.MenuServices;
-using NorteZa.Helpers.PopupInterfaces;
 using NorteZa.Helpers.Settings;
 using NorteZa.HomeModule.HomePage.Model;
 using NorteZa.HomeModule.ItemListPage.Model;
@@ -62,7 +59,7 @@ namespace NorteZa.ShopingCart.ViewModel
         /// Rebuilt from scratch by LoadCart on every reload; this class only writes it and never
         /// reads it.
         /// </summary>
-        private List<CartProduct> cartProducts = new List<CartProduct>();
+        private List<CartCheckoutProductAttributes> cartProducts = new List<CartCheckoutProductAttributes>();
         private List<CartItemsTable> cart = new List<CartItemsTable>();
         /// <summary>
         /// Holds the saved list's entries taken from the navigation data. Its item ids are the
@@ -618,7 +615,7 @@ namespace NorteZa.ShopingCart.ViewModel
                 // A null result from the repository makes the foreach throw.
                 List<CartItemsTable> cartItems = (List<CartItemsTable>)await CartItemsRepository.GetAllRecords();
                 cart = cartItems;
-                cartProducts = new List<CartProduct>();
+                cartProducts = new List<CartCheckoutProductAttributes>();
                 CartItems.Clear();
                 foreach (var ct in cartItems)
                 {
@@ -689,7 +686,7 @@ namespace NorteZa.ShopingCart.ViewModel
 
                     double discountQty = Calculations.CalculateDiscountQty(ct);
 
-                    cartProducts.Add(new CartProduct
+                    cartProducts.Add(new CartCheckoutProductAttributes
                     {
                         id = ct.ITEM_ID,
                         qty = WeightCalService.WeightCalculation(ct.ITEM_MIN_PER_ORDER, ct.CART_ITEM_SLAB_QTY, ct.CART_ITEM_QTY),
@@ -712,17 +709,17 @@ namespace NorteZa.ShopingCart.ViewModel
         #region GetValidateCartRequest
         /// <summary>
         /// Builds the validate-cart request from the searched items, in the same shape LoadCart
-        /// uses for CartProduct.
+        /// uses for CartCheckoutProductAttributes.
         /// </summary>
         private ValidateCartRequestModel GetValidateCartRequest(List<ItemsCategoryHomeModel> orderItems)
         {
             try
             {
-                List<CartProduct> cartProducts = new List<CartProduct>();
+                List<CartCheckoutProductAttributes> cartProducts = new List<CartCheckoutProductAttributes>();
                 foreach (ItemsCategoryHomeModel orderItem in orderItems)
                 {
                     double discountQty = Calculations.CalculateDiscountQty(orderItem);
-                    cartProducts.Add(new CartProduct
+                    cartProducts.Add(new CartCheckoutProductAttributes
                     {
                         qty = WeightCalService.WeightCalculation(orderItem.ItemMinPerOrder, orderItem.ItemSlab, orderItem.ItemQty),
                         id = orderItem.ItemId,

@@ -10,14 +10,12 @@ namespace NorteZa.ShopingCart.ViewModel
     using Acr.UserDialogs;
     using Newtonsoft.Json;
     using Rg.Plugins.Popup.Services;
-    using NorteZa.CartModule.CartPage.Model;
     using NorteZa.CartModule.CheckOutPage.Model;
     using NorteZa.Helpers.Common;
     using NorteZa.Helpers.DIBaseViewModel;
     using NorteZa.Helpers.Settings;
     using NorteZa.HomeModule.HomePage.Model;
     using NorteZa.HomeModule.ItemListPage.Model;
-    using NorteZa.Interfaces;
     using NorteZa.Order.Model;
     using NorteZa.PartialViews.Popups.ChangeOrderPopups;
     using NorteZa.PartialViews.Popups.HolidayItemPopups;
@@ -45,7 +43,7 @@ namespace NorteZa.ShopingCart.ViewModel
         private List<ItemsCategoryHomeModel> _searchedorderItems = new List<ItemsCategoryHomeModel>();
         List<ViewCartItem> myChooseItem = new List<ViewCartItem>();
         protected readonly IApiResponseDeserializer ApiResponseDeserializer;
-        List<CartProduct> cartProducts = new List<CartProduct>();
+        List<CartCheckoutProductAttributes> cartProducts = new List<CartCheckoutProductAttributes>();
         List<CartItemsTable> cart = new List<CartItemsTable>();
         private readonly IViewModelRepositoryService<CartItemsRepositoryService> CartItemsRepository;
         private readonly IProfileAndNexusService ProfileAndNexusService;
@@ -717,14 +715,14 @@ namespace NorteZa.ShopingCart.ViewModel
             try
             {
                
-                var products = new List<CartProduct>();
+                var products = new List<CartCheckoutProductAttributes>();
 
 
                 foreach (var item in orderItems)
                 {
                     var discountQty = Calculations.CalculateDiscountQty(item);
 
-                    products.Add(new CartProduct
+                    products.Add(new CartCheckoutProductAttributes
                     {
                         qty = WeightCalService.WeightCalculation(item.ItemMinPerOrder, item.ItemSlab, item.ItemQty),
                         id = item.ItemId,
@@ -979,7 +977,7 @@ namespace NorteZa.ShopingCart.ViewModel
                 }
 
 
-                // Prices are stored as numbers taken back from the display strings through hsz;
+                // Prices are stored as numbers taken back from the display strings through PriceHelper;
                 // the discounted price is empty for these items, as set in Search.
                 foreach (var item in orderItems)
                 {
@@ -990,9 +988,9 @@ namespace NorteZa.ShopingCart.ViewModel
                         ITEM_NAME = string.IsNullOrEmpty(item.ItemName) ? "" : item.ItemName,
                         CART_ITEM_QTY = item.ItemQty,
                         CART_ADDEDTIME = DateTime.Now,
-                        CART_ITEM_PRICE = hsz.GetValueDouble(hsz.ExtractPrice(item.ItemPrice)),
+                        CART_ITEM_PRICE = PriceHelper.GetValueDouble(PriceHelper.ExtractPrice(item.ItemPrice)),
                         CART_ITEM_WEIGHT = string.IsNullOrEmpty(item.ItemWeight) ? "" : item.ItemWeight,
-                        CART_ITEM_DISCOUNTED_PRICE = hsz.GetValueDouble(hsz.ExtractPrice(item.ItemDiscountedPrice)),
+                        CART_ITEM_DISCOUNTED_PRICE = PriceHelper.GetValueDouble(PriceHelper.ExtractPrice(item.ItemDiscountedPrice)),
                         CART_ITEM_DISCOUNTLBL = string.IsNullOrEmpty(item.ItemDiscountLbl) ? "" : item.ItemDiscountLbl,
                         CART_ITEM_UNIT_VALIDATION = item.ItemUnitValidation,
                         CART_ITEM_SLAB_QTY = item.ItemSlab,
@@ -1046,7 +1044,7 @@ namespace NorteZa.ShopingCart.ViewModel
                 
                 var _cart = (List<CartItemsTable>)await CartItemsRepository.GetAllRecords();
                 cart = _cart;     
-                cartProducts = new List<CartProduct>();
+                cartProducts = new List<CartCheckoutProductAttributes>();
 
                 this.CartItems.Clear();
                 foreach (CartItemsTable item in _cart)
@@ -1114,7 +1112,7 @@ namespace NorteZa.ShopingCart.ViewModel
 
                     var discountQty = Calculations.CalculateDiscountQty(item);
 
-                    cartProducts.Add(new CartProduct
+                    cartProducts.Add(new CartCheckoutProductAttributes
                     {
                         id = item.ITEM_ID,
                         qty = WeightCalService.WeightCalculation(item.ITEM_MIN_PER_ORDER, item.CART_ITEM_SLAB_QTY, item.CART_ITEM_QTY),

@@ -1,9 +1,7 @@
 using NorteZa.Helpers;
-using NorteZa.MVVM;
 using NorteZa.UtilityModule.Model;
 using NorteZa.Resx;
 using NorteZa.Services;
-using NorteZa.Validator;
 using UXDivers.Grial;
 using Xamarin.Essentials;
 using Xamarin.Forms;
@@ -12,7 +10,6 @@ using FFImageLoading.Forms;
 using System.ComponentModel;
 using NorteZa.UtilityModule.ViewModel;
 using Xamarin.Forms.Extended;
-using NorteZa.CustomControls;
 
 namespace NorteZa.UtilityModule.View
 {

@@ -1,9 +1,6 @@
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using NorteZa.Models.API.Request;
-using NorteZa.Models;
 using NorteZa.Helpers;
-using NorteZa.Models.API.Response;
 using Acr.UserDialogs;
 
 namespace NorteZa.UtilityModule.View

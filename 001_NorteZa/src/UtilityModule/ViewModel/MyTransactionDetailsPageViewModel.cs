@@ -1,10 +1,7 @@
 using System;
 using System.Collections.ObjectModel;
 using System.Threading.Tasks;
-using NorteZa.Views;
 using NorteZa.Helpers.DIBaseViewModel;
-using NorteZa.Services.NetworkServices.ApiInterface;
-using NorteZa.Services.NetworkServices.ApiManager;
 using NorteZa.Services.NetworkServices.APIResponseModel;
 using NorteZa.Services.NetworkServices.DeserializeService;
 using Newtonsoft.Json;

@@ -1,5 +1,3 @@
-using NorteZa.CheckOutModule.Services;
-using NorteZa.CheckOutPage.Model;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using Rg.Plugins.Popup.Extensions;

@@ -1,4 +1,3 @@
-using NorteZa.ViewModels.GlobalViews;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

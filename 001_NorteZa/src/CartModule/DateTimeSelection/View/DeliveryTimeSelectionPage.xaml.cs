@@ -1,8 +1,5 @@
-using NorteZa.Base_Classes;
-using NorteZa.CartModule.CheckOutPage.Event;
 using NorteZa.CartModule.CheckOutPage.ViewModel;
 using NorteZa.CartModule.CheckOutPage.View;
-using NorteZa.Renderers;
 using Xamarin.Forms;
 using Xamarin.Forms.Internals;
 using Xamarin.Forms.Xaml;

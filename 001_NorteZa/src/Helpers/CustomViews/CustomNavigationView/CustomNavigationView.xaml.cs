@@ -1,4 +1,3 @@
-using NorteZa.Assets.Colors;
 using Xamarin.Forms;
 using Xamarin.Forms.PlatformConfiguration.iOSSpecific;
 

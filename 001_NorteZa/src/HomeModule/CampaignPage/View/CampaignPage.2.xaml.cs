@@ -1,7 +1,5 @@
-using NorteZa.HomeModule.CampaignPage.ViewModel;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using NorteZa.ClusterModule.Common.ViewModel;
 using NorteZa.HomeModule.CampaignPage.Model;
 
 namespace NorteZa.HomeModule.CampaignPage.View

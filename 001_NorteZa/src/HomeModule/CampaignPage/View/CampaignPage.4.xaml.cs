@@ -1,9 +1,6 @@
 using System;
 using FFImageLoading.Cache;
 using FFImageLoading.Forms;
-using NorteZa.Dependencies;
-using NorteZa.HomeModule.SalesPromotions.ViewModel;
-using NorteZa.Models;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

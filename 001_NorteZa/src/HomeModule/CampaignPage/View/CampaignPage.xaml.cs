@@ -1,11 +1,7 @@
-using NorteZa.HomeModule.CampaignPage.ViewModel;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using NorteZa.CommonModule.Utilities;
-using NorteZa.HomeModule.WhatsOnPromotions.ViewModel;
 using Rg.Plugins.Popup.Services;
-using NorteZa.HomeModule.Product.ViewModel;
 
 namespace NorteZa.HomeModule.CampaignPage.View
 {

@@ -1,5 +1,4 @@
 using NorteZa.Helpers.DIBaseViewModel;
-using NorteZa.Helpers.Navigation.BaseModel;
 using NorteZa.Helpers.Settings;
 using System;
 using System.Windows.Input;

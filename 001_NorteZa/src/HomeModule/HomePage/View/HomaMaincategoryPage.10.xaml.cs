@@ -1,15 +1,9 @@
 using Acr.UserDialogs;
-using NorteZa.Carousel;
-using NorteZa.Helper.Enums;
-using NorteZa.HomeModule.HomePage.ApiService.ApiModel.Response.MainCategory;
 using NorteZa.HomeModule.HomePage.Model;
-using NorteZa.HomeModule.HomePage.Service.MainCategory;
 using NorteZa.Order.View;
 using SkiaSharp;
 using Syncfusion.XForms.TabView;
 using Syncfusion.XForms.BadgeView;
-using NorteZa.Helpers.Behaviours;
-using NorteZa.Helpers.Models;
 using NorteZa.Resx;
 using NorteZa.Utills;
 using Xamarin.Essentials;
@@ -19,27 +13,11 @@ using System.ComponentModel;
 using Syncfusion.XForms.ComboBox;
 using Lottie.Forms;
 using NorteZa.Menu.View;
-using NorteZa.HomeModule.ItemListModule.View;
 using Favorite = NorteZa.HomeModule.FavoriteModule.View.FavoritePage;
 using Newtonsoft.Json;
-using NorteZa.LocationModule.Location.View;
-using NorteZa.Services.LandmarkService;
-using NorteZa.Helpers.ModelPopups;
 using NorteZa.Order.Model;
-using NorteZa.HomeModule.FavoriteModule.View;
-using NorteZa.Customer.ExistingCustomer.Service;
-using NorteZa.Customer.ExistingCustomer.View;
-using NorteZa.HomeModule.ItemListModule.Model.DepartmentModel;
-using NorteZa.Services.HomeCountService;
 using Item = NorteZa.HomeModule.HomePage.Model.Category.Item;
-using NorteZa.Services.SharedLocalStorage;
-using NorteZa.Services.Commons;
-using NorteZa.Services.Location;
-using NorteZa.Services.CommonServices;
 using Syncfusion.XForms.AutoComplete;
-using NorteZa.Customer_Enagament;
-using NorteZa.SearchModule;
-using NorteZa.StockTake.View;
 
 namespace NorteZa.HomeModule.HomePage.View
 {

@@ -1,7 +1,6 @@
 using FFImageLoading.Forms;
 using NorteZa.HomeModule.HomePage.Model;
 using NorteZa.Menu.View;
-using NorteZa.Model;
 using NorteZa.Order.Model;
 using System.Collections.Generic;
 using Xamarin.Forms;

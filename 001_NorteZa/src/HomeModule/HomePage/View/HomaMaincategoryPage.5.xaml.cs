@@ -6,8 +6,6 @@ using FFImageLoading.Cache;
 using FFImageLoading.Forms;
 using NorteZa.Helpers;
 using NorteZa.HomeModule.HomePage.ViewModel;
-using NorteZa.Login.Service;
-using NorteZa.Login.Model;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

@@ -1,5 +1,4 @@
 using FFImageLoading.Forms;
-using NorteZa.Popups.Model;
 using NorteZa.Utills;
 using Rg.Plugins.Popup.Pages;
 using Rg.Plugins.Popup.Services;

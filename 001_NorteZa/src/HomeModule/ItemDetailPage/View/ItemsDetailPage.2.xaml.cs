@@ -11,9 +11,7 @@ using FFImageLoading.Forms;
 using Rg.Plugins.Popup.Pages;
 using Rg.Plugins.Popup.Extensions;
 using NorteZa.HomeModule.ItemDetailPage.Model;
-using NorteZa.HomeModule.ItemDetailPage.Repository;
 using NorteZa.Utills;
-using NorteZa.Popups.Model;
 using NorteZa.UserModule;
 
 namespace NorteZa.HomeModule.ItemDetailPage.View

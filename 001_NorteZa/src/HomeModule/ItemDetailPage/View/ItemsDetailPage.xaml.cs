@@ -9,20 +9,8 @@ using Syncfusion.SfAutoComplete.XForms;
 
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using NorteZa.HomeModule.AddLocation.ViewModel;
-using NorteZa.Rest;
-using NorteZa.HomeModule.HomeOuter.View;
-using NorteZa.HomeModule.HomeOuter.ViewModel;
-using NorteZa.HomeModule.StorePage.View;
-using NorteZa.Flyout;
-using NorteZa.HomeModule.PromotionsPage.View;
 using Rg.Plugins.Popup.Services;
 using FFImageLoading.Forms;
-using NorteZa.Resources;
-using NorteZa.MergePage.View.Merges;
-using NorteZa.MergePage.View;
-using NorteZa.CardDetailPageModule.WishList.View;
-using NorteZa.Constants;
 using Acr.UserDialogs;
 
 namespace NorteZa.HomeModule.ItemDetailPage.View

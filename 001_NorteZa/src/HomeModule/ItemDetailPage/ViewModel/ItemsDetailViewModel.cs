@@ -4,7 +4,7 @@ using System.Linq;
 using System.Threading.Tasks;
 using System.Windows.Input;
 using NorteZa.HomeModule.ItemDetailPage.Model;
-using NorteZa.HomeModule.ItemDetailPage.View.DealsView;
+using static NorteZa.HomeModule.ItemDetailPage.View.DealsView;
 using NorteZa.HomeModule.ItemListPage.Model;
 using NorteZa.Helpers.DIBaseViewModel;
 using NorteZa.Helpers.Settings;

@@ -1,4 +1,3 @@
-using NorteZa.HomeModule.ItemListPage.ViewModel;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using NorteZa.Helpers.Converters;
 using NorteZa.HomeModule.ItemListPage.Model;
-using NorteZa.Models;
 using NorteZa.Resx;
 using NorteZa.Utills;
 using UXDivers.Grial;

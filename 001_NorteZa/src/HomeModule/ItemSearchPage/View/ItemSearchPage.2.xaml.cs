@@ -1,7 +1,6 @@
 using NorteZa.Helpers.Converters;
 using NorteZa.HomeModule.ItemSearchPage.Model;
 using NorteZa.HomeModule.ItemSearchPage.ViewModel;
-using NorteZa.Models.ItemModels;
 using NorteZa.Resx;
 using NorteZa.Utills;
 using Syncfusion.SfAutoComplete.XForms;

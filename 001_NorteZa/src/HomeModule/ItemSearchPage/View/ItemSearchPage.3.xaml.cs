@@ -1,5 +1,4 @@
 using System.ComponentModel;
-using NorteZa.Component;
 using NorteZa.HomeModule.ItemSearchPage.ViewModel;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

@@ -1,6 +1,4 @@
 using NorteZa.HomeModule.ItemSearchPage.ViewModel;
-using NorteZa.Utilities.CoreConstant;
-using NorteZa.ViewModels.Common;
 using System;
 using System.ComponentModel;
 using System.Threading.Tasks;

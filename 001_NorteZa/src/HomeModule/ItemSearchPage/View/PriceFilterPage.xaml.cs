@@ -1,13 +1,10 @@
 using NorteZa.Helpers;
-using NorteZa.HomeModule.ProductsPage.Model;
 
 
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using Xamarin.Forms.Extended;
-using NorteZa.HomeModule.ProductsPage.View;
 using Xamarin.Essentials;
-using NorteZa.Helpers.PreferanceHelper;
 
 namespace NorteZa.HomeModule.ItemSearchPage.View
 {

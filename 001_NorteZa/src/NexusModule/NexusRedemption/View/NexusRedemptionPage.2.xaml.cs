@@ -1,7 +1,5 @@
 using System.Runtime.CompilerServices;
 using NorteZa.NexusModule.NexusRedemption.ViewModel;
-using NorteZa.Resources;
-using NorteZa.Services.ConnectionStatus;
 using Newtonsoft.Json;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

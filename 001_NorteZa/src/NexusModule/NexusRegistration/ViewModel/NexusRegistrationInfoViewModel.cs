@@ -1,7 +1,5 @@
 using Autofac;
-using NorteZa.Data.Datasource.NexusDatasources;
 using NorteZa.Helpers.DIBaseViewModel;
-using NorteZa.Services.AuthenticationServices;
 using NorteZa.Services.NetworkServices.DeserializeService;
 using System;
 using System.Threading.Tasks;

@@ -1,6 +1,5 @@
 using Autofac;
 using NorteZa.Helpers.DIBaseViewModel;
-using NorteZa.Services.StaticDataService;
 
 namespace NorteZa.NexusModule.NexusRegistration.ViewModel
 {

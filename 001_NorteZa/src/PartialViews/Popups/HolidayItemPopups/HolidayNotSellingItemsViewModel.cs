@@ -2,7 +2,6 @@ using NorteZa.CartModule.CheckOutPage.Model;
 using NorteZa.Helpers.DIBaseViewModel;
 using NorteZa.PartialViews.Popups.ChangeOrderPopups;
 using NorteZa.ShopingCart.Model;
-using NorteZa.Utils;
 using Rg.Plugins.Popup.Services;
 using System;
 using System.Collections.Generic;

@@ -1,5 +1,4 @@
 using NorteZa.Order.Model;
-using NorteZa.Order.ViewModels;
 using Rg.Plugins.Popup.Pages;
 using System;
 using System.Collections.ObjectModel;

@@ -5,7 +5,6 @@ using Rg.Plugins.Popup.Services;
 using UXDivers.Grial;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using NorteZa.Controls;
 
 namespace NorteZa.PartialViews.Popups.PremiumCustomerPopups
 {

@@ -61,14 +61,14 @@ namespace NorteZa.Services.CalculationServices.CartCalculationService
         /// Same arithmetic as TotalCalculation, taking cart products instead of checkout
         /// attributes.
         /// </summary>
-        public double TotalValue(List<CartProduct> productList, double deliveryCharges)
+        public double TotalValue(List<CartCheckoutProductAttributes> productList, double deliveryCharges)
         {
             try
             {
                 double unitTotal = 0;
                 double discountTotal = 0;
 
-                foreach (CartProduct product in productList)
+                foreach (CartCheckoutProductAttributes product in productList)
                 {
                     unitTotal += (product.unitPrice * product.qty);
                     discountTotal += (product.discount * product.discountQty);
@@ -88,13 +88,13 @@ namespace NorteZa.Services.CalculationServices.CartCalculationService
         /// Sum of discount times discountQty over the cart, rounded like the totals; an empty list
         /// gives 0.
         /// </summary>
-        public double DiscountValue(List<CartProduct> productList)
+        public double DiscountValue(List<CartCheckoutProductAttributes> productList)
         {
             try
             {
                 double discountTotal = 0;
 
-                foreach (CartProduct product in productList)
+                foreach (CartCheckoutProductAttributes product in productList)
                 {
                     discountTotal += (product.discount * product.discountQty);
                 }

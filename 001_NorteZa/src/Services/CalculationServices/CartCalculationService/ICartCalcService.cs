@@ -22,7 +22,7 @@ namespace NorteZa.Services.CalculationServices.CartCalculationService
         /// <summary>
         /// Total for cart products with delivery charges added.
         /// </summary>
-        double TotalValue(List<CartProduct> productList, double deliveryCharges);
-        double DiscountValue(List<CartProduct> productList);
+        double TotalValue(List<CartCheckoutProductAttributes> productList, double deliveryCharges);
+        double DiscountValue(List<CartCheckoutProductAttributes> productList);
     }
 }

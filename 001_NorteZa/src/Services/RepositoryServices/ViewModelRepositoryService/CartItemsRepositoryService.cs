@@ -1,7 +1,6 @@
 using NorteZa.ShopingCart.Model;
 using NorteZa.Services.DBServices.DataBaseTables;
 using Xamarin.Forms;
-using NorteZa.Pickers.Items;
 using System.Threading.Tasks;
 using System.Collections.Generic;
 using System.Linq.Expressions;

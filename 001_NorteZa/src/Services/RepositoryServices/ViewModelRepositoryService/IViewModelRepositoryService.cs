@@ -8,7 +8,7 @@ namespace NorteZa.Services.RepositoryServices.ViewModelRepositoryService
     public interface IViewModelRepositoryService<T> where T : class
     {
         Task<object> GetRecord(object obj);
-        Task<bool> RemoveRecord(object obj);
+        Task<bool> RemoveRecord(object obj = null);
         Task<bool> InsertRecord(object obj);
         Task<bool> UpdateRecord(object obj);
         Task<bool> DropTable();

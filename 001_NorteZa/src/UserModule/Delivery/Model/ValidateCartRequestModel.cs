@@ -1,3 +1,4 @@
+using NorteZa.CartModule.CheckOutPage.Model;
 using System;
 using System.Collections.Generic;
 using Newtonsoft.Json;
@@ -11,7 +12,7 @@ namespace NorteZa.UserModule.Delivery.Model
     public class ValidateCartRequestModel
     {
         [JsonProperty(PropertyName = "products")]
-        public List<CartProduct> products { get; set; }
+        public List<CartCheckoutProductAttributes> products { get; set; }
 
         [JsonProperty(PropertyName = "orderTypeId")]
         public string orderTypeId { get; set; }

@@ -1,4 +1,3 @@
-using NorteZa.UserModule.Dashboard.View;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using Xamanimation;

@@ -6,7 +6,6 @@ using NorteZa.Helpers.DIBaseViewModel;
 using NorteZa.Helpers.Settings;
 using NorteZa.Services.NetworkServices;
 using NorteZa.Services.NetworkServices.APIResponseModel;
-using NorteZa.Services.NetworkServices.APIResquestModel;
 using NorteZa.Services.NetworkServices.DeserializeService;
 using NorteZa.UserModule.SignUp.Model;
 using NorteZa.Utills;

@@ -3,7 +3,6 @@ using System.Threading.Tasks;
 using System.Windows.Input;
 using NorteZa.Helpers.DIBaseViewModel;
 using NorteZa.Services.NetworkServices.APIResponseModel;
-using NorteZa.Services.NetworkServices.APIResquestModel;
 using NorteZa.Services.NetworkServices.DeserializeService;
 using NorteZa.UserModule.SignUp.Model;
 using NorteZa.UserModule.OTP.ViewModel;

@@ -6,7 +6,6 @@ using NorteZa.Helpers.DIBaseViewModel;
 using NorteZa.Helpers.Settings;
 using NorteZa.HomeModule.DonationCardPage.Model;
 using NorteZa.HomeModule.MenuWebPage.Model;
-using NorteZa.HomeModule.MenuWebPage.ViewModel;
 
 namespace NorteZa.PartialViews.Popups.NexusPopups.NexusRedemption
 {

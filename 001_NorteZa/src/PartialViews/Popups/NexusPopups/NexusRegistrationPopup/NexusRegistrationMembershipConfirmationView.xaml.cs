@@ -1,7 +1,6 @@
 using System;
 using System.Threading.Tasks;
 using System.Windows.Input;
-using NorteZa.Helpers.DIBaseView;
 using NorteZa.Helpers.DIBaseViewModel;
 using NorteZa.NexusModule.NexusRegistration.ViewModel;
 using Rg.Plugins.Popup.Services;

@@ -1,4 +1,3 @@
-using NorteZa.Helpers.DependencyServices;
 using NorteZa.Helpers.DIBaseViewModel;
 using NorteZa.Services.NetworkServices.DeserializeService;
 
