@@ -4,7 +4,6 @@ namespace NorteZa
     using Xamarin.Forms.Xaml;
     using Xamarin.Forms.Xaml.Diagnostics;
 
-    [XamlFilePath("Views/Articles/Templates/ArticleCommentItemTemplate.xaml")]
     public partial class ArticleCommentItemTemplate : ContentView
     {
         public ArticleCommentItemTemplate()

@@ -1,4 +1,3 @@
-using NorteZa.Extensions;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using CarouselView.FormsPlugin.Abstractions;

@@ -5,7 +5,6 @@ using Xamarin.Forms.Xaml;
 
 namespace NorteZa
 {
-	[XamlFilePath("Themes/LightTheme.xaml")]
 	public partial class LightTheme : ResourceDictionary
 	{
 		public LightTheme()

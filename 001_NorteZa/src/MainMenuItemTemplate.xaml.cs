@@ -4,7 +4,6 @@ using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
 namespace NorteZa {
-	[XamlFilePath("Views/DemoApp/Templates/MainMenuItemTemplate.xaml")]
 	public partial class MainMenuItemTemplate : ContentView {
 		public MainMenuItemTemplate () 
 		{

@@ -3,7 +3,6 @@ using FFImageLoading.Work;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
-using NorteZa.ViewModels.Ecommerce;
 
 namespace NorteZa
 {

@@ -1,6 +1,5 @@
 using System;
 using System.Threading.Tasks;
-using NorteZa.Utils;
 using Plugin.Connectivity;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

@@ -1,4 +1,3 @@
-using NorteZa.ViewModels;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

@@ -11,6 +11,9 @@ namespace CarouselView.FormsPlugin.Abstractions
         public static readonly BindableProperty ItemsSourceProperty = BindableProperty.Create(
             nameof(ItemsSource), typeof(IEnumerable), typeof(CarouselViewControl), null);
 
+        public static readonly BindableProperty ItemTemplateProperty = BindableProperty.Create(
+            nameof(ItemTemplate), typeof(DataTemplate), typeof(CarouselViewControl), null);
+
         public static readonly BindableProperty PositionProperty = BindableProperty.Create(
             nameof(Position), typeof(int), typeof(CarouselViewControl), 0, BindingMode.TwoWay,
             propertyChanged: (b, o, n) => ((CarouselViewControl)b).OnPositionChanged((int)n));
@@ -36,6 +39,13 @@ namespace CarouselView.FormsPlugin.Abstractions
         {
             get => (IEnumerable)GetValue(ItemsSourceProperty);
             set => SetValue(ItemsSourceProperty, value);
+        }
+
+        /// <summary>Template of each page's view; kept, since nothing is drawn.</summary>
+        public DataTemplate ItemTemplate
+        {
+            get => (DataTemplate)GetValue(ItemTemplateProperty);
+            set => SetValue(ItemTemplateProperty, value);
         }
 
         public int Position
