@@ -1,5 +1,8 @@
+using System;
 using System.Collections.Generic;
+using System.Collections.ObjectModel;
 using System.Collections.Specialized;
+using System.Linq;
 using System.Threading.Tasks;
 using Xamarin.Forms;
 
@@ -18,7 +21,7 @@ namespace NorteZa
 
         public WalkthroughBasePage()
         {
-            var steps = new System.Collections.ObjectModel.ObservableCollection<WalkthroughBaseStepItemTemplate>();
+            var steps = new ObservableCollection<WalkthroughBaseStepItemTemplate>();
             steps.CollectionChanged += OnStepsChanged;
             Steps = steps;
             Content = stepsHost;
@@ -42,14 +45,18 @@ namespace NorteZa
             ShowStep(CurrentIndex + 1);
         }
 
-        /// <summary>Leaves the walkthrough: pops it from the modal stack or the navigation stack it is on.</summary>
+        /// <summary>
+        /// Leaves the walkthrough: pops it (or the navigation page holding it) when it is the top
+        /// modal page, otherwise pops it when it is the top of a navigation stack.
+        /// </summary>
         public async Task Close()
         {
-            if (Navigation.ModalStack.Count > 0)
+            var topModal = Navigation.ModalStack.LastOrDefault();
+            if (topModal != null && (topModal == this || topModal == Parent))
             {
                 await Navigation.PopModalAsync();
             }
-            else if (Navigation.NavigationStack.Count > 1)
+            else if (Navigation.NavigationStack.Count > 1 && Navigation.NavigationStack.Last() == this)
             {
                 await Navigation.PopAsync();
             }
@@ -79,7 +86,7 @@ namespace NorteZa
                 CurrentIndex = -1;
                 return;
             }
-            CurrentIndex = System.Math.Min(System.Math.Max(CurrentIndex, 0), Steps.Count - 1);
+            CurrentIndex = Math.Min(Math.Max(CurrentIndex, 0), Steps.Count - 1);
             Steps[CurrentIndex].IsVisible = true;
         }
 
