@@ -1,3 +1,5 @@
+using Fusillade;
+using Microsoft.AppCenter.Crashes;
 using NorteZa.Helpers.Settings;
 using NorteZa.HomeModule.HomePage.Model;
 using NorteZa.HomeModule.ItemListPage.Model;
@@ -6,9 +8,11 @@ using NorteZa.Services.NetworkServices;
 using NorteZa.Services.NetworkServices.DeserializeService;
 using NorteZa.Services.RepositoryServices;
 using NorteZa.Utills;
+using Refit;
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Net.Http;
 using System.Threading.Tasks;
 using Xamarin.Essentials;
 
@@ -21,13 +25,22 @@ namespace NorteZa.Services.ProfileAndNexusService
     /// </summary>
     public class ProfileAndNexusService : IProfileAndNexusService
     {
-        readonly IApiManager apiManager;
+        readonly IApiService<IRentenorApi> rentenorApi;
         readonly IApiResponseDeserializer apiResponseDeserializer;
         readonly IRepositoryService<CartItemsTable> cartItemsRepository;
 
-        public ProfileAndNexusService(IApiManager apiManager, IApiResponseDeserializer apiResponseDeserializer, IRepositoryService<CartItemsTable> cartItemsRepository)
+        /// <summary>
+        /// The one Locator uses (it registers no IApiService): each search then goes to
+        /// RentenorApiConfig.ApiUrl as it is at that moment, like the view models' own ApiManager.
+        /// </summary>
+        public ProfileAndNexusService(IApiResponseDeserializer apiResponseDeserializer, IRepositoryService<CartItemsTable> cartItemsRepository)
+            : this(null, apiResponseDeserializer, cartItemsRepository)
         {
-            this.apiManager = apiManager;
+        }
+
+        public ProfileAndNexusService(IApiService<IRentenorApi> rentenorApi, IApiResponseDeserializer apiResponseDeserializer, IRepositoryService<CartItemsTable> cartItemsRepository)
+        {
+            this.rentenorApi = rentenorApi;
             this.apiResponseDeserializer = apiResponseDeserializer;
             this.cartItemsRepository = cartItemsRepository;
         }
@@ -68,8 +81,9 @@ namespace NorteZa.Services.ProfileAndNexusService
         }
 
         /// <summary>
-        /// Looks the fee product up with the product search (at the chosen store or delivery
-        /// address). Null when no product code is set, the call fails or nothing is found.
+        /// Looks the fee product up with the product search (POST shared-service/search, as
+        /// ApiManager.SearchItems sends it, at the chosen store or delivery address). Null when no
+        /// product code is set, the server cannot be reached, the call fails or nothing is found.
         /// </summary>
         public async Task<ItemsCategoryHomeModel> GetNexusProductAsync()
         {
@@ -95,7 +109,17 @@ namespace NorteZa.Services.ProfileAndNexusService
                 deviceType = Constants.DEVICE_TYPE,
                 AppInfo = AppInfo.Version.ToString()
             };
-            var response = await apiManager.SearchItems(request);
+            HttpResponseMessage response;
+            try
+            {
+                var api = rentenorApi ?? new ApiService<IRentenorApi>(RentenorApiConfig.ApiUrl);
+                response = await api.GetApi(Priority.UserInitiated).Search(RentenorApiConfig.Environment, request, $"Bearer {Settings.CurrentAccessToken}");
+            }
+            catch (Exception ex) when (ex is HttpRequestException || ex is ApiRequestException || ex is TaskCanceledException)
+            {
+                Crashes.TrackError(ex);
+                return null;
+            }
             if (response == null || !response.IsSuccessStatusCode)
             {
                 return null;
