@@ -1,10 +1,17 @@
+using Newtonsoft.Json;
+
 namespace NorteZa.AvailabilityChecker.Model
 {
     /// <summary>
-    /// Body of the availability products-for-category call. No screen builds one yet, so it has no
-    /// fields and goes out as an empty JSON object.
+    /// Body of the availability products call: the products of one category, or those whose name
+    /// holds the search text.
     /// </summary>
     public class AvailabilityProductRequestModel
     {
+        [JsonProperty("categoryId")]
+        public string CategoryId { get; set; }
+
+        [JsonProperty("searchText")]
+        public string SearchText { get; set; }
     }
 }

@@ -4,7 +4,6 @@ using Xamarin.Forms.Xaml;
 
 namespace NorteZa.AvailabilityChecker.View
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class AvailabilityCheckerPage : ContentPage
     {
         private DataTemplate CreateProductTemplate()

@@ -13,7 +13,7 @@ namespace NorteZa.Helpers.CustomViews.CustomNavigationView
         /// <summary>
         /// Root becomes the first page; the XAML adds the translucent iOS bar and white title.
         /// </summary>
-        public CustomNavigationView(Page root): base(root)
+        public CustomNavigationView(Xamarin.Forms.Page root): base(root)
         {
             InitializeComponent();
         }

@@ -3,7 +3,6 @@ using Xamarin.Forms.Xaml;
 
 namespace NorteZa.NexusModule.NexusRegistration.View
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class NexusRegistration : ContentPage
     {
     }

@@ -1,0 +1,163 @@
+using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.Globalization;
+using System.Linq;
+using System.Threading.Tasks;
+using System.Windows.Input;
+using NorteZa.CartModule.CheckOutPage.Model;
+using NorteZa.CartModule.CheckOutPage.ViewModel;
+using NorteZa.Helpers.DIBaseViewModel;
+using NorteZa.Services.DBServices.DataBaseTables;
+using NorteZa.Services.RepositoryServices.ViewModelRepositoryService;
+using NorteZa.UtilityModule.Model;
+using Xamarin.Forms;
+
+namespace NorteZa.UtilityModule.ViewModel
+{
+    /// <summary>
+    /// Summary of the saved payments that have an amount: each line, the fees and the total; pay
+    /// opens the card payment page for the utility payment.
+    /// </summary>
+    public class MyPaymentsDetailsViewModel : BaseViewModel
+    {
+        private readonly IViewModelRepositoryService<MyPaymentsRepositoryService> MyPaymentsRepository;
+        private bool wasPressedPay;
+
+        public string PageTitle { get; set; } = "My Payments";
+        public string PayButtonText { get; set; } = "Pay";
+        public Color PageBackgroundColor { get; set; } = Color.FromHex("#60ba46");
+
+        private ObservableCollection<MyPaymentsDetailsModel> _myPayments = new ObservableCollection<MyPaymentsDetailsModel>();
+        public ObservableCollection<MyPaymentsDetailsModel> MyPayments
+        {
+            get { return _myPayments; }
+            set
+            {
+                _myPayments = value;
+                OnPropertyChanged(nameof(MyPayments));
+            }
+        }
+
+        private double _amount;
+        public double Amount
+        {
+            get { return _amount; }
+            set
+            {
+                _amount = value;
+                OnPropertyChanged(nameof(Amount));
+            }
+        }
+
+        private double _convinienceFee;
+        public double ConvinienceFee
+        {
+            get { return _convinienceFee; }
+            set
+            {
+                _convinienceFee = value;
+                OnPropertyChanged(nameof(ConvinienceFee));
+            }
+        }
+
+        private double _serviceFee;
+        public double ServiceFee
+        {
+            get { return _serviceFee; }
+            set
+            {
+                _serviceFee = value;
+                OnPropertyChanged(nameof(ServiceFee));
+            }
+        }
+
+        private double _totalAmount;
+        public double TotalAmount
+        {
+            get { return _totalAmount; }
+            set
+            {
+                _totalAmount = value;
+                OnPropertyChanged(nameof(TotalAmount));
+            }
+        }
+
+        public ICommand NavigateBackCommand { get; set; }
+        public ICommand PayCommand { get; set; }
+
+        public MyPaymentsDetailsViewModel(IViewModelRepositoryService<MyPaymentsRepositoryService> myPaymentsRepository)
+        {
+            MyPaymentsRepository = myPaymentsRepository;
+            NavigateBackCommand = new Command(async () => await NavigationService.PopAsync(true));
+            PayCommand = new Command(async () => await ExecutePay());
+        }
+
+        public override async Task Initialize(object navigationData)
+        {
+            await LoadPayments();
+        }
+
+        /// <summary>
+        /// Reads the saved payments from the device database; those without an amount are skipped.
+        /// </summary>
+        private async Task LoadPayments()
+        {
+            try
+            {
+                var records = await MyPaymentsRepository.GetAllRecords() as List<MyPaymentsTable> ?? new List<MyPaymentsTable>();
+                var payments = records.Where(o => o.AMOUNT > 0).ToList();
+                MyPayments = new ObservableCollection<MyPaymentsDetailsModel>(payments.Select(o => new MyPaymentsDetailsModel
+                {
+                    PaymentModeDetailsId = o.ITEM_ID,
+                    PaymentModeId = o.PAYMENT_MODE_ID,
+                    PaymentCategoryId = o.PAYMENT_CATEGORY_ID,
+                    Title = o.TITLE,
+                    Description = o.DESCRIPTION,
+                    PhoneNumber = o.DETAILS_VALUE,
+                    IconSource = o.ICON_SOURCE,
+                    Amount = o.AMOUNT.ToString("0.00", CultureInfo.InvariantCulture),
+                    ConvinienceFee = "0.00",
+                    ServiceFee = "0.00",
+                    TotalAmount = o.AMOUNT.ToString("0.00", CultureInfo.InvariantCulture)
+                }));
+                Amount = payments.Sum(o => o.AMOUNT);
+                ConvinienceFee = 0;
+                ServiceFee = 0;
+                TotalAmount = UtilityCalcService.CalculateUtilityTotal(payments.Select(o => new UtilityPaymentPaymentItemModel
+                {
+                    paymentModeId = int.TryParse(o.ITEM_ID, out var id) ? id : 0,
+                    amount = o.AMOUNT,
+                    accountNumber = o.DETAILS_VALUE
+                }).ToList());
+            }
+            catch (Exception ex)
+            {
+                TrackError(ex);
+            }
+        }
+
+        private async Task ExecutePay()
+        {
+            if (wasPressedPay || MyPayments.Count == 0)
+                return;
+            wasPressedPay = true;
+            try
+            {
+                var model = new SelectCardPaymentModel(PaymentCategory.Utility)
+                {
+                    UtilityData = MyPayments
+                };
+                await NavigationService.NavigateToAsync<SelectCardPaymentViewModel>(model);
+            }
+            catch (Exception ex)
+            {
+                TrackError(ex);
+            }
+            finally
+            {
+                wasPressedPay = false;
+            }
+        }
+    }
+}
