@@ -4,12 +4,12 @@ using Xamarin.Forms.Xaml;
 
 namespace NorteZa.Onboarding.View
 {
-    [XamlFilePath("UserModule/Onboarding/View/OnBoardingPage.xaml")]
     public partial class OnBoardingPage : ContentPage
     {
         Xamarin.Forms.View[] _views;
 
         public Controls.DotButtonsLayout dotLayout;
+        Color green, gray;
 
         public OnBoardingPage()
         {

@@ -13,7 +13,7 @@ namespace NorteZa.Services.DialogServices
         Task ShowAlertAsync(string message, string title, string buttonLabel);
         void ShowToast(string message, int duration = 5000);
         void ShowToastTopPosition(string message, int duration = 5000);
-        void ShowLoading(string message, MaskType maskType);
+        void ShowLoading(string message, MaskType maskType = MaskType.Black);
         void HideLoading();
         Task<bool> ShowConfirmAsync(string message, string title, string okLabel, string cancelLabel);
         /// <summary>

@@ -45,7 +45,7 @@ namespace NorteZa.ShopingCart.Model
     /// </summary>
     public class SaveCartRequestModel {
         [JsonProperty("products")]
-        public List<UserModule.Delivery.Model.CartCheckoutProductAttributes> products { get; set; }
+        public List<CartCheckoutProductAttributes> products { get; set; }
 
         /// <summary>
         /// These names are sent with an upper-case first letter, unlike the other fields, so the

@@ -123,7 +123,7 @@ namespace NorteZa.ShopingCart.Model
         private double GetItemPrice()
         {
             var price = ItemDiscountedPrice == 0 ? ItemPrice : ItemDiscountedPrice;
-            var _itemTotal = NorteZa.ShopingCart.Services.CartCalcService.ItemTotal(NorteZa.Services.WeightCalService.WeightCalService.WeightCalculation(ItemMinPerOrder, ItemSlabQty, itemQty), BaseQty, price);
+            var _itemTotal = NorteZa.Utills.DependencyInjection.Locator.Instance.Resolve<NorteZa.Services.CalculationServices.CartCalculationService.ICartCalcService>().ItemTotal(NorteZa.Utills.DependencyInjection.Locator.Instance.Resolve<NorteZa.Services.CalculationServices.WeightCalculationService.IWeightCalcService>().WeightCalculation(ItemMinPerOrder, ItemSlabQty, itemQty), BaseQty, price);
             return _itemTotal;
         }
 

@@ -4,7 +4,6 @@ using Xamarin.Forms.Xaml;
 
 namespace NorteZa.ShopingCart.View
 {
-	[XamlCompilation(XamlCompilationOptions.Compile)]
 	[XamlFilePath("ShopingCart/View/ShoppingCartPage.xaml")]
 	public partial class ShoppingCartPage : ContentPage
 	{

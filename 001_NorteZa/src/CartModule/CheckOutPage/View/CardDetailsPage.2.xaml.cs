@@ -6,7 +6,6 @@ using Xamarin.Forms.Xaml;
 
 namespace NorteZa.CartModule.CheckOutPage.View
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class CardDetailsPage : ContentPage
     {
     }

@@ -4,7 +4,6 @@ using InputRadioButton = Plugin.InputKit.Shared.Controls.RadioButton;
 
 namespace NorteZa.CartModule.CheckOutPage.View
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class SelectCardPaymentPage : ContentPage
     {
         private DataTemplate CreateCurrencyItemTemplate()

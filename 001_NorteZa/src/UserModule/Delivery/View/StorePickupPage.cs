@@ -3,7 +3,6 @@ using Xamarin.Forms.Xaml;
 
 namespace NorteZa.UserModule.Delivery.View {
 	[XamlCompilation(XamlCompilationOptions.Compile)]
-	[XamlFilePath("UserModule/Delivery/View/StorePickupPage.xaml")]
 	public partial class StorePickupPage : ContentPage {
 		public StorePickupPage () {
 			// Builds the controls declared in the XAML, so it must run first.

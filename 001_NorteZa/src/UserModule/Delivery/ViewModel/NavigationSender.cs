@@ -11,5 +11,8 @@ namespace NorteZa.UserModule.Delivery.ViewModel
         ChangeDeliveryAddAddress,
         ChangeDeliveryEditAddress,
         SetupDeliveryInfo,
+        Profile,
+        AddNewAddress,
+        SetupDeliveryMap,
     }
 }

@@ -3,7 +3,6 @@ using Xamarin.Forms.Xaml;
 
 namespace NorteZa.UserModule.Profile.View
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class ProfileUpdatePage : ContentPage
     {
     }

@@ -333,8 +333,8 @@ namespace NorteZa.UserModule.SignIn.ViewModel
                                 // the server message.
                                 if (tokenInfo.Error.Code == "E0073")
                                 {
-                                    OTPRequestValidationPopup popuPhoneConfirmation = new OTPRequestValidationPopup();
-                                    await PopupNavigation.Instance.PushAsync(popuPhoneConfirmation);
+                                    OTPRequestValidationPopup otpRequestValidationPopup = new OTPRequestValidationPopup();
+                                    await PopupNavigation.Instance.PushAsync(otpRequestValidationPopup);
                                 }
                                 else
                                 {

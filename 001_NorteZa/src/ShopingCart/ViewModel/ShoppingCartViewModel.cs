@@ -1,0 +1,7 @@
+using NorteZa.Helpers.DIBaseViewModel;
+namespace NorteZa.ShopingCart.ViewModel
+{
+    public class ShoppingCartViewModel : BaseViewModel
+    {
+    }
+}
