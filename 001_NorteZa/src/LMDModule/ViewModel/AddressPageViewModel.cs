@@ -7,6 +7,7 @@ using System.Windows.Input;
 using NorteZa.HomeModule.HomePage.Model;
 using NorteZa.Helpers.DIBaseViewModel;
 using NorteZa.HomeModule.MenuWebPage.Model;
+using NorteZa.HomeModule.MenuWebPage.ViewModel;
 using NorteZa.LMDModule.Model;
 using NorteZa.Services.NetworkServices.DeserializeService;
 using NorteZa.UserModule.Delivery.Model;

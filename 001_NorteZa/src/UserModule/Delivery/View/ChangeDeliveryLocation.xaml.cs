@@ -5,7 +5,6 @@ using InputRadioButton = Plugin.InputKit.Shared.Controls.RadioButton;
 namespace NorteZa.UserModule.Delivery.View
 {
     [XamlCompilation(XamlCompilationOptions.Compile)]
-    [XamlFilePath("UserModule/Delivery/View/ChangeDeliveryLocation.xaml")]
     public partial class ChangeDeliveryLocation : ContentPage
     {
         private static readonly Color AccentGreen = Color.FromHex("#60BA46");
