@@ -7,6 +7,8 @@ using NorteZa.CategoryModule.Model;
 using NorteZa.Helpers;
 using NorteZa.HomeModule.HomePage.Model;
 using NorteZa.HomeModule.HomePage.ViewModel;
+using NorteZa.HomeModule.ItemListPage.ViewModel;
+using Settings = NorteZa.Helpers.Settings;
 using NorteZa.HomeModule.ItemSearchPage.ViewModel;
 using NorteZa.Services.NetworkServices.APIResponseModel;
 using NorteZa.Services.NetworkServices.DeserializeService;

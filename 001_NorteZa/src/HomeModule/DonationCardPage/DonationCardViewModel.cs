@@ -7,6 +7,7 @@ using NorteZa.Helpers.DIBaseViewModel;
 using NorteZa.Helpers.Settings;
 using NorteZa.HomeModule.DonationCardPage.Model;
 using NorteZa.HomeModule.HomePage.Model;
+using NorteZa.HomeModule.MenuWebPage.ViewModel;
 using NorteZa.UtilityModule.Model;
 using NorteZa.Utills;
 using Rg.Plugins.Popup.Services;

@@ -742,7 +742,7 @@ namespace NorteZa.HomeModule.BrandsPage.ViewModel
             {
                 if (PromotionService.ShouldShowNexusPopup(obj))
                 {
-                    await NavigationService.NavigateToPopupAsync<NexusRegistrationNotificationViewModel>();
+                    await NavigationService.NavigateToPopupAsync<NexusRegistrationNotificationViewModel>(null);
                 }
             }
             catch (Exception ex)

@@ -9,11 +9,6 @@ namespace NorteZa.HomeModule.CampaignPage.View
 {
     public partial class CampaignPage : ContentPage
     {
-        public CampaignPage()
-        {
-            InitializeComponent();
-        }
-
         /// <summary>
         /// Builds a new tile view each time the template is realized.
         /// </summary>

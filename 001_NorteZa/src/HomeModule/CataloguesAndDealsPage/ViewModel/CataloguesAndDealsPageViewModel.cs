@@ -46,6 +46,11 @@ namespace NorteZa.HomeModule.CataloguesAndDealsPage.ViewModel
         public CataloguesAndDealsWebViewPageViewModel()
         { }
 
+        private async System.Threading.Tasks.Task TryExecute(Func<System.Threading.Tasks.Task> action)
+        {
+            try { await action(); } catch (Exception ex) { TrackError(ex); }
+        }
+
         public async override System.Threading.Tasks.Task Initialize(object navigationData)
         {
             await TryExecute(async () =>

@@ -13,23 +13,14 @@ using System.ComponentModel;
 using Syncfusion.XForms.ComboBox;
 using Lottie.Forms;
 using NorteZa.Menu.View;
-using Favorite = NorteZa.HomeModule.FavoriteModule.View.FavoritePage;
 using Newtonsoft.Json;
 using NorteZa.Order.Model;
-using Item = NorteZa.HomeModule.HomePage.Model.Category.Item;
 using Syncfusion.XForms.AutoComplete;
 
 namespace NorteZa.HomeModule.HomePage.View
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class HomaMaincategoryPage : ContentPage
     {
-        public HomaMaincategoryPage()
-        {
-            InitializeComponent();
-            CheckTouch = true;
-        }
-
         /// <summary>
         /// Each read builds a new DataTemplate, which calls CreateCategoryItemView once per
         /// category row.

@@ -6,7 +6,6 @@ using Xamarin.Forms.Xaml;
 
 namespace NorteZa.HomeModule.HomePage.View
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class HomaMaincategoryPage : ContentPage
     {
     }

@@ -5,7 +5,6 @@ using Xamarin.Forms.Xaml;
 
 namespace NorteZa.HomeModule.HomePage.View
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class HomaMaincategoryPage : ContentPage
     {
     }

@@ -11,14 +11,8 @@ using Xamarin.Forms.Xaml;
 
 namespace NorteZa.HomeModule.HomePage.View
 {
-	[XamlCompilation(XamlCompilationOptions.Compile)]
 	public partial class HomaMaincategoryPage : ContentPage
 	{
-        public HomaMaincategoryPage()
-        {
-            InitializeComponent();
-        }
-
         private DataTemplate CreateUtilityItemTemplate()
         {
             return new DataTemplate(() =>

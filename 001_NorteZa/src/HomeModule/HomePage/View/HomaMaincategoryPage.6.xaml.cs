@@ -9,7 +9,6 @@ using NorteZa.HomeModule.HomePage.ViewModel;
 
 namespace NorteZa.HomeModule.HomePage.View
 {
-	[XamlCompilation(XamlCompilationOptions.Compile)]
 	public partial class HomaMaincategoryPage : ContentPage
 	{
 	}

@@ -7,7 +7,6 @@ using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
 namespace NorteZa.HomeModule.HomePage.View {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class HomaMaincategoryPage : ContentPage {
     }
 }

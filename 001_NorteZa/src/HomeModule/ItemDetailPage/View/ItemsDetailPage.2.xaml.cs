@@ -2,7 +2,6 @@ using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using Xamarin.Forms.PancakeView;
 using Syncfusion.XForms.TabView;
-using BottomSheet.Sample.Pages;
 using Syncfusion.SfAutoComplete.XForms;
 using static NorteZa.Utills.Constants;
 using Autofac;

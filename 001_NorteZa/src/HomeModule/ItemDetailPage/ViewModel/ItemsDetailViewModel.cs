@@ -35,6 +35,7 @@ namespace NorteZa.HomeModule.ItemDetailPage.ViewModel
         private int _dealAmount;
         private bool _isPromotion;
         private string loadingImage;
+        private Color _addToCardButtonColor;
         #endregion
 
         #region Public properties

@@ -190,8 +190,8 @@ namespace NorteZa.HomeModule.ItemListPage.View
             Grid.SetRow(searchBar, 0);
             Grid.SetColumn(searchBar, 0);
             Grid.SetColumnSpan(searchBar, 2);
-            searchBar.SetValue(Effects.ApplyIOSSafeAreaAsPaddingProperty, IOSSafeArea.Top | IOSSafeArea.Bottom);
-            searchBar.SetValue(Effects.CornerRadiusProperty, 0d);
+            searchBar.SetValue(UXDivers.Grial.Effects.ApplyIOSSafeAreaAsPaddingProperty, IOSSafeArea.Top | IOSSafeArea.Bottom);
+            searchBar.SetValue(UXDivers.Grial.Effects.CornerRadiusProperty, 0d);
             searchBar.SetValue(SearchBarProperties.BorderColorProperty, Color.Transparent);
             searchBar.SetValue(SearchBarProperties.BorderWidthProperty, 0f);
             searchBar.SetValue(SearchBarProperties.FieldBackgroundColorProperty, Color.White);

@@ -15,19 +15,8 @@ using Xamarin.Forms.Xaml;
 
 namespace NorteZa.HomeModule.ItemSearchPage.View
 {
-    [DesignTimeVisible(false)]
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class ItemSearchPage : ContentPage
     {
-        public ItemSearchPage()
-        {
-            InitializeComponent();
-            currentPage = this;
-            // This lookup only succeeds because InitializeComponent registers the autocomplete
-            // under "searchBar" in the page's name scope, so it must run after that call.
-            searchBar = (SfAutoComplete)this.FindByName("searchBar");
-        }
-
         /// <summary>
         /// Static, so each newly constructed page overwrites these and they always point at the
         /// latest instance.

@@ -9,8 +9,6 @@ using Xamarin.Forms.Xaml;
 
 namespace NorteZa.HomeModule.ItemSearchPage.View
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
-    [DesignTimeVisible(false)]
     public partial class ItemSearchPage : ContentPage
     {
     }

@@ -7,7 +7,6 @@ using Xamarin.Forms.Xaml;
 
 namespace NorteZa.HomeModule.MenuWebPage.View
 {
-    [XamlFilePath("HomeModule/MenuWebPage/View/ConditionWebPage.xaml")]
     public partial class ConditionWebPage : ContentPage
     {
         protected readonly IDialogService DialogService;

@@ -7,7 +7,6 @@ using Xamarin.Forms.Xaml;
 
 namespace NorteZa.HomeModule.MenuWebPage.View
 {
-    [XamlFilePath("HomeModule/MenuWebPage/View/MenuWebPage.xaml")]
     public partial class MenuWebPage : ContentPage
     {
         protected readonly IDialogService DialogService;

@@ -3,7 +3,6 @@ using Xamarin.Forms.Xaml;
 
 namespace NorteZa.PartialViews.Templates.OnboardingTemplate
 {
-    [global::Xamarin.Forms.Xaml.XamlFilePathAttribute("PartialViews/Templates/OnboardingTemplate/OnboardingTemplateView1.xaml")]
     [global::Xamarin.Forms.Xaml.XamlCompilationAttribute(global::Xamarin.Forms.Xaml.XamlCompilationOptions.Compile)]
     public partial class OnboardingTemplateView1 : ContentView
     {

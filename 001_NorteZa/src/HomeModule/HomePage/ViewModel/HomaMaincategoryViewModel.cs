@@ -1,0 +1,282 @@
+using System;
+using System.Collections.ObjectModel;
+using System.Linq;
+using System.Threading.Tasks;
+using System.Windows.Input;
+using Acr.UserDialogs;
+using NorteZa.CategoryModule.Model;
+using NorteZa.CategoryModule.ViewModel;
+using NorteZa.Helpers.DIBaseViewModel;
+using NorteZa.HomeModule.HomePage.Model;
+using NorteZa.HomeModule.ItemSearchPage.ViewModel;
+using NorteZa.Services.NetworkServices.APIResponseModel;
+using NorteZa.Services.NetworkServices.DeserializeService;
+using NorteZa.UserModule.Notification.ViewModel;
+using NorteZa.Utills;
+using Xamarin.Forms;
+
+namespace NorteZa.HomeModule.HomePage.ViewModel
+{
+    /// <summary>
+    /// Home page: its tabs (home, orders, categories, settings, notifications), the top-level
+    /// product categories and the notification list. The navigation parameter, when given, is
+    /// the name of the tab to open (a HomeCategoryTabSwitcher member).
+    /// </summary>
+    public class HomaMaincategoryViewModel : BaseViewModel
+    {
+        protected readonly IApiResponseDeserializer ApiResponseDeserializer;
+        private HomeCategoryTabSwitcher _currentStateText = HomeCategoryTabSwitcher.Home;
+        private ObservableCollection<ReferenceDataResult> _categoryList = new ObservableCollection<ReferenceDataResult>();
+        private ObservableCollection<NotificationDataResult> _notificationList = new ObservableCollection<NotificationDataResult>();
+        private double _viewHeight = 160;
+        private double _utilityViewHeight = 160;
+
+        public HomeCategoryTabSwitcher CurrentStateText
+        {
+            get { return _currentStateText; }
+            set
+            {
+                _currentStateText = value;
+                OnPropertyChanged(nameof(CurrentStateText));
+            }
+        }
+
+        public ObservableCollection<ReferenceDataResult> CategoryList
+        {
+            get { return _categoryList; }
+            set
+            {
+                _categoryList = value;
+                OnPropertyChanged(nameof(CategoryList));
+            }
+        }
+
+        public ObservableCollection<NotificationDataResult> NotificationList
+        {
+            get { return _notificationList; }
+            set
+            {
+                _notificationList = value;
+                OnPropertyChanged(nameof(NotificationList));
+            }
+        }
+
+        public double ViewHeight
+        {
+            get { return _viewHeight; }
+            set
+            {
+                _viewHeight = value;
+                OnPropertyChanged(nameof(ViewHeight));
+            }
+        }
+
+        public double UtilityViewHeight
+        {
+            get { return _utilityViewHeight; }
+            set
+            {
+                _utilityViewHeight = value;
+                OnPropertyChanged(nameof(UtilityViewHeight));
+            }
+        }
+
+        public string DefaultCategoryImage => Helpers.Settings.Settings.defaultCategoryImage;
+        public string DefaultUtilityImage => Helpers.Settings.Settings.defaultUtilityImage;
+
+        public ICommand CategoryItemTappedCommand { get; set; }
+        public ICommand FeaturedItemTappedCommand { get; set; }
+        public ICommand DealsItemTappedCommand { get; set; }
+        public ICommand CarouselImageTapCommand { get; set; }
+        public ICommand UtilityPaymentItemTappedCommand { get; set; }
+        public ICommand OrderItemTappedCommand { get; set; }
+        public ICommand NotificationItemTappedCommand { get; set; }
+        public ICommand RemoveNotificationCommand { get; set; }
+        public ICommand NotificationCategorySelectedCommand { get; set; }
+
+        public HomaMaincategoryViewModel(IApiResponseDeserializer apiResponseDeserializer)
+        {
+            ApiResponseDeserializer = apiResponseDeserializer;
+            CategoryItemTappedCommand = new Command<ReferenceDataResult>(async (x) => await ExecuteCategoryItemTapped(x));
+            FeaturedItemTappedCommand = new Command<object>(async (x) => await ExecuteProductTapped(x));
+            DealsItemTappedCommand = new Command<object>(async (x) => await ExecuteProductTapped(x));
+            CarouselImageTapCommand = new Command<object>(async (x) => await ExecuteProductTapped(x));
+            UtilityPaymentItemTappedCommand = new Command(async () => await ExecuteUtilityPaymentItemTapped());
+            OrderItemTappedCommand = new Command(async () => await ExecuteOrderItemTapped());
+            NotificationItemTappedCommand = new Command<NotificationDataResult>(async (x) => await ExecuteNotificationItemTapped(x));
+            RemoveNotificationCommand = new Command<NotificationDataResult>((x) => ExecuteRemoveNotification(x));
+            NotificationCategorySelectedCommand = new Command<NotificationDataResult>((x) => ExecuteNotificationCategorySelected(x));
+        }
+
+        /// <summary>
+        /// navigationData is null (home tab) or a tab name such as "Orders" or "Notifications".
+        /// </summary>
+        public override async Task Initialize(object navigationData)
+        {
+            try
+            {
+                if (navigationData is string tabName && Enum.TryParse(tabName, out HomeCategoryTabSwitcher tab))
+                {
+                    CurrentStateText = tab;
+                }
+                await LoadCategoriesAsync();
+            }
+            catch (Exception ex)
+            {
+                TrackError(ex);
+            }
+        }
+
+        internal void AppearingCurrentPage(EventArgs eventArgs)
+        {
+            OnPropertyChanged(nameof(DefaultCategoryImage));
+            OnPropertyChanged(nameof(DefaultUtilityImage));
+        }
+
+        internal async void NavigateToItemSearchPage()
+        {
+            try
+            {
+                var searchParams = new SearchRequestParamModel() { freeText = string.Empty, pageNo = 0 };
+                SetOutlet(searchParams);
+                await NavigationService.NavigateToAsync<ItemSearchPageViewModel>(new SearchNavigationParams(searchParams, SearchType.Default));
+            }
+            catch (Exception ex)
+            {
+                TrackError(ex);
+            }
+        }
+
+        /// <summary>
+        /// Back on another tab returns to the home tab; back on the home tab asks before leaving.
+        /// </summary>
+        internal async Task BackClicked()
+        {
+            if (CurrentStateText != HomeCategoryTabSwitcher.Home)
+            {
+                CurrentStateText = HomeCategoryTabSwitcher.Home;
+                return;
+            }
+            if (await DialogService.ShowConfirmAsync("Do you want to exit?", "Exit", "Yes", "No"))
+            {
+                await NavigationService.PopAsync();
+            }
+        }
+
+        private async Task LoadCategoriesAsync()
+        {
+            try
+            {
+                DialogService.ShowLoading(Constants.DIALOG_SERVICE_LOADING, MaskType.Clear);
+                var request = new CategoryRequestModel()
+                {
+                    ClientId = Constants.CLIENT_ID,
+                    DeviceId = Constants.DEVICE_ID,
+                    DeviceType = Constants.DEVICE_TYPE,
+                    Date = DateTime.UtcNow,
+                    ObjectId = string.Empty,
+                    ParentId = string.Empty,
+                    Type = Constants.REF_PRODUCT_CATEGORY
+                };
+                if (Helpers.Settings.Settings.pickupFlag)
+                {
+                    request.DeliveryAddressId = string.Empty;
+                    request.StoreId = Helpers.Settings.Settings.outletIdFlag;
+                }
+                else
+                {
+                    request.DeliveryAddressId = Helpers.Settings.Settings.deliveryAddressIdFlag;
+                    request.StoreId = string.Empty;
+                }
+
+                var response = await ApiManager.GetCategoryReferenceData(request);
+                if (response.IsSuccessStatusCode)
+                {
+                    var categoryResponse = await ApiResponseDeserializer.GetResponseDeserialized<CategoryResponseModel>(response);
+                    if (categoryResponse.IsSuccess && categoryResponse.Result?.ReferenceDataResponse != null)
+                    {
+                        CategoryList = new ObservableCollection<ReferenceDataResult>(categoryResponse.Result.ReferenceDataResponse);
+                    }
+                }
+            }
+            catch (Exception ex)
+            {
+                TrackError(ex);
+            }
+            finally
+            {
+                DialogService.HideLoading();
+            }
+        }
+
+        private async Task ExecuteCategoryItemTapped(ReferenceDataResult category)
+        {
+            if (category == null)
+            {
+                return;
+            }
+            await NavigationService.NavigateToAsync<SubCategoryViewModel>(new SubCategoryNavigation() { SubCategory = category });
+        }
+
+        /// <summary>
+        /// A tapped product, deal or banner opens the item search for its name.
+        /// </summary>
+        private async Task ExecuteProductTapped(object item)
+        {
+            string name = item?.GetType().GetProperty("name")?.GetValue(item) as string;
+            var searchParams = new SearchRequestParamModel() { freeText = name, pageNo = 0 };
+            SetOutlet(searchParams);
+            await NavigationService.NavigateToAsync<ItemSearchPageViewModel>(new SearchNavigationParams(searchParams, SearchType.Default));
+        }
+
+        private async Task ExecuteUtilityPaymentItemTapped()
+        {
+            await NavigationService.NavigateToAsync<UtilityModule.ViewModel.UtilityPaymentsViewModel>();
+        }
+
+        private async Task ExecuteOrderItemTapped()
+        {
+            await NavigationService.NavigateToAsync<Order.ViewModel.OrderListViewModel>();
+        }
+
+        private async Task ExecuteNotificationItemTapped(NotificationDataResult notification)
+        {
+            if (notification == null)
+            {
+                return;
+            }
+            notification.IsSelected = true;
+            await NavigationService.NavigateToAsync<NotificationDetailPageViewModel>(notification);
+        }
+
+        private void ExecuteRemoveNotification(NotificationDataResult notification)
+        {
+            if (notification != null)
+            {
+                NotificationList.Remove(notification);
+            }
+        }
+
+        private void ExecuteNotificationCategorySelected(NotificationDataResult notification)
+        {
+            foreach (var item in NotificationList.ToList())
+            {
+                item.IsSelected = item == notification;
+            }
+        }
+
+        private static void SetOutlet(SearchRequestParamModel searchParams)
+        {
+            if (Helpers.Settings.Settings.pickupFlag)
+            {
+                searchParams.deliveryAddressId = string.Empty;
+                searchParams.storeId = Helpers.Settings.Settings.outletIdFlag;
+            }
+            else
+            {
+                searchParams.deliveryAddressId = Helpers.Settings.Settings.deliveryAddressIdFlag;
+                searchParams.storeId = string.Empty;
+            }
+        }
+    }
+}
