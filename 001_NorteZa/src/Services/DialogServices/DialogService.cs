@@ -1,4 +1,5 @@
 using Acr.UserDialogs;
+using NorteZa.Utills;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -12,11 +13,6 @@ namespace NorteZa.Services.DialogServices
     /// </summary>
     public class DialogService : IDialogService
     {
-        /// <summary>
-        /// Title shown by the parameterless ShowLoading.
-        /// </summary>
-        public const string DefaultLoadingTitle = "Loading...";
-
         static IUserDialogs Dialogs => UserDialogs.Instance;
 
         public Task ShowAlertAsync(string message, string title, string buttonLabel)
@@ -39,9 +35,12 @@ namespace NorteZa.Services.DialogServices
             Dialogs.ShowLoading(message, maskType);
         }
 
+        /// <summary>
+        /// The app's usual loading mask and text.
+        /// </summary>
         public void ShowLoading()
         {
-            Dialogs.ShowLoading(DefaultLoadingTitle, MaskType.Black);
+            Dialogs.ShowLoading(Constants.DIALOG_SERVICE_LOADING, Constants.DEFAULT_MASK_TYPE);
         }
 
         public void HideLoading()
