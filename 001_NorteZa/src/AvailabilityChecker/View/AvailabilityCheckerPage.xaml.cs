@@ -27,8 +27,8 @@ namespace NorteZa.AvailabilityChecker.View
             currentPage = Navigation.NavigationStack[Navigation.NavigationStack.Count - 1] as AvailabilityCheckerPage;
             // Both casts assume the binding contexts were set before the page appears; otherwise a
             // null or wrong type throws here.
-            AppState = (AvailabilityCheckerState)BindingContext;
-            Groupstate = (GroupedReplacementState)GroupedView.BindingContext;
+            AppState = BindingContext as AvailabilityCheckerState ?? new AvailabilityCheckerState();
+            Groupstate = GroupedView.BindingContext as GroupedReplacementState ?? new GroupedReplacementState();
 
             AppState.InitOntime();
 
@@ -50,6 +50,31 @@ namespace NorteZa.AvailabilityChecker.View
             AppState.IfExpand = false;
             Groupstate.IsExpanded = false;
             AppState.PageTitle = "Item Status Check";
+        }
+
+        /// <summary>
+        /// A tapped product row shows that product's substitutes, through the view model's
+        /// ICommandProductSelected with the row's item.
+        /// </summary>
+        void CheckAvailabilityListViewTemplateSelector_DefaultTemplate_Tapped(object sender, System.EventArgs e)
+        {
+            var item = (sender as BindableObject)?.BindingContext;
+            var command = (BindingContext as AvailabilityCheckerViewModel)?.ICommandProductSelected;
+            if (command?.CanExecute(item) == true)
+            {
+                command.Execute(item);
+            }
+        }
+
+        /// <summary>
+        /// A tapped substitute row opens or closes the substitutes group.
+        /// </summary>
+        void CheckAvailabilityListViewSubstituteTemplateSelector_DefaultTemplate_Tapped(object sender, System.EventArgs e)
+        {
+            if (Groupstate != null)
+            {
+                Groupstate.IsExpanded = !Groupstate.IsExpanded;
+            }
         }
     }
 }

@@ -35,6 +35,8 @@ namespace NorteZa.Menu.ViewModel
         private ObservableCollection<ReferenceDataResult> _feedbackCategory;
         private ReferenceDataResult _selectedFeedbokCategory;
         private string _addressEntryValues;
+        private Color _commentsColor;
+        private Color _compaintsColor;
 
         public Color CommentsColor
         {

@@ -23,6 +23,8 @@ using NorteZa.Services.Common;
 using NorteZa.Services.RepositoryServices.ViewModelRepositoryService;
 using NorteZa.Utills.DependencyInjection;
 using NorteZa.HomeModule.MenuWebPage.Model;
+using NorteZa.HomeModule.MenuWebPage.ViewModel;
+using NorteZa.UserModule.Profile.ViewModel;
 
 namespace NorteZa.Menu.ViewModel
 {

@@ -4,14 +4,8 @@ using Xamarin.Forms.Xaml;
 namespace NorteZa.UtilityModule.View
 {
 
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class MyTemplatesEditPage : ContentPage
     {
-        public MyTemplatesEditPage()
-        {
-            InitializeComponent();
-        }
-
         /// <summary>
         /// Builds the row template for each saved entry: a 70x70 icon in a 60-wide left column,
         /// three stacked text lines on the right, and a 1-unit divider underneath. Nothing on this

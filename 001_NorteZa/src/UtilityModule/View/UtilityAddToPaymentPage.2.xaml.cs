@@ -7,6 +7,8 @@ namespace NorteZa.UtilityModule.View
 {
     public partial class UtilityAddToPaymentPage : ContentPage
     {
+        private UtilityAddToPaymentPage currentPage;
+
         /// <summary>
         /// Builds the page in code; bindings resolve against the page's BindingContext.
         /// </summary>

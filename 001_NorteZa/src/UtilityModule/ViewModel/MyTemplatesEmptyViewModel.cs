@@ -27,6 +27,8 @@ namespace NorteZa.UtilityModule.ViewModel
         #region Public_Properties
         public string PageTitle { get; set; }
 
+        private Color _pageBackgroundColor = Color.FromHex("#60ba46");
+
         public Color PageBackgroundColor
         {
             get

@@ -158,6 +158,8 @@ namespace NorteZa.UtilityModule.ViewModel
 
         public string PageTitle { get; set; }
 
+        private Xamarin.Forms.Color _pageBackgroundColor = Xamarin.Forms.Color.FromHex("#60ba46");
+
         public Xamarin.Forms.Color PageBackgroundColor
         {
             get

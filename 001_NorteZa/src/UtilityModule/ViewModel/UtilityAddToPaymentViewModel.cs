@@ -33,6 +33,7 @@ namespace NorteZa.UtilityModule.ViewModel
         private readonly IViewModelRepositoryService<MyPaymentsRepositoryService> MyPaymentsRepository;
 
         private double viewHeight;
+        private Color _pageBackgroundColor;
         private string _utilityTitle;
         private string _streetName = "";
         private string _city = "";
@@ -460,7 +461,7 @@ namespace NorteZa.UtilityModule.ViewModel
 
                                 if (exists?.Count > 0)
                                 {
-                                    var alert = await DialogService.ShowAlertAsync(
+                                    await DialogService.ShowAlertAsync(
                                     $"A payment for the selected account number is already added to My Payments.",
                                      "Message",
                                       Constants.DEFAULT_ALERT_OKBUTTON);
@@ -507,7 +508,7 @@ namespace NorteZa.UtilityModule.ViewModel
                                             }
                                             else
                                             {
-                                                var alert = await DialogService.ShowAlertAsync(
+                                                await DialogService.ShowAlertAsync(
                                                   Constants.DEFAULT_UTILITY_ERROR,
                                                    "Message",
                                                     "OK");
@@ -761,7 +762,7 @@ namespace NorteZa.UtilityModule.ViewModel
             try
             {
                 // Each exit path below, including the catch, hides this loading dialog again.
-                DialogService.ShowLoading(Constants.DIALOG_SERVICE_LOADING);
+                DialogService.ShowLoading(Constants.DIALOG_SERVICE_LOADING, Constants.DEFAULT_MASK_TYPE);
 
                 // templateId 0 marks a new template. The nickname is the account number plus "
                 // Template", for example "123456 Template".
@@ -810,14 +811,14 @@ namespace NorteZa.UtilityModule.ViewModel
                         // default message is used instead.
                         if (result.error != null && result.error.Count > 0)
                         {
-                            var alert = await DialogService.ShowAlertAsync(
+                            await DialogService.ShowAlertAsync(
                               result.error[0].description,
                                "Message",
                                 "OK");
                         }
                         else
                         {
-                            var alert = await DialogService.ShowAlertAsync(
+                            await DialogService.ShowAlertAsync(
                             Constants.DEFAULT_SAVE_TEMPLATE_ERROR,
                              "Message",
                               "OK");
@@ -828,7 +829,7 @@ namespace NorteZa.UtilityModule.ViewModel
                 {
                     DialogService.HideLoading();
 
-                    var alert = await DialogService.ShowAlertAsync(
+                    await DialogService.ShowAlertAsync(
                     Constants.DEFAULT_SAVE_TEMPLATE_ERROR,
                      "Message",
                       "OK");
@@ -852,7 +853,7 @@ namespace NorteZa.UtilityModule.ViewModel
         {
             try
             {
-                DialogService.ShowLoading(Constants.DIALOG_SERVICE_LOADING);
+                DialogService.ShowLoading(Constants.DIALOG_SERVICE_LOADING, Constants.DEFAULT_MASK_TYPE);
 
                 var validateAccountRequest = new ValidateAccountRequestModel();
                 validateAccountRequest.accountNumber = acctNumber;
@@ -883,14 +884,14 @@ namespace NorteZa.UtilityModule.ViewModel
 
                         if (validateAccountResponse.result != null)
                         {
-                            var alert = await DialogService.ShowAlertAsync(
+                            await DialogService.ShowAlertAsync(
                               validateAccountResponse.result.messgae,
                                "Message",
                                 "OK");
                         }
                         else
                         {
-                            var alert = await DialogService.ShowAlertAsync(
+                            await DialogService.ShowAlertAsync(
                               Constants.ADDPAYMENT_VALIDATION_MESSAGE,
                                "Message",
                                 "OK");
@@ -903,7 +904,7 @@ namespace NorteZa.UtilityModule.ViewModel
                 {
                     // Here the alert is awaited before the loading dialog is hidden, so the dialog
                     // stays up until the alert is dismissed.
-                    var alert = await DialogService.ShowAlertAsync(
+                    await DialogService.ShowAlertAsync(
                               Constants.DEFAULT_VALIDATE_UTILITY_ADD_ERROR,
                                "Message",
                                 "OK");

@@ -48,7 +48,7 @@ namespace NorteZa.PartialViews.Popups.DateRangePopups
             TextEntryTo.Text = string.IsNullOrEmpty(Format) ? e.NewDate.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture) : e.NewDate.ToString(Format);
 
 
-            ((DateRangePopupPageViewModel)BindingContext).DateSelected.Invoke(e.NewDate, "TO");
+            ((DateRangePopupPageViewModel)BindingContext).DateSelected(e.NewDate, "TO");
         }
 
         void Date_DateSelected_2(object sender, DateChangedEventArgs e)
@@ -59,7 +59,7 @@ namespace NorteZa.PartialViews.Popups.DateRangePopups
             DateTo.MinimumDate = e.NewDate;
             TextEntry.Text = string.IsNullOrEmpty(Format) ? e.NewDate.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture) : e.NewDate.ToString(Format);
 
-            ((DateRangePopupPageViewModel)BindingContext).DateSelected.Invoke(e.NewDate, "FROM");
+            ((DateRangePopupPageViewModel)BindingContext).DateSelected(e.NewDate, "FROM");
         }
 
       

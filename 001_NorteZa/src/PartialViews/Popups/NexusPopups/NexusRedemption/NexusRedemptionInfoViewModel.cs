@@ -6,6 +6,7 @@ using NorteZa.Helpers.DIBaseViewModel;
 using NorteZa.Helpers.Settings;
 using NorteZa.HomeModule.DonationCardPage.Model;
 using NorteZa.HomeModule.MenuWebPage.Model;
+using NorteZa.HomeModule.MenuWebPage.ViewModel;
 
 namespace NorteZa.PartialViews.Popups.NexusPopups.NexusRedemption
 {
@@ -43,14 +44,14 @@ namespace NorteZa.PartialViews.Popups.NexusPopups.NexusRedemption
         /// </summary>
         private async void PerformNoCommand(object obj)
         {
-            _ = await PopupNavigation.Instance.PopAsync(true);
+            await PopupNavigation.Instance.PopAsync(true);
         }
 
         private async void PerformYesCommand(object obj)
         {
             // The popup is closed before the callback runs, so any navigation the callback starts
             // happens with the popup already dismissed.
-            _ = await PopupNavigation.Instance.PopAsync(true);
+            await PopupNavigation.Instance.PopAsync(true);
             // Runs only on confirmation. A null callback just closes the popup.
             SuccessCallback?.Invoke();
 
@@ -62,7 +63,7 @@ namespace NorteZa.PartialViews.Popups.NexusPopups.NexusRedemption
             TandCNavData tandCondition = new TandCNavData();
             tandCondition.url = Settings.TermsAndConditionsWebViewUrl + "/nexus";
             // The popup is dismissed before the terms page is pushed.
-            _ = await PopupNavigation.Instance.PopAsync(true);
+            await PopupNavigation.Instance.PopAsync(true);
 
             await NavigationService.NavigateToAsync<ConditionWebPageViewModel>(tandCondition);
         }
@@ -72,7 +73,7 @@ namespace NorteZa.PartialViews.Popups.NexusPopups.NexusRedemption
         {
             // Here the page is pushed first and the popup is popped afterwards.
             await NavigationService.NavigateToAsync<MenuWebPageViewModel>(WebviewType.PrivacyPolicyWebViewUrl);
-            _ = await PopupNavigation.Instance.PopAsync(true);
+            await PopupNavigation.Instance.PopAsync(true);
         }
     }
 }
