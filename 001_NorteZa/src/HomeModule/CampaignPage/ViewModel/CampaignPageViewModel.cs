@@ -211,16 +211,23 @@ namespace NorteZa.HomeModule.CampaignPage.ViewModel
             });
         }
 
-        /// <summary>
-        /// Opens the product's detail page, with the product in the item model that page reads.
-        /// </summary>
         private async Task ExecuteProductTapped(ProductModel product)
         {
             if (product == null)
             {
                 return;
             }
-            var item = new ItemsCategoryHomeModel()
+            await NavigationService.NavigateToAsync<ItemsDetailViewModel>(ToItemsCategoryHomeModel(product));
+        }
+
+        /// <summary>
+        /// The item model the item detail page reads, made from a showcase product (prices as
+        /// display text with the currency, weight as quantity and unit, or the display text for
+        /// items sold by count).
+        /// </summary>
+        public static ItemsCategoryHomeModel ToItemsCategoryHomeModel(ProductModel product)
+        {
+            return new ItemsCategoryHomeModel()
             {
                 ItemId = product.id,
                 ItemName = product.name,
@@ -254,7 +261,6 @@ namespace NorteZa.HomeModule.CampaignPage.ViewModel
                 IsPromotionApplicable = product.isPromotionApplicable,
                 IsItemAvailable = product.availableStock > 0
             };
-            await NavigationService.NavigateToAsync<ItemsDetailViewModel>(item);
         }
     }
 }

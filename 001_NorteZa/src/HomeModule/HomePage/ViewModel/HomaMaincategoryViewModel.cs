@@ -7,7 +7,10 @@ using Acr.UserDialogs;
 using NorteZa.CategoryModule.Model;
 using NorteZa.CategoryModule.ViewModel;
 using NorteZa.Helpers.DIBaseViewModel;
+using NorteZa.HomeModule.CampaignPage.Model;
+using NorteZa.HomeModule.CampaignPage.ViewModel;
 using NorteZa.HomeModule.HomePage.Model;
+using NorteZa.HomeModule.ItemDetailPage.ViewModel;
 using NorteZa.HomeModule.ItemSearchPage.ViewModel;
 using NorteZa.Services.NetworkServices.APIResponseModel;
 using NorteZa.Services.NetworkServices.DeserializeService;
@@ -18,9 +21,11 @@ using Xamarin.Forms;
 namespace NorteZa.HomeModule.HomePage.ViewModel
 {
     /// <summary>
-    /// Home page: its tabs (home, orders, categories, settings, notifications), the top-level
-    /// product categories and the notification list. The navigation parameter, when given, is
-    /// the name of the tab to open (a HomeCategoryTabSwitcher member).
+    /// Home page: its tabs (home, orders, categories, settings, notifications), and what the home
+    /// page call returns for the current store or delivery address (top-level categories,
+    /// products on promotion, best sellers, campaign banners), and the notification list. The
+    /// navigation parameter, when given, is the name of the tab to open (a
+    /// HomeCategoryTabSwitcher member).
     /// </summary>
     public class HomaMaincategoryViewModel : BaseViewModel
     {
@@ -28,6 +33,9 @@ namespace NorteZa.HomeModule.HomePage.ViewModel
         private HomeCategoryTabSwitcher _currentStateText = HomeCategoryTabSwitcher.Home;
         private ObservableCollection<ReferenceDataResult> _categoryList = new ObservableCollection<ReferenceDataResult>();
         private ObservableCollection<NotificationDataResult> _notificationList = new ObservableCollection<NotificationDataResult>();
+        private ObservableCollection<ProductModel> _featuredItems = new ObservableCollection<ProductModel>();
+        private ObservableCollection<ProductModel> _bestSellers = new ObservableCollection<ProductModel>();
+        private ObservableCollection<CampaignBannerList> _banners = new ObservableCollection<CampaignBannerList>();
         private double _viewHeight = 160;
         private double _utilityViewHeight = 160;
 
@@ -48,6 +56,36 @@ namespace NorteZa.HomeModule.HomePage.ViewModel
             {
                 _categoryList = value;
                 OnPropertyChanged(nameof(CategoryList));
+            }
+        }
+
+        public ObservableCollection<ProductModel> FeaturedItems
+        {
+            get { return _featuredItems; }
+            set
+            {
+                _featuredItems = value;
+                OnPropertyChanged(nameof(FeaturedItems));
+            }
+        }
+
+        public ObservableCollection<ProductModel> BestSellers
+        {
+            get { return _bestSellers; }
+            set
+            {
+                _bestSellers = value;
+                OnPropertyChanged(nameof(BestSellers));
+            }
+        }
+
+        public ObservableCollection<CampaignBannerList> Banners
+        {
+            get { return _banners; }
+            set
+            {
+                _banners = value;
+                OnPropertyChanged(nameof(Banners));
             }
         }
 
@@ -100,7 +138,7 @@ namespace NorteZa.HomeModule.HomePage.ViewModel
             CategoryItemTappedCommand = new Command<ReferenceDataResult>(async (x) => await ExecuteCategoryItemTapped(x));
             FeaturedItemTappedCommand = new Command<object>(async (x) => await ExecuteProductTapped(x));
             DealsItemTappedCommand = new Command<object>(async (x) => await ExecuteProductTapped(x));
-            CarouselImageTapCommand = new Command<object>(async (x) => await ExecuteProductTapped(x));
+            CarouselImageTapCommand = new Command<CampaignBannerList>(async (x) => await ExecuteCarouselImageTapped(x));
             UtilityPaymentItemTappedCommand = new Command(async () => await ExecuteUtilityPaymentItemTapped());
             OrderItemTappedCommand = new Command(async () => await ExecuteOrderItemTapped());
             NotificationItemTappedCommand = new Command<NotificationDataResult>(async (x) => await ExecuteNotificationItemTapped(x));
@@ -119,7 +157,7 @@ namespace NorteZa.HomeModule.HomePage.ViewModel
                 {
                     CurrentStateText = tab;
                 }
-                await LoadCategoriesAsync();
+                await LoadHomePageAsync();
             }
             catch (Exception ex)
             {
@@ -163,39 +201,41 @@ namespace NorteZa.HomeModule.HomePage.ViewModel
             }
         }
 
-        private async Task LoadCategoriesAsync()
+        private async Task LoadHomePageAsync()
         {
             try
             {
                 DialogService.ShowLoading(Constants.DIALOG_SERVICE_LOADING, MaskType.Clear);
-                var request = new CategoryRequestModel()
+                var request = new HomaMaincategoryRequestModel()
                 {
-                    ClientId = Constants.CLIENT_ID,
-                    DeviceId = Constants.DEVICE_ID,
-                    DeviceType = Constants.DEVICE_TYPE,
-                    Date = DateTime.UtcNow,
-                    ObjectId = string.Empty,
-                    ParentId = string.Empty,
-                    Type = Constants.REF_PRODUCT_CATEGORY
+                    isAgeVerified = Helpers.Settings.Settings.ageVarificationFlag
                 };
                 if (Helpers.Settings.Settings.pickupFlag)
                 {
-                    request.DeliveryAddressId = string.Empty;
-                    request.StoreId = Helpers.Settings.Settings.outletIdFlag;
+                    request.deliveryAddressId = string.Empty;
+                    request.storeId = Helpers.Settings.Settings.outletIdFlag;
                 }
                 else
                 {
-                    request.DeliveryAddressId = Helpers.Settings.Settings.deliveryAddressIdFlag;
-                    request.StoreId = string.Empty;
+                    request.deliveryAddressId = Helpers.Settings.Settings.deliveryAddressIdFlag;
+                    request.storeId = string.Empty;
                 }
 
-                var response = await ApiManager.GetCategoryReferenceData(request);
+                var response = await ApiManager.HomeCategories(request);
                 if (response.IsSuccessStatusCode)
                 {
-                    var categoryResponse = await ApiResponseDeserializer.GetResponseDeserialized<CategoryResponseModel>(response);
-                    if (categoryResponse.IsSuccess && categoryResponse.Result?.ReferenceDataResponse != null)
+                    var homePage = await ApiResponseDeserializer.GetResponseDeserialized<HomaMaincategoryResponseModel>(response);
+                    if (homePage.isSuccess && homePage.result != null)
                     {
-                        CategoryList = new ObservableCollection<ReferenceDataResult>(categoryResponse.Result.ReferenceDataResponse);
+                        CategoryList = new ObservableCollection<ReferenceDataResult>(homePage.result.mainCategories ?? new System.Collections.Generic.List<ReferenceDataResult>());
+                        FeaturedItems = new ObservableCollection<ProductModel>(homePage.result.featuredItems ?? new System.Collections.Generic.List<ProductModel>());
+                        BestSellers = new ObservableCollection<ProductModel>(homePage.result.bestSellers ?? new System.Collections.Generic.List<ProductModel>());
+                        Banners = new ObservableCollection<CampaignBannerList>(homePage.result.banners ?? new System.Collections.Generic.List<CampaignBannerList>());
+                    }
+                    else if (homePage.error != null)
+                    {
+                        DialogService.HideLoading();
+                        await DialogService.ShowAlertAsync(homePage.error.Message, "Message", "OK");
                     }
                 }
             }
@@ -219,14 +259,32 @@ namespace NorteZa.HomeModule.HomePage.ViewModel
         }
 
         /// <summary>
-        /// A tapped product, deal or banner opens the item search for its name.
+        /// A tapped featured product or deal opens its detail page; anything else opens the item
+        /// search for its name.
         /// </summary>
         private async Task ExecuteProductTapped(object item)
         {
+            if (item is ProductModel product)
+            {
+                await NavigationService.NavigateToAsync<ItemsDetailViewModel>(CampaignPageViewModel.ToItemsCategoryHomeModel(product));
+                return;
+            }
             string name = item?.GetType().GetProperty("name")?.GetValue(item) as string;
             var searchParams = new SearchRequestParamModel() { freeText = name, pageNo = 0 };
             SetOutlet(searchParams);
             await NavigationService.NavigateToAsync<ItemSearchPageViewModel>(new SearchNavigationParams(searchParams, SearchType.Default));
+        }
+
+        /// <summary>
+        /// A banner opens its campaign's page.
+        /// </summary>
+        private async Task ExecuteCarouselImageTapped(CampaignBannerList banner)
+        {
+            if (banner == null || string.IsNullOrEmpty(banner.campaignID))
+            {
+                return;
+            }
+            await NavigationService.NavigateToAsync<CampaignPageViewModel>(new CustomPageNavigation() { type = banner.campaignID });
         }
 
         private async Task ExecuteUtilityPaymentItemTapped()
