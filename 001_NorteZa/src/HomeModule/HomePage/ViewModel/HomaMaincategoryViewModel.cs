@@ -46,6 +46,32 @@ namespace NorteZa.HomeModule.HomePage.ViewModel
             {
                 _currentStateText = value;
                 OnPropertyChanged(nameof(CurrentStateText));
+                OnPropertyChanged(nameof(SelectedTabIndex));
+                OnPropertyChanged(nameof(IsHomeTab));
+                OnPropertyChanged(nameof(IsNotificationsTab));
+            }
+        }
+
+        public bool IsHomeTab => _currentStateText == HomeCategoryTabSwitcher.Home;
+
+        public bool IsNotificationsTab => _currentStateText == HomeCategoryTabSwitcher.Notifications;
+
+        /// <summary>
+        /// The tab view's selected index; the tabs are in HomeCategoryTabSwitcher order.
+        /// </summary>
+        public int SelectedTabIndex
+        {
+            get { return (int)_currentStateText; }
+            set
+            {
+                if (Enum.IsDefined(typeof(HomeCategoryTabSwitcher), value) && value != (int)_currentStateText)
+                {
+                    CurrentStateText = (HomeCategoryTabSwitcher)value;
+                    if (CurrentStateText == HomeCategoryTabSwitcher.Notifications)
+                    {
+                        Device.BeginInvokeOnMainThread(async () => await LoadNotificationsAsync());
+                    }
+                }
             }
         }
 
@@ -158,6 +184,10 @@ namespace NorteZa.HomeModule.HomePage.ViewModel
                     CurrentStateText = tab;
                 }
                 await LoadHomePageAsync();
+                if (CurrentStateText == HomeCategoryTabSwitcher.Notifications)
+                {
+                    await LoadNotificationsAsync();
+                }
             }
             catch (Exception ex)
             {
@@ -246,6 +276,29 @@ namespace NorteZa.HomeModule.HomePage.ViewModel
             finally
             {
                 DialogService.HideLoading();
+            }
+        }
+
+        /// <summary>
+        /// Fills the notifications tab; unread notifications (IsSelected false) show a red dot.
+        /// </summary>
+        public async Task LoadNotificationsAsync()
+        {
+            try
+            {
+                var response = await ApiManager.GetNotification(new NotificationRequestModel());
+                if (response.IsSuccessStatusCode)
+                {
+                    var notifications = await ApiResponseDeserializer.GetResponseDeserialized<NotificationResponseModel>(response);
+                    if (notifications.IsSuccess && notifications.Result != null)
+                    {
+                        NotificationList = new ObservableCollection<NotificationDataResult>(notifications.Result);
+                    }
+                }
+            }
+            catch (Exception ex)
+            {
+                TrackError(ex);
             }
         }
 
