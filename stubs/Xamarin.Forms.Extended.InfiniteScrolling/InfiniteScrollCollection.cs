@@ -52,18 +52,24 @@ namespace Xamarin.Forms.Extended
             IsLoadingMore = true;
             try
             {
-                IEnumerable<T> items = await OnLoadMore();
-                if (items != null)
-                {
-                    foreach (T item in items)
-                    {
-                        Add(item);
-                    }
-                }
+                AddRange(await OnLoadMore());
             }
             finally
             {
                 IsLoadingMore = false;
+            }
+        }
+
+        /// <summary>Appends the items in order.</summary>
+        public void AddRange(IEnumerable<T> items)
+        {
+            if (items == null)
+            {
+                return;
+            }
+            foreach (T item in items)
+            {
+                Add(item);
             }
         }
     }
