@@ -78,7 +78,7 @@ namespace NorteZa.CartModule.CheckOutPage.ViewModel
                         OrderOrTransactionNoLabel = "Order No. ";
                         await paymentConfirmationAsync();
                     }
-                    else if (NavData.CurrentCheckoutType == CheckoutType.UtilityBillCheckout)
+                    else if (NavData.CurrentCheckoutType == CheckoutType.Utility)
                     {
                         OrderOrTransactionNoLabel = "Transaction No. ";
                         // NavigateToOrdersPage matches on this exact string to go to transactions

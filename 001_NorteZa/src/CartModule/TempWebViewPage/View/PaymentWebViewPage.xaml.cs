@@ -43,7 +43,7 @@ namespace NorteZa.CartModule.TempWebViewPage.View
         {
             progress.IsVisible = false;
             await Task.Delay(5000);
-            await NavigationService.NavigateToAsync<AfterCheckoutThankYouPageViewModel>(PaymentType.Card);
+            await NavigationService.NavigateToAsync<AfterCheckoutThankYouPageViewModel>(PublicEnums.PaymentType.Card);
         }
     }
 }
