@@ -202,7 +202,7 @@ namespace NorteZa.LMDModule.ViewModel
             try
             {
                 DialogService.ShowLoading(Constants.DIALOG_SERVICE_LOADING);
-                var location = await LocationHelper.GetCurrentLocation();
+                var location = await LocationService.GetCurrentLocation();
                 if (location != null)
                 {
                     LocationCode cordinate = new LocationCode { latitude = location.Latitude, longitude = location.Longitude };

@@ -4,7 +4,6 @@ using Xamarin.Forms.Xaml;
 
 namespace NorteZa.ShopingCart.View
 {
-	[XamlFilePath("ShopingCart/View/ShoppingCartPage.xaml")]
 	public partial class ShoppingCartPage : ContentPage
 	{
 		[GeneratedCode("Xamarin.Forms.Build.Tasks.XamlG", "2.0.0.0")]

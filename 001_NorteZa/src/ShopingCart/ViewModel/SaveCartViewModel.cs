@@ -213,7 +213,7 @@ namespace NorteZa.ShopingCart.ViewModel
                         // The popup calls AgeVerificationDetailsAsync with the user's answer,
                         // which continues the flow; this method returns as soon as the popup is
                         // pushed.
-                        await PopupNavigation.Instance.PushAsync(new LiquorAgeVerification(AgeVerificationDetailsAsync), true);
+                        await PopupNavigation.Instance.PushAsync(new LiquorAgeVerification(AgeVerificationDetailsAsync, null), true);
                     }
                     else 
                     {
