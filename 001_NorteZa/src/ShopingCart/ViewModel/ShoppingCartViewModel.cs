@@ -11,6 +11,7 @@ using NorteZa.CartModule.ContactlessDelivery.ViewModel;
 using NorteZa.Helpers.Common;
 using NorteZa.Helpers.DIBaseViewModel;
 using NorteZa.Helpers.Settings;
+using NorteZa.PartialViews.Popups.PremiumCustomerPopups;
 using NorteZa.PartialViews.Popups.SaveCartPopups;
 using NorteZa.Services.DBServices.DataBaseTables;
 using NorteZa.Services.NetworkServices.DeserializeService;
@@ -379,6 +380,29 @@ namespace NorteZa.ShopingCart.ViewModel
             }
         }
 
+        /// <summary>
+        /// Delivery goes on to the contactless delivery options, pickup to click and collect.
+        /// </summary>
+        private async Task ContinueCheckout(CartAmountSummaryModel amounts)
+        {
+            try
+            {
+                var navData = new SelectCardPaymentModel(PaymentCategory.Cart) { CartData = amounts };
+                if (Settings.deliveryOptionFlag == "Pickup")
+                {
+                    await NavigationService.NavigateToAsync<CheckoutClickNCollectViewModel>(navData);
+                }
+                else
+                {
+                    await NavigationService.NavigateToAsync<ContactlessDeliveryOptionViewModel>(navData);
+                }
+            }
+            catch (Exception ex)
+            {
+                TrackError(ex);
+            }
+        }
+
         private async Task ExecuteCheckout()
         {
             if (wasPressed || IsShoppingCartEmpty)
@@ -430,15 +454,18 @@ namespace NorteZa.ShopingCart.ViewModel
                     Total = Total,
                     CartValidationCallback = OnCheckoutItemErrors
                 };
-                var navData = new SelectCardPaymentModel(PaymentCategory.Cart) { CartData = amounts };
-                if (pickup)
+                if (Settings.IsPremiumCustomer)
                 {
-                    await NavigationService.NavigateToAsync<CheckoutClickNCollectViewModel>(navData);
+                    // Premium customers may ask for items that are not in the catalogue; the
+                    // popup hands the text back and the checkout goes on from there.
+                    await PopupNavigation.Instance.PushAsync(new PremiumCustomerAdditionalItems((items, isNexus) =>
+                    {
+                        amounts.PremiumAdditionalItems = items;
+                        Device.BeginInvokeOnMainThread(async () => await ContinueCheckout(amounts));
+                    }, false));
+                    return;
                 }
-                else
-                {
-                    await NavigationService.NavigateToAsync<ContactlessDeliveryOptionViewModel>(navData);
-                }
+                await ContinueCheckout(amounts);
             }
             catch (Exception ex)
             {
