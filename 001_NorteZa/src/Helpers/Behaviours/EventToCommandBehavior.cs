@@ -1,3 +1,6 @@
+// Missing app class (NorteZa.Helpers.Behaviours.EventToCommandBehavior), written from its XAML
+// users (StorePickupPage, DateTimeSelectionPage, ContactlessDeliveryOptionPage, PriceFilterPage,
+// AvailabilityCheckerAddNewStoreView): runs Command when the attached view raises EventName.
 using System;
 using System.Reflection;
 using System.Windows.Input;
@@ -5,11 +8,6 @@ using Xamarin.Forms;
 
 namespace NorteZa.Helpers.Behaviours
 {
-    /// <summary>
-    /// Runs Command when the attached view raises the event named EventName (e.g. an SfComboBox's
-    /// SelectionChanged); the command receives the event's arguments. The behaviour takes the
-    /// view's binding context, so Command can bind to the page's view model.
-    /// </summary>
     public class EventToCommandBehavior : Behavior<View>
     {
         public static readonly BindableProperty EventNameProperty =
@@ -18,8 +16,11 @@ namespace NorteZa.Helpers.Behaviours
         public static readonly BindableProperty CommandProperty =
             BindableProperty.Create(nameof(Command), typeof(ICommand), typeof(EventToCommandBehavior), null);
 
+        public static readonly BindableProperty CommandParameterProperty =
+            BindableProperty.Create(nameof(CommandParameter), typeof(object), typeof(EventToCommandBehavior), null);
+
         private View associatedObject;
-        private Delegate eventHandler;
+        private Delegate handler;
         private EventInfo eventInfo;
 
         public string EventName
@@ -34,43 +35,52 @@ namespace NorteZa.Helpers.Behaviours
             set { SetValue(CommandProperty, value); }
         }
 
+        public object CommandParameter
+        {
+            get { return GetValue(CommandParameterProperty); }
+            set { SetValue(CommandParameterProperty, value); }
+        }
+
         protected override void OnAttachedTo(View bindable)
         {
             base.OnAttachedTo(bindable);
             associatedObject = bindable;
+            // The behaviour shares the view's binding context, so its Command binding resolves
+            // against the page's view model.
             BindingContext = bindable.BindingContext;
-            bindable.BindingContextChanged += OnViewBindingContextChanged;
-
+            bindable.BindingContextChanged += OnBindingContextChanged;
             eventInfo = string.IsNullOrEmpty(EventName) ? null : bindable.GetType().GetRuntimeEvent(EventName);
-            if (eventInfo != null)
+            if (eventInfo == null)
             {
-                MethodInfo method = typeof(EventToCommandBehavior).GetTypeInfo().GetDeclaredMethod(nameof(OnEvent));
-                eventHandler = method.CreateDelegate(eventInfo.EventHandlerType, this);
-                eventInfo.AddEventHandler(bindable, eventHandler);
+                return;
             }
+            MethodInfo method = typeof(EventToCommandBehavior).GetTypeInfo().GetDeclaredMethod(nameof(OnEvent));
+            handler = method.CreateDelegate(eventInfo.EventHandlerType, this);
+            eventInfo.AddEventHandler(bindable, handler);
         }
 
         protected override void OnDetachingFrom(View bindable)
         {
-            if (eventInfo != null && eventHandler != null)
+            if (eventInfo != null && handler != null)
             {
-                eventInfo.RemoveEventHandler(bindable, eventHandler);
+                eventInfo.RemoveEventHandler(bindable, handler);
             }
-            bindable.BindingContextChanged -= OnViewBindingContextChanged;
+            bindable.BindingContextChanged -= OnBindingContextChanged;
             associatedObject = null;
             base.OnDetachingFrom(bindable);
         }
 
-        private void OnViewBindingContextChanged(object sender, EventArgs e)
+        private void OnBindingContextChanged(object sender, EventArgs e)
         {
             BindingContext = associatedObject?.BindingContext;
         }
 
         private void OnEvent(object sender, object eventArgs)
         {
-            if (Command != null && Command.CanExecute(eventArgs))
+            object parameter = CommandParameter ?? eventArgs;
+            if (Command != null && Command.CanExecute(parameter))
             {
-                Command.Execute(eventArgs);
+                Command.Execute(parameter);
             }
         }
     }
