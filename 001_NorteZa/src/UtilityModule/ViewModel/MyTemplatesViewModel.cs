@@ -1,3 +1,4 @@
+using NorteZa.Services.Multilingual;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;

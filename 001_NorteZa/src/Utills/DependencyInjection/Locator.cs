@@ -1,3 +1,7 @@
+using NorteZa.HomeModule.CampaignPage.ViewModel;
+using NorteZa.HomeModule.ItemListPage.ViewModel;
+using NorteZa.HomeModule.MenuWebPage.ViewModel;
+using NorteZa.UserModule.Profile.ViewModel;
 using System;
 using Autofac;
 using NorteZa.AvailabilityChecker.ViewModel;

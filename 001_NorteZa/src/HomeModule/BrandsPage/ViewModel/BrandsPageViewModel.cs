@@ -1,3 +1,4 @@
+using NorteZa.HomeModule.ItemListPage.ViewModel;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;

@@ -1,3 +1,4 @@
+using NorteZa.HomeModule.CampaignPage.ViewModel;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using NorteZa.HomeModule.CampaignPage.Model;

@@ -1,3 +1,4 @@
+using NorteZa.HomeModule.CampaignPage.ViewModel;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

@@ -1,3 +1,4 @@
+using NorteZa.Helpers.Behaviours;
 using Acr.UserDialogs;
 using NorteZa.HomeModule.HomePage.Model;
 using NorteZa.Order.View;

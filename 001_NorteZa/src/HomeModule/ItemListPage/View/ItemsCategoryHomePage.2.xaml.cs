@@ -1,3 +1,4 @@
+using NorteZa.HomeModule.ItemListPage.ViewModel;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

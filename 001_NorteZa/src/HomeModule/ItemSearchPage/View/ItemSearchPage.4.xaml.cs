@@ -1,3 +1,4 @@
+using NorteZa.Controls;
 using System.ComponentModel;
 using System.Reactive.Linq;
 using NorteZa.HomeModule.ItemListPage.Model;

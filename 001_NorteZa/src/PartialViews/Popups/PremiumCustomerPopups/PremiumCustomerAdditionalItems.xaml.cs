@@ -1,3 +1,4 @@
+using NorteZa.Controls;
 using System;
 using Rg.Plugins.Popup.Extensions;
 using Rg.Plugins.Popup.Pages;
