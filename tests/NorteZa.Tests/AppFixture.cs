@@ -1,0 +1,118 @@
+using System;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading;
+using Microsoft.AspNetCore.Builder;
+using RentenorApi;
+using Xamarin.Forms;
+using Xamarin.Forms.Platform.Host;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace NorteZa.Tests
+{
+    /// <summary>
+    /// One stand-in server on a free loopback port for the whole run, the app pointed at it
+    /// (RENTENOR_API_URL), its settings and database in a folder of their own, and Xamarin.Forms
+    /// initialised through the platform stand-in.
+    /// </summary>
+    public sealed class AppFixture : IDisposable
+    {
+        public WebApplication Server { get; }
+
+        public RentenorState State => RentenorServer.State(Server);
+
+        public string Folder { get; }
+
+        public AppFixture()
+        {
+            Folder = Path.Combine(Path.GetTempPath(), "norteza-tests-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(Folder);
+            Environment.SetEnvironmentVariable("NORTEZA_DB_PATH", Path.Combine(Folder, "norteza.db3"));
+            FreshSettings();
+            var url = "http://127.0.0.1:" + FreePort();
+            Environment.SetEnvironmentVariable("RENTENOR_API_URL", url);
+            Server = RentenorServer.Create(url);
+            Server.StartAsync().GetAwaiter().GetResult();
+            FormsHost.Init(Folder);
+        }
+
+        /// <summary>A new settings file: the next start is a first run.</summary>
+        public void FreshSettings()
+        {
+            Environment.SetEnvironmentVariable("NORTEZA_SETTINGS_FILE", Path.Combine(Folder, Guid.NewGuid().ToString("N") + ".json"));
+        }
+
+        /// <summary>Creates and starts the real App, as the head does.</summary>
+        public App Start()
+        {
+            App app = null;
+            FormsHost.Invoke(() =>
+            {
+                app = new App();
+                FormsHost.LoadApplication(app);
+            });
+            return app;
+        }
+
+        /// <summary>Waits on the test thread until the condition, read on the main thread, holds.</summary>
+        public static bool WaitFor(Func<bool> condition, int seconds = 20)
+        {
+            var end = DateTime.UtcNow.AddSeconds(seconds);
+            while (DateTime.UtcNow < end)
+            {
+                if (FormsHost.Invoke(condition))
+                {
+                    return true;
+                }
+                Thread.Sleep(100);
+            }
+            return false;
+        }
+
+        /// <summary>The page on top of the app's navigation stack.</summary>
+        public static Page CurrentPage(App app)
+        {
+            return FormsHost.Invoke(() =>
+            {
+                var page = app.MainPage;
+                while (true)
+                {
+                    if (page is MasterDetailPage master)
+                    {
+                        page = master.Detail;
+                    }
+                    else if (page is NavigationPage navigation)
+                    {
+                        page = navigation.CurrentPage;
+                    }
+                    else
+                    {
+                        return page;
+                    }
+                }
+            });
+        }
+
+        private static int FreePort()
+        {
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            var port = ((IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+            return port;
+        }
+
+        public void Dispose()
+        {
+            Server.StopAsync().GetAwaiter().GetResult();
+        }
+    }
+
+    [CollectionDefinition("app")]
+    public class AppCollection : ICollectionFixture<AppFixture>
+    {
+    }
+}
