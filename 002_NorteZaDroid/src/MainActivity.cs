@@ -32,7 +32,8 @@ namespace NorteZa.Droid
 
         /// <summary>
         /// Waits until the screen has stayed the same for two seconds (the start navigates and
-        /// checks the version on its own tasks), then describes it.
+        /// checks the version on its own tasks), then describes it. The progress page a signed-in
+        /// start shows waits five seconds before it moves on, so it never counts as settled.
         /// </summary>
         public static string WaitForScreen(App app, TimeSpan limit)
         {
@@ -48,7 +49,8 @@ namespace NorteZa.Droid
                     last = now;
                     stableSince = DateTime.UtcNow;
                 }
-                else if (app.MainPage != null && DateTime.UtcNow - stableSince > TimeSpan.FromSeconds(2))
+                else if (app.MainPage != null && DateTime.UtcNow - stableSince > TimeSpan.FromSeconds(2) && !FormsHost.Invoke(() =>
+                    app.MainPage.Navigation.NavigationStack.LastOrDefault() is NorteZa.PartialViews.Views.ProgressIndicatorPage.View.ProgressIndicatorPage))
                 {
                     break;
                 }

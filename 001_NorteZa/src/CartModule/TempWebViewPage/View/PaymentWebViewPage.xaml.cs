@@ -14,7 +14,7 @@ namespace NorteZa.CartModule.TempWebViewPage.View
     {
         protected readonly INavigationService NavigationService;
 
-        public PaymentWebViewPage(string v)
+        public PaymentWebViewPage()
         {
             InitializeComponent();
             NavigationService = Locator.Instance.Resolve<INavigationService>();

@@ -201,6 +201,8 @@ namespace NorteZa.UserModule.OTP.ViewModel
                         OTPResponseModel _responseMessage = await ApiResponseDeserializer.GetResponseDeserialized<OTPResponseModel>(response);
                         if (_responseMessage.isSuccess)
                         {
+                            // Signed in: the next start goes through the progress page, not onboarding.
+                            Settings.isSignout = false;
                             DialogService.HideLoading();
                             // The countdown is stopped once the code is accepted so it cannot flip
                             // the screen to expired afterwards.

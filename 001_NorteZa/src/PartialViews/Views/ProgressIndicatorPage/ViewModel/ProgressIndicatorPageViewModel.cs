@@ -251,7 +251,8 @@ namespace NorteZa.PartialViews.Views.ProgressIndicatorPage.ViewModel
                         // so the user cannot return to signed-in pages.
                         if (AuthService.IsValidToken() && !AuthService.IsGuest())
                         {
-                            await NavigationService.NavigateToAsync<HomaMaincategoryViewModel>();
+                            // Refreshes the stored tokens, then opens the home page.
+                            await GetRefreshTocken();
                         }
                         else
                         {
