@@ -306,7 +306,7 @@ namespace NorteZa.LMDModule.ViewModel
                         if (NavigationData != null)
                         {
 
-                            if (NavigationData.NavData.SenderView == NavigationSender.SetupDeliveryInfo)
+                            if (NavigationData.NavData.SenderView == NavigationSender.SetupDeliveryInfo || NavigationData.NavData.SenderView == NavigationSender.ChangeDeliveryAddAddress)
                             {
                                 await DialogService.ShowAlertAsync("Successfully update your geo location", "Message", "OK");
                                 await NavigationService.NavigateToAsync<ThankyouStratShopingViewModel>();

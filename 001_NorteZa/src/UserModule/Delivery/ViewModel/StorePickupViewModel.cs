@@ -102,7 +102,7 @@ namespace NorteZa.UserModule.Delivery.ViewModel
             {
                 return;
             }
-            var outlets = await LoadReferenceDataAsync(Constants.REF_SUBURB, SelectedDeliveryCity.id);
+            var outlets = await LoadReferenceDataAsync("Outlet", SelectedDeliveryCity.id);
             if (outlets != null)
             {
                 OutletList = new ObservableCollection<ReferenceDataResult>(outlets.result);
