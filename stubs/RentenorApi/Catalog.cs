@@ -213,13 +213,16 @@ namespace RentenorApi
             return Brands.Select(b => b as JsonObject).Where(b => J.Str(b, "brandID") == brandId).Select(b => J.Str(b, "brandName")).FirstOrDefault();
         }
 
-        /// <summary>The list of one reference data type, found by a loose name match.</summary>
+        /// <summary>
+        /// The list of one reference data type, found by a loose name match that also ignores
+        /// plural s's (the app asks for "PhoneCode", "DeliveryOption", "RefundOptionNew").
+        /// </summary>
         public JsonArray Reference(string type)
         {
-            var key = J.Key(type);
+            var key = J.Key(type).Replace("s", string.Empty);
             foreach (var pair in ReferenceData)
             {
-                if (J.Key(pair.Key) == key)
+                if (J.Key(pair.Key).Replace("s", string.Empty) == key)
                 {
                     return pair.Value as JsonArray ?? new JsonArray();
                 }

@@ -46,6 +46,7 @@ namespace NorteZa.Tests.Menu
             Assert.True(AppFixture.WaitFor(() => AppFixture.CurrentPage(app) is SignInPhonenumPage), "sign-in page");
 
             var signIn = FormsHost.Invoke(() => (SignInPhonenumViewModel)AppFixture.CurrentPage(app).BindingContext);
+            Assert.True(AppFixture.WaitFor(() => !string.IsNullOrEmpty(signIn.CountryCode)), "country codes");
             FormsHost.Invoke(() => signIn.MobileNoEntryValues = digits);
             Run(signIn.CommandSignInBtnClicked);
             Assert.True(AppFixture.WaitFor(() => PopupNavigation.Instance.PopupStack.LastOrDefault() is PhoneNumberConfirmationPopup), "confirm popup");
