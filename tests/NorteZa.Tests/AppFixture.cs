@@ -3,7 +3,9 @@ using System.IO;
 using System.Net;
 using System.Net.Sockets;
 using System.Threading;
+using Acr.UserDialogs;
 using Microsoft.AspNetCore.Builder;
+using Rg.Plugins.Popup.Services;
 using RentenorApi;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Host;
@@ -48,6 +50,14 @@ namespace NorteZa.Tests
         /// <summary>Creates and starts the real App, as the head does.</summary>
         public App Start()
         {
+            // What an earlier test left open on this device: popups, and unused dialog answers.
+            FormsHost.RunOnMainThread(() => PopupNavigation.Instance.PopAllAsync(false)).GetAwaiter().GetResult();
+            while (UserDialogs.ConfirmAnswers.TryDequeue(out _))
+            {
+            }
+            while (UserDialogs.ActionSheetAnswers.TryDequeue(out _))
+            {
+            }
             App app = null;
             FormsHost.Invoke(() =>
             {
