@@ -96,9 +96,33 @@ namespace NorteZa.Tests.Start
         }
 
         [Fact]
+        public void SignedInStartWithABadSessionSignsOutOrReportsTheEndedSession()
+        {
+            // An access token the app cannot read: signed out, back to the phone page.
+            fixture.FreshSettings();
+            StoreSession("not-a-token", "no-refresh");
+            var app = fixture.Start();
+            Assert.True(AppFixture.WaitFor(() => AppFixture.CurrentPage(app) is SignInPhonenumPage));
+            Assert.True(AppSettings.isSignout);
+            Assert.Equal(string.Empty, AppSettings.CurrentAccessToken);
+            Assert.Equal(string.Empty, AppSettings.currentRefreshToken);
+
+            // A session the server ended (the account was deleted): its refusal is shown.
+            fixture.FreshSettings();
+            var signedIn = SignInAtServer("77" + new Random().Next(1000000, 9999999))["result"];
+            Post("user-service/UserDelete", new JsonObject { ["action"] = "delete" }, (string)signedIn["accessToken"]);
+            StoreSession((string)signedIn["accessToken"], (string)signedIn["refreshToken"]);
+            UserDialogs.ClearLog();
+            var restarted = fixture.Start();
+            Assert.True(AppFixture.WaitFor(() => UserDialogs.Log.Any(d => d.Kind == "alert" && d.Message == "Your session has ended. Please sign in again.")));
+            Assert.IsType<ProgressPage>(AppFixture.CurrentPage(restarted));
+        }
+
+        [Fact]
         public void VersionChangedAtTheServerShowsTheUpdatePromptAndOpensTheStore()
         {
-            var version = AndroidVersionSetting();
+            var version = AndroidVersionSetting("CurrentAndriodVersion");
+            var force = AndroidVersionSetting("ForceUpdateAndriod");
             try
             {
                 lock (fixture.State.Sync)
@@ -115,12 +139,25 @@ namespace NorteZa.Tests.Start
                 Assert.True(AppFixture.WaitFor(() => Launcher.OpenedUris.Contains("market://details?id=com.eltetia.norteza"), 5));
                 Assert.True(app.IsVersionChanged);
                 Assert.False(app.IsForcetoUpdate);
+
+                // A forced update: an alert, not a choice.
+                lock (fixture.State.Sync)
+                {
+                    force["ForceUpdateAndriod"] = "true";
+                }
+                fixture.FreshSettings();
+                UserDialogs.ClearLog();
+                var forced = fixture.Start();
+                Assert.True(AppFixture.WaitFor(() => UserDialogs.Log.Any(d => d.Kind == "alert" && d.Title == "Update Required"), 10));
+                Assert.True(forced.IsForcetoUpdate);
+                Assert.DoesNotContain(UserDialogs.Log, d => d.Title == UpdateTitle);
             }
             finally
             {
                 lock (fixture.State.Sync)
                 {
                     version["CurrentAndriodVersion"] = "1.6.1";
+                    force["ForceUpdateAndriod"] = "false";
                 }
             }
         }
@@ -176,6 +213,17 @@ namespace NorteZa.Tests.Start
                         return inner.GetType().Name + ": " + inner.Message;
                     }
                 });
+                if (error == null && typeof(PopupPage).IsAssignableFrom(map.Value))
+                {
+                    // Popups also open through the popup path onto the popup stack.
+                    error = FormsHost.Invoke(() =>
+                    {
+                        var open = typeof(INavigationService).GetMethod(nameof(INavigationService.NavigateToPopupAsync)).MakeGenericMethod(map.Key);
+                        return (System.Threading.Tasks.Task)open.Invoke(Locator.Instance.Resolve<INavigationService>(), new object[] { null });
+                    }).ContinueWith(t => t.Exception?.GetBaseException().Message).Result
+                        ?? FormsHost.Invoke(() => PopupNavigation.Instance.PopupStack.LastOrDefault()?.GetType() == map.Value ? null : "not on the popup stack");
+                    FormsHost.Invoke(() => PopupNavigation.Instance.PopAllAsync(false)).Wait();
+                }
                 if (error != null)
                 {
                     failures.Add(map.Key.Name + " -> " + map.Value.Name + ": " + error);
@@ -191,17 +239,33 @@ namespace NorteZa.Tests.Start
         private string CreateUserWithDeliveryAddress()
         {
             var phone = "77" + new Random().Next(1000000, 9999999);
+            var token = (string)SignInAtServer(phone)["result"]["accessToken"];
+            Post("user-service/account", new JsonObject { ["action"] = "create", ["attributes"] = new JsonObject { ["firstName"] = "Nimal", ["lastName"] = "Perera" } }, token);
+            Post("user-service/deliveryaddress", new JsonObject { ["action"] = "add", ["attributes"] = new JsonObject { ["address1"] = "12", ["address2"] = "Galle Road", ["isMe"] = true } }, token);
+            return phone;
+        }
+
+        /// <summary>Asks for a code and signs in with it, as the sign-in pages do; returns the answer.</summary>
+        private JsonNode SignInAtServer(string phone)
+        {
             var sent = Post("user-service/authenticate", new JsonObject { ["action"] = "login", ["attributes"] = new JsonObject { ["phoneNumber"] = phone } });
             var full = (string)sent["result"]["phoneNumber"];
-            var signedIn = Post("user-service/authenticate", new JsonObject
+            return Post("user-service/authenticate", new JsonObject
             {
                 ["action"] = "verifyOtp",
                 ["attributes"] = new JsonObject { ["phoneNumber"] = full, ["correlationId"] = (string)sent["result"]["correlationId"], ["otp"] = fixture.State.LastMessageTo(full).Code }
             });
-            var token = (string)signedIn["result"]["accessToken"];
-            Post("user-service/account", new JsonObject { ["action"] = "create", ["attributes"] = new JsonObject { ["firstName"] = "Nimal", ["lastName"] = "Perera" } }, token);
-            Post("user-service/deliveryaddress", new JsonObject { ["action"] = "add", ["attributes"] = new JsonObject { ["address1"] = "12", ["address2"] = "Galle Road", ["isMe"] = true } }, token);
-            return phone;
+        }
+
+        /// <summary>The settings a signed-in user's sign-in leaves (see SignedInStartRefreshesTheTokenAndOpensHome).</summary>
+        private static void StoreSession(string accessToken, string refreshToken)
+        {
+            AppSettings.firstTimeFlag = false;
+            AppSettings.firstTimePopupFlag = false;
+            AppSettings.isSignout = false;
+            AppSettings.CurrentAccessToken = accessToken;
+            AppSettings.currentRefreshToken = refreshToken;
+            AppSettings.CurrentOTPCorrelation = "correlation";
         }
 
         /// <summary>Posts as the app does and returns the answer, which must be a success.</summary>
@@ -224,15 +288,15 @@ namespace NorteZa.Tests.Start
             }
         }
 
-        /// <summary>The server's app-version entry holding the Android version (from catalog.json).</summary>
-        private JsonObject AndroidVersionSetting()
+        /// <summary>The entry of the server's app-version setting holding the key (from catalog.json).</summary>
+        private JsonObject AndroidVersionSetting(string key)
         {
             lock (fixture.State.Sync)
             {
                 return fixture.State.Catalog.ClientSettings.OfType<JsonObject>()
                     .Where(s => (string)s["type"] == "AppVesrionInfo")
                     .SelectMany(s => s["valueList"].AsArray().OfType<JsonObject>())
-                    .First(v => v.ContainsKey("CurrentAndriodVersion"));
+                    .First(v => v.ContainsKey(key));
             }
         }
 
