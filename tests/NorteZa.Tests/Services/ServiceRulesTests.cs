@@ -133,8 +133,8 @@ namespace NorteZa.Tests.Services
             var now = DateTime.Now;
             if (now.Hour >= 1 && now.Hour <= 22)
             {
-                AppSettings.liquorStartTimeDetail = now.AddHours(-1).ToString("HH:mm");
-                AppSettings.liquorEndTimeDetail = now.AddHours(1).ToString("HH:mm");
+                AppSettings.liquorStartTimeDetail = now.AddHours(-1).ToString("HH:mm", System.Globalization.CultureInfo.InvariantCulture);
+                AppSettings.liquorEndTimeDetail = now.AddHours(1).ToString("HH:mm", System.Globalization.CultureInfo.InvariantCulture);
                 Assert.True(time.checkCurrentTime());
             }
             // A window across midnight never matches; a bad setting is outside.
