@@ -52,7 +52,7 @@ namespace NorteZa.Tests.Menu
         /// <summary>Signs in, opens utility payments (the home tile's way) and returns its hamburger's view model.</summary>
         private (App App, HamburgerViewModel Menu) OpenPageWithMenu(string digits)
         {
-            var app = SignInSteps.StartSignedIn(fixture, digits);
+            var app = digits == null ? SignInSteps.StartAsGuest(fixture) : SignInSteps.StartSignedIn(fixture, digits);
             var page = SignInSteps.Open<UtilityPaymentsViewModel, UtilityPaymentsPage>(app);
             var menu = FormsHost.Invoke(() => (HamburgerViewModel)Find<HamburgerView>(page).BindingContext);
             return (app, menu);
@@ -123,6 +123,47 @@ namespace NorteZa.Tests.Menu
                 && app.MainPage.Navigation.NavigationStack.Count == 1), "signed out");
             Assert.True(NorteZa.Helpers.Settings.Settings.isSignout);
             Assert.Equal(string.Empty, NorteZa.Helpers.Settings.Settings.CurrentAccessToken);
+        }
+
+        [Fact]
+        public void GuestGetsLoginItemAndTheSignInPromptForAccountPages()
+        {
+            var (app, menu) = OpenPageWithMenu(null);
+            OpenMenu(menu);
+            Assert.Equal("Login", FormsHost.Invoke(() => menu.SideBarItems.Last().Title));
+
+            foreach (var title in new[] { "Contact Us", "Profile Information" })
+            {
+                var item = FormsHost.Invoke(() => menu.SideBarItems.Single(i => i.Title == title));
+                FormsHost.Invoke(() => menu.MenuItemSelectedCommand.Execute(item));
+                Assert.True(AppFixture.WaitFor(() => PopupNavigation.Instance.PopupStack.LastOrDefault() is NorteZa.PartialViews.Popups.GuestUserPopups.GuestUserConfirmPopup), title + " prompt");
+                Assert.IsType<UtilityPaymentsPage>(AppFixture.CurrentPage(app));
+                FormsHost.Invoke(() => PopupNavigation.Instance.PopAllAsync(false));
+                Assert.True(AppFixture.WaitFor(() => PopupNavigation.Instance.PopupStack.Count == 0));
+                OpenMenu(menu);
+            }
+            SignInSteps.Run(menu.CloseMasterViewCommand);
+        }
+
+        [Fact]
+        public void AnsweringNoToLogoutKeepsTheSession()
+        {
+            var (app, menu) = OpenPageWithMenu("771000103");
+            var token = NorteZa.Helpers.Settings.Settings.CurrentAccessToken;
+            while (UserDialogs.ConfirmAnswers.TryDequeue(out _))
+            {
+            }
+            UserDialogs.ConfirmAnswers.Enqueue(false);
+            UserDialogs.ClearLog();
+            OpenMenu(menu);
+            var logout = FormsHost.Invoke(() => menu.SideBarItems.Single(i => i.Title == "Logout"));
+            FormsHost.Invoke(() => menu.MenuItemSelectedCommand.Execute(logout));
+
+            Assert.True(AppFixture.WaitFor(() => UserDialogs.Log.Any(d => d.Kind == "confirm" && d.Title == "Logout")), "confirm asked");
+            System.Threading.Thread.Sleep(300);
+            Assert.IsType<UtilityPaymentsPage>(AppFixture.CurrentPage(app));
+            Assert.Equal(token, NorteZa.Helpers.Settings.Settings.CurrentAccessToken);
+            Assert.Empty(PopupNavigation.Instance.PopupStack);
         }
     }
 }

@@ -77,6 +77,22 @@ namespace NorteZa.Tests.Menu
             return app;
         }
 
+        /// <summary>From a first start, skips onboarding and continues as a guest on the sign-in page.</summary>
+        public static App StartAsGuest(AppFixture fixture)
+        {
+            fixture.FreshSettings();
+            var app = fixture.Start();
+            Assert.True(AppFixture.WaitFor(() => AppFixture.CurrentPage(app) is OnBoardingPage), "onboarding");
+            var onboarding = FormsHost.Invoke(() => (OnBoardingViewModel)AppFixture.CurrentPage(app).BindingContext);
+            Run(onboarding.ICommandSkipButtonTapped);
+            Assert.True(AppFixture.WaitFor(() => AppFixture.CurrentPage(app) is SignInPhonenumPage), "sign-in page");
+            var signIn = FormsHost.Invoke(() => (SignInPhonenumViewModel)AppFixture.CurrentPage(app).BindingContext);
+            Run(signIn.CommandSignInGuestBtnClicked);
+            Assert.True(AppFixture.WaitFor(() => !(AppFixture.CurrentPage(app) is SignInPhonenumPage)
+                && !string.IsNullOrEmpty(NorteZa.Helpers.Settings.Settings.CurrentAccessToken)), "guest signed in");
+            return app;
+        }
+
         /// <summary>Opens the page of a view model the way the app's commands do and waits for it.</summary>
         public static TPage Open<TViewModel, TPage>(App app, object parameter = null)
             where TViewModel : NorteZa.Helpers.DIBaseViewModel.BaseViewModel
