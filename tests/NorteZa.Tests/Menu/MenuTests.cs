@@ -53,6 +53,8 @@ namespace NorteZa.Tests.Menu
         private (App App, HamburgerViewModel Menu) OpenPageWithMenu(string digits)
         {
             var app = digits == null ? SignInSteps.StartAsGuest(fixture) : SignInSteps.StartSignedIn(fixture, digits);
+            FormsHost.Invoke(() => PopupNavigation.Instance.PopAllAsync(false));
+            Assert.True(AppFixture.WaitFor(() => PopupNavigation.Instance.PopupStack.Count == 0), "no popups left");
             var page = SignInSteps.Open<UtilityPaymentsViewModel, UtilityPaymentsPage>(app);
             var menu = FormsHost.Invoke(() => (HamburgerViewModel)Find<HamburgerView>(page).BindingContext);
             return (app, menu);
@@ -95,7 +97,13 @@ namespace NorteZa.Tests.Menu
                 ("Nexus Registration", typeof(NexusRegistrationInfo)),
                 ("Contact Us", typeof(ContactUsView)),
                 ("Terms & Conditions", typeof(MenuWebPage)),
+                ("Help Me Navigate", typeof(MenuWebPage)),
                 ("Home", typeof(HomaMaincategoryPage)),
+            };
+            var webTitles = new Dictionary<string, (string Title, string Address)>
+            {
+                ["Terms & Conditions"] = ("Terms and Conditions", "pages/terms"),
+                ["Help Me Navigate"] = ("User Guide", "pages/user-guide"),
             };
             foreach (var (title, pageType) in expected)
             {
@@ -106,10 +114,18 @@ namespace NorteZa.Tests.Menu
                 Assert.True(AppFixture.WaitFor(() => pageType.IsInstanceOfType(AppFixture.CurrentPage(app))
                     && app.MainPage.Navigation.NavigationStack.Count == before + 1), title + " opens " + pageType.Name);
                 Assert.Empty(PopupNavigation.Instance.PopupStack);
-                if (title == "Terms & Conditions")
+                if (webTitles.TryGetValue(title, out var expectedWeb))
                 {
                     var web = FormsHost.Invoke(() => (MenuWebPageViewModel)AppFixture.CurrentPage(app).BindingContext);
-                    Assert.True(AppFixture.WaitFor(() => web.Title == "Terms and Conditions" && !string.IsNullOrEmpty(web.Html)), "terms address");
+                    Assert.True(AppFixture.WaitFor(() => web.Title == expectedWeb.Title && web.Html != null && web.Html.EndsWith(expectedWeb.Address)), title + " address");
+                }
+                if (title == "Home")
+                {
+                    var home = FormsHost.Invoke(() => (NorteZa.HomeModule.HomePage.ViewModel.HomaMaincategoryViewModel)AppFixture.CurrentPage(app).BindingContext);
+                    SignInSteps.Run(home.OrderItemTappedCommand);
+                    Assert.True(AppFixture.WaitFor(() => AppFixture.CurrentPage(app) is NorteZa.Order.View.OrderListPage), "orders from home");
+                    FormsHost.Invoke(() => app.MainPage.Navigation.PopAsync(false));
+                    Assert.True(AppFixture.WaitFor(() => AppFixture.CurrentPage(app) is HomaMaincategoryPage), "back to home");
                 }
                 FormsHost.Invoke(() => app.MainPage.Navigation.PopAsync(false));
                 Assert.True(AppFixture.WaitFor(() => AppFixture.CurrentPage(app) is UtilityPaymentsPage), "back from " + title);
