@@ -117,6 +117,7 @@ namespace RentenorApi
     public class Settings
     {
         public int OtpLength { get; set; } = 4;
+        public int NexusOtpLength { get; set; } = 6;
         public int OtpMinutes { get; set; } = 5;
         public int OtpMaxAttempts { get; set; } = 3;
         public int OtpMaxRequestsPerHour { get; set; } = 5;
@@ -219,7 +220,8 @@ namespace RentenorApi
             var key = J.Key(type);
             foreach (var pair in ReferenceData)
             {
-                if (J.Key(pair.Key) == key)
+                // Singular or plural: the app asks for "PhoneCode", the data file holds "PhoneCodes".
+                if (J.Key(pair.Key) == key || J.Key(pair.Key) == key + "s")
                 {
                     return pair.Value as JsonArray ?? new JsonArray();
                 }

@@ -654,10 +654,26 @@ namespace RentenorApi
             return Fail(code, message, ("validTill", DateTime.UtcNow.AddMinutes(10)));
         }
 
+        /// <summary>A card by its number, else by its registered mobile number (leading zero or not).</summary>
+        private static LoyaltyMember FindMember(Call c, string cardOrMobile)
+        {
+            cardOrMobile = cardOrMobile?.Trim();
+            if (J.Empty(cardOrMobile))
+            {
+                return null;
+            }
+            if (c.State.Members.TryGetValue(cardOrMobile, out var m))
+            {
+                return m;
+            }
+            var digits = new string(cardOrMobile.Where(char.IsDigit).ToArray()).TrimStart('0');
+            return digits.Length < 7 ? null : c.State.Members.Values.FirstOrDefault(x => new string((x.Phone ?? string.Empty).Where(char.IsDigit).ToArray()).EndsWith(digits, StringComparison.Ordinal));
+        }
+
         private static object GetNexusData(Call c)
         {
             var cardNo = J.Str(c.Body, "NexusNo");
-            var member = J.Empty(cardNo) ? c.State.MemberOf(c.User) : (c.State.Members.TryGetValue(cardNo.Trim(), out var m) ? m : null);
+            var member = J.Empty(cardNo) ? c.State.MemberOf(c.User) : FindMember(c, cardNo);
             if (member == null)
             {
                 return NexusFail("E0130", J.Empty(cardNo) ? "You have no Nexus card yet." : "No Nexus card has that number.");
@@ -690,7 +706,8 @@ namespace RentenorApi
         private static object NexusRedeemRequest(Call c)
         {
             var cardNo = J.Str(c.Body, "custNexusCardNo")?.Trim();
-            if (J.Empty(cardNo) || !c.State.Members.TryGetValue(cardNo, out var member))
+            var member = FindMember(c, J.Empty(cardNo) ? J.Str(c.Body, "custMobileNo") : cardNo);
+            if (member == null)
             {
                 return NexusFail("E0130", "No Nexus card has that number.");
             }
@@ -731,7 +748,7 @@ namespace RentenorApi
             redemption.CardNo = member.CardNo;
             redemption.Points = points;
             redemption.Amount = Math.Round(points * c.Settings.PointValue, 2);
-            redemption.ApprovalCode = RentenorState.Digits(c.Settings.OtpLength);
+            redemption.ApprovalCode = RentenorState.Digits(c.Settings.NexusOtpLength);
             redemption.Attempts = 0;
             c.State.Send(member.Phone, redemption.ApprovalCode, $"Nexus approval code for {member.Phone}: {redemption.ApprovalCode}");
             var result = MemberFields(member);

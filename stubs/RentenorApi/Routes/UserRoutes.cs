@@ -555,18 +555,12 @@ namespace RentenorApi
             }
             var nic = c.P("nic") ?? c.P("custNIC") ?? c.P("NIC");
             var member = c.State.Register(c.User, nic);
-            member.FirstName = c.P("firstName") ?? member.FirstName;
-            member.LastName = c.P("lastName") ?? member.LastName;
+            var fullName = (c.P("fullName") ?? string.Empty).Trim().Split(' ', 2, StringSplitOptions.RemoveEmptyEntries);
+            member.FirstName = c.P("firstName") ?? (fullName.Length > 0 ? fullName[0] : member.FirstName);
+            member.LastName = c.P("lastName") ?? (fullName.Length > 1 ? fullName[1] : member.LastName);
             member.Email = c.P("email") ?? member.Email;
-            return Ok(new Dictionary<string, object>
-            {
-                ["nexusCardNo"] = member.CardNo,
-                ["customerId"] = member.CustomerId,
-                ["registeredMobileNo"] = member.Phone,
-                ["firstName"] = member.FirstName,
-                ["lastName"] = member.LastName,
-                ["custBalPoints"] = member.Balance
-            });
+            // The app reads the result as a message (CommonResponseModel.result is a string).
+            return Ok($"Welcome to Nexus! Your card number is {member.CardNo}.");
         }
 
         private static object Feedback(Call c)
