@@ -115,7 +115,7 @@ namespace NorteZa.AvailabilityChecker.ViewModel
             IsVisibleCityError = city == null;
             OutletList = city == null
                 ? new ObservableCollection<ReferenceDataResult>()
-                : await LoadReferenceData(Constants.REF_SUBURB, city.id);
+                : await LoadReferenceData("Outlets", city.id);
         }
 
         /// <summary>
