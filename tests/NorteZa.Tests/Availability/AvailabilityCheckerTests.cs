@@ -250,5 +250,26 @@ namespace NorteZa.Tests.Availability
             Assert.Same(substituteSelector.WithPromotionTemplate, FormsHost.Invoke(() => substituteSelector.SelectTemplate(similarBanana, null)));
             Assert.Equal("Similar items for TJC Mango", check.SelectedSimilarProduct);
         }
+        [Fact]
+        public void NoStoreWithinReachOfThePositionLeavesNothingToContinueWith()
+        {
+            var app = SignedInAtCheckerHome(out var home);
+            var selection = ToStoreSelection(app, home);
+            var before = Geolocation.Position;
+            Geolocation.Position = new Location(51.5072, -0.1276);
+            try
+            {
+                Run(selection.ContinueAvailabilityCheckingCommand);
+                var nearby = Page<AvailabilityGpsNearbyStoresView, AvailabilityGpsNearbyStoresViewModel>(app);
+                Assert.True(FormsHost.Invoke(() => nearby.StoreList == null && !nearby.IsStoresAvailableToContinue));
+                Run(nearby.ContinueAvailabilityCheckingCommand);
+                System.Threading.Thread.Sleep(300);
+                Page<AvailabilityGpsNearbyStoresView, AvailabilityGpsNearbyStoresViewModel>(app);
+            }
+            finally
+            {
+                Geolocation.Position = before;
+            }
+        }
     }
 }
