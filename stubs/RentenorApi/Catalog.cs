@@ -117,6 +117,7 @@ namespace RentenorApi
     public class Settings
     {
         public int OtpLength { get; set; } = 4;
+        public int NexusOtpLength { get; set; } = 6;
         public int OtpMinutes { get; set; } = 5;
         public int OtpMaxAttempts { get; set; } = 3;
         public int OtpMaxRequestsPerHour { get; set; } = 5;
