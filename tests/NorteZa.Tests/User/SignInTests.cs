@@ -31,21 +31,6 @@ namespace NorteZa.Tests.User
             this.fixture = fixture;
         }
 
-        /// <summary>A returning customer with a pickup store as the default order type.</summary>
-        private RentenorApi.User ReturningCustomer(string phone)
-        {
-            lock (fixture.State.Sync)
-            {
-                var user = fixture.State.NewUser("+94" + phone, phone, "1", false, null);
-                user.AccountCreated = true;
-                user.FirstName = "Kamal";
-                user.LastName = "Silva";
-                user.DefaultOrderTypeId = "2";
-                user.DefaultObjectId = "O2";
-                return user;
-            }
-        }
-
         [Fact]
         public void OnboardingNextStepsThroughThePagesThenOpensSignIn()
         {
@@ -66,7 +51,7 @@ namespace NorteZa.Tests.User
         public void SignInWithPhoneNumberRegistersTheDeviceAndGoesHomeThroughTheProgressPage()
         {
             var phone = NewPhone();
-            var user = ReturningCustomer(phone);
+            var user = ReturningCustomer(fixture, phone);
             var app = StartAtSignIn(fixture);
 
             var otp = AskForCode(app, phone);
@@ -166,7 +151,7 @@ namespace NorteZa.Tests.User
         public void ResendAfterTheCountdownSendsANewCodeThatReplacesTheOld()
         {
             var phone = NewPhone();
-            ReturningCustomer(phone);
+            ReturningCustomer(fixture, phone);
             var app = StartAtSignIn(fixture);
             var otp = AskForCode(app, phone);
             var first = fixture.State.LastMessageTo("+94" + phone);

@@ -49,6 +49,33 @@ namespace NorteZa.Tests.User
             return AppFixture.WaitFor(() => UserDialogs.Log.Any(d => d.Kind == "alert" && d.Message == message), seconds);
         }
 
+        /// <summary>A returning customer (account made) with a pickup store as the default order type.</summary>
+        public static RentenorApi.User ReturningCustomer(AppFixture fixture, string phone)
+        {
+            lock (fixture.State.Sync)
+            {
+                var user = fixture.State.NewUser("+94" + phone, phone, "1", false, null);
+                user.AccountCreated = true;
+                user.FirstName = "Kamal";
+                user.LastName = "Silva";
+                user.DefaultOrderTypeId = "2";
+                user.DefaultObjectId = "O2";
+                return user;
+            }
+        }
+
+        /// <summary>From a first run, signs a returning customer in by phone and code and waits for home.</summary>
+        public static (App App, RentenorApi.User User) SignInToHome(AppFixture fixture)
+        {
+            var phone = NewPhone();
+            var user = ReturningCustomer(fixture, phone);
+            var app = StartAtSignIn(fixture);
+            var otp = AskForCode(app, phone);
+            EnterCode(otp, fixture.State.LastMessageTo("+94" + phone).Code);
+            Assert.True(AppFixture.WaitFor(() => AppFixture.CurrentPage(app) is NorteZa.HomeModule.HomePage.View.HomaMaincategoryPage));
+            return (app, user);
+        }
+
         /// <summary>A first run, skipped to the phone-number page with the server's country codes loaded.</summary>
         public static App StartAtSignIn(AppFixture fixture)
         {
