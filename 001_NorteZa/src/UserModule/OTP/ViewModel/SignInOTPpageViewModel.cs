@@ -206,6 +206,8 @@ namespace NorteZa.UserModule.OTP.ViewModel
                             // the screen to expired afterwards.
                             CountdownService.Stop();
                             Isexpired = false;
+                            // Records the sign-in, so the next start goes through the progress page.
+                            Settings.isSignout = false;
                             // New user branch: only here is an order type stored without checking
                             // isDeliveryAddressAdded.
                             if (!_responseMessage.result.isExistingUser)

@@ -523,6 +523,7 @@ namespace NorteZa.UserModule.SignIn.ViewModel
                             Settings.CurrentOTPCorrelation = tokenInfo.result.correlationId;
                             Settings.currentRefreshToken = tokenInfo.result.refreshToken;
                             Settings.firstTimePopupFlag = false;
+                            Settings.isSignout = false;
 
                             if (tokenInfo.result.userDefaults != null)
                             {

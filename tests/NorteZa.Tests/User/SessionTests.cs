@@ -1,0 +1,136 @@
+using System;
+using System.Linq;
+using System.Text.Json.Nodes;
+using Acr.UserDialogs;
+using NorteZa.HomeModule.HomePage.View;
+using NorteZa.HomeModule.HomePage.ViewModel;
+using NorteZa.Menu.View;
+using NorteZa.Menu.ViewModel;
+using NorteZa.Onboarding.View;
+using NorteZa.PartialViews.Popups.SignInPopups;
+using NorteZa.PartialViews.Views.ProgressIndicatorPage.View;
+using NorteZa.UserModule.Delivery.View;
+using NorteZa.UserModule.Notification.View;
+using NorteZa.UserModule.Notification.ViewModel;
+using NorteZa.UserModule.SignIn.View;
+using NorteZa.UserModule.SignIn.ViewModel;
+using Xamarin.Essentials;
+using Xamarin.Forms.Platform.Host;
+using Xunit;
+using static NorteZa.Tests.User.UserSteps;
+using Settings = NorteZa.Helpers.Settings.Settings;
+
+namespace NorteZa.Tests.User
+{
+    [Collection("app")]
+    public class SessionTests
+    {
+        private readonly AppFixture fixture;
+
+        public SessionTests(AppFixture fixture)
+        {
+            this.fixture = fixture;
+        }
+
+        [Fact]
+        public void SignedInCustomerRestartsThroughTheProgressPageToHome()
+        {
+            var (_, user) = SignInToHome(fixture);
+            var app = fixture.Start();
+            Assert.True(AppFixture.WaitFor(() => AppFixture.CurrentPage(app) is ProgressIndicatorPage));
+            Assert.True(AppFixture.WaitFor(() => AppFixture.CurrentPage(app) is HomaMaincategoryPage));
+            lock (fixture.State.Sync)
+            {
+                Assert.Equal(user.Id, fixture.State.Resolve(Settings.CurrentAccessToken)?.UserId);
+            }
+        }
+
+        [Fact]
+        public void GuestRestartEndsTheGuestSessionAtSignIn()
+        {
+            var app = StartAtSignIn(fixture);
+            Run(Vm<SignInPhonenumViewModel>(app).CommandSignInGuestBtnClicked);
+            Assert.True(AppFixture.WaitFor(() => AppFixture.CurrentPage(app) is DeliveryPickupPage));
+
+            app = fixture.Start();
+            Assert.True(AppFixture.WaitFor(() => AppFixture.CurrentPage(app) is ProgressIndicatorPage));
+            Assert.True(AppFixture.WaitFor(() => AppFixture.CurrentPage(app) is SignInPhonenumPage));
+            Assert.True(string.IsNullOrEmpty(Settings.CurrentAccessToken));
+            Assert.True(Settings.isSignout);
+        }
+
+        [Fact]
+        public void LogoutClearsTheSessionAndTheNextStartShowsOnboarding()
+        {
+            var (app, _) = SignInToHome(fixture);
+            var menu = FormsHost.Invoke(() => (HamburgerViewModel)new HamburgerView().BindingContext);
+            Run(menu.LeftCommand);
+            Assert.True(AppFixture.WaitFor(() => menu.SideBarItems != null && menu.SideBarItems.Any(i => i.Title == "Logout")));
+            var logout = FormsHost.Invoke(() => menu.SideBarItems.Single(i => i.Title == "Logout"));
+            UserDialogs.ClearLog();
+            UserDialogs.ConfirmAnswers.Enqueue(true);
+            Run(menu.MenuItemSelectedCommand, logout);
+            Assert.True(AppFixture.WaitFor(() => AppFixture.CurrentPage(app) is SignInPhonenumPage));
+            Assert.Contains(UserDialogs.Log, d => d.Kind == "confirm" && d.Title == "Logout");
+            Assert.True(string.IsNullOrEmpty(Settings.CurrentAccessToken));
+            Assert.True(string.IsNullOrEmpty(Settings.currentRefreshToken));
+            Assert.True(AppFixture.WaitFor(() => app.MainPage.Navigation.NavigationStack.Count == 1));
+
+            app = fixture.Start();
+            Assert.True(AppFixture.WaitFor(() => AppFixture.CurrentPage(app) is OnBoardingPage));
+        }
+
+        [Fact]
+        public void TooManyCodeRequestsShowTheRequestLimitPopup()
+        {
+            var app = StartAtSignIn(fixture);
+            var phone = NewPhone();
+            lock (fixture.State.Sync)
+            {
+                for (int i = 0; i < fixture.State.Catalog.Settings.OtpMaxRequestsPerHour; i++)
+                {
+                    fixture.State.Otps["used-" + phone + i] = new RentenorApi.Otp { CorrelationId = "used-" + phone + i, Purpose = "phone", Target = "+94" + phone, SentOn = DateTime.UtcNow };
+                }
+            }
+            var vm = Vm<SignInPhonenumViewModel>(app);
+            FormsHost.Invoke(() => vm.MobileNoEntryValues = phone);
+            Run(vm.CommandSignInBtnClicked);
+            Assert.True(AppFixture.WaitFor(() => Popup<PhoneNumberConfirmationPopup>() != null));
+            Run(Member<System.Windows.Input.ICommand>(Popup<PhoneNumberConfirmationPopup>().BindingContext, "ICommandRepeatYes"));
+            Assert.True(AppFixture.WaitFor(() => Popup<OTPRequestValidationPopup>() != null));
+            Assert.True(AppFixture.CurrentPage(app) is SignInPhonenumPage);
+            Assert.False(FormsHost.Invoke(() => vm.IsClick));
+            ClearPopups();
+        }
+
+        [Fact]
+        public void NotificationDetailShowsTheNotificationAndVisitOpensItsLinkInTheBrowser()
+        {
+            var (app, user) = SignInToHome(fixture);
+            var link = "https://deals.example.lk/weekend";
+            lock (fixture.State.Sync)
+            {
+                fixture.State.Notify(user.Id, "Promotion", "Weekend offer", "Half price on fruit this weekend.");
+                var sent = fixture.State.Notifications[user.Id].Last();
+                sent["redirectUrl"] = link;
+                sent["isExternalPage"] = true;
+            }
+            var home = Vm<HomaMaincategoryViewModel>(app);
+            FormsHost.Invoke(() => home.SelectedTabIndex = (int)HomeCategoryTabSwitcher.Notifications);
+            Assert.True(AppFixture.WaitFor(() => home.NotificationList.Any(n => n.notificationHeader == "Weekend offer")));
+            var item = FormsHost.Invoke(() => home.NotificationList.First(n => n.notificationHeader == "Weekend offer"));
+            Run(home.NotificationItemTappedCommand, item);
+
+            Assert.True(AppFixture.WaitFor(() => AppFixture.CurrentPage(app) is NotificationDetailPage));
+            var detail = Vm<NotificationDetailPageViewModel>(app);
+            Assert.True(AppFixture.WaitFor(() => detail.message == "Half price on fruit this weekend."));
+            Assert.Equal("Promotion", FormsHost.Invoke(() => detail.title));
+            Assert.True(FormsHost.Invoke(() => detail.IsDisplayVisitButton));
+            Assert.Equal("external_link.png", FormsHost.Invoke(() => detail.IconName));
+
+            Browser.ClearOpenedUris();
+            Run(detail.clickVisitCommand);
+            Assert.True(AppFixture.WaitFor(() => Browser.OpenedUris.Contains(link), 5));
+        }
+    }
+}
