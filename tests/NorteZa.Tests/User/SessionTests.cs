@@ -81,6 +81,39 @@ namespace NorteZa.Tests.User
         }
 
         [Fact]
+        public void AcceptedUpdateOpensTheStoreAndClearsTheSessionBackToOnboarding()
+        {
+            SignInToHome(fixture);
+            var version = (JsonObject)fixture.State.Catalog.ClientSettings.First(s => RentenorApi.J.Str(s, "type") == "AppVesrionInfo")["valueList"][0];
+            try
+            {
+                lock (fixture.State.Sync)
+                {
+                    version["CurrentAndriodVersion"] = "1.7.0";
+                }
+                UserDialogs.ClearLog();
+                UserDialogs.ConfirmAnswers.Enqueue(true);
+                Launcher.ClearOpenedUris();
+                var app = fixture.Start();
+                Assert.True(AppFixture.WaitFor(() => Launcher.OpenedUris.Contains("market://details?id=com.eltetia.norteza")));
+                Assert.Contains(UserDialogs.Log, d => d.Kind == "confirm" && d.Title == "Stay Up-to-date");
+                Assert.True(AppFixture.WaitFor(() => AppFixture.CurrentPage(app) is OnBoardingPage));
+                Assert.True(string.IsNullOrEmpty(Settings.CurrentAccessToken));
+                Assert.True(string.IsNullOrEmpty(Settings.currentRefreshToken));
+                Assert.True(Settings.isSignout);
+                // The start's progress page still finishes; with no session it leaves for sign-in.
+                Assert.True(AppFixture.WaitFor(() => AppFixture.CurrentPage(app) is SignInPhonenumPage));
+            }
+            finally
+            {
+                lock (fixture.State.Sync)
+                {
+                    version["CurrentAndriodVersion"] = "1.6.1";
+                }
+            }
+        }
+
+        [Fact]
         public void TooManyCodeRequestsShowTheRequestLimitPopup()
         {
             var app = StartAtSignIn(fixture);

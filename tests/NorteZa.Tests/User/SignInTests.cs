@@ -67,6 +67,8 @@ namespace NorteZa.Tests.User
             }
             Assert.Equal("Pickup", Settings.deliveryOptionFlag);
             Assert.Equal("O2", Settings.outletIdFlag);
+            // The progress page stored the server's client settings and the profile's name.
+            Assert.True(AppFixture.WaitFor(() => (Settings.UserGuideURL ?? "").EndsWith("/pages/user-guide") && Settings.UsersFullName == "Kamal Silva"));
         }
 
         [Fact]
