@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using System.Windows.Input;
 using Acr.UserDialogs;
+using NorteZa.PartialViews.Popups.SignUpPopups;
 using NorteZa.PartialViews.Popups.UpdateProfile;
 using NorteZa.PartialViews.Views.ProgressIndicatorPage.View;
 using NorteZa.UserModule.Delivery.View;
@@ -96,6 +97,13 @@ namespace NorteZa.Tests.User
         {
             var (app, phone) = NewCustomerAtCreateAccount();
             var vm = Vm<SignUpCreateAccountViewModel>(app);
+
+            // The terms open in a popup at the address the server's client settings give.
+            Run(vm.CommandTermsTapped);
+            Assert.True(AppFixture.WaitFor(() => Popup<TermsofServiceAndPrivacyPolicy>() != null));
+            var terms = FormsHost.Invoke(() => (((Xamarin.Forms.WebView)Popup<TermsofServiceAndPrivacyPolicy>().FindByName("Webview")).Source as Xamarin.Forms.UrlWebViewSource)?.Url);
+            Assert.EndsWith("/pages/terms", terms);
+            ClearPopups();
 
             Run(vm.CommandSignUpBtnClicked);
             Assert.True(FormsHost.Invoke(() => vm.IsFirstNameError && vm.IsLastNameError && vm.IsTermsError));

@@ -7,6 +7,7 @@ using NorteZa.HomeModule.HomePage.ViewModel;
 using NorteZa.Menu.View;
 using NorteZa.Menu.ViewModel;
 using NorteZa.Onboarding.View;
+using NorteZa.PartialViews.Popups.GuestUserPopups;
 using NorteZa.PartialViews.Popups.SignInPopups;
 using NorteZa.PartialViews.Views.ProgressIndicatorPage.View;
 using NorteZa.UserModule.Delivery.View;
@@ -57,6 +58,25 @@ namespace NorteZa.Tests.User
             Assert.True(AppFixture.WaitFor(() => AppFixture.CurrentPage(app) is SignInPhonenumPage));
             Assert.True(string.IsNullOrEmpty(Settings.CurrentAccessToken));
             Assert.True(Settings.isSignout);
+        }
+
+        [Fact]
+        public void GuestOpeningProfileIsAskedToLogInAndConfirmingOpensSignIn()
+        {
+            var app = StartAtSignIn(fixture);
+            Run(Vm<SignInPhonenumViewModel>(app).CommandSignInGuestBtnClicked);
+            Assert.True(AppFixture.WaitFor(() => AppFixture.CurrentPage(app) is DeliveryPickupPage));
+            var menu = FormsHost.Invoke(() => (HamburgerViewModel)new HamburgerView().BindingContext);
+            Run(menu.LeftCommand);
+            Assert.True(AppFixture.WaitFor(() => menu.SideBarItems != null && menu.SideBarItems.Any(i => i.Title == "Login")));
+            var profile = FormsHost.Invoke(() => menu.SideBarItems.Single(i => i.Title == "Profile Information"));
+            Run(menu.MenuItemSelectedCommand, profile);
+
+            Assert.True(AppFixture.WaitFor(() => Popup<GuestUserConfirmPopup>() != null));
+            Assert.True(AppFixture.CurrentPage(app) is DeliveryPickupPage);
+            Run(((GuestUserConfirmViewModel)Popup<GuestUserConfirmPopup>().BindingContext).ICommandRepeatYes);
+            Assert.True(AppFixture.WaitFor(() => AppFixture.CurrentPage(app) is SignInPhonenumPage));
+            Assert.Null(Popup<GuestUserConfirmPopup>());
         }
 
         [Fact]
