@@ -31,21 +31,6 @@ namespace NorteZa.Tests.User
             this.fixture = fixture;
         }
 
-        /// <summary>A returning customer with a pickup store as the default order type.</summary>
-        private RentenorApi.User ReturningCustomer(string phone)
-        {
-            lock (fixture.State.Sync)
-            {
-                var user = fixture.State.NewUser("+94" + phone, phone, "1", false, null);
-                user.AccountCreated = true;
-                user.FirstName = "Kamal";
-                user.LastName = "Silva";
-                user.DefaultOrderTypeId = "2";
-                user.DefaultObjectId = "O2";
-                return user;
-            }
-        }
-
         [Fact]
         public void OnboardingNextStepsThroughThePagesThenOpensSignIn()
         {
@@ -66,7 +51,7 @@ namespace NorteZa.Tests.User
         public void SignInWithPhoneNumberRegistersTheDeviceAndGoesHomeThroughTheProgressPage()
         {
             var phone = NewPhone();
-            var user = ReturningCustomer(phone);
+            var user = ReturningCustomer(fixture, phone);
             var app = StartAtSignIn(fixture);
 
             var otp = AskForCode(app, phone);
@@ -82,6 +67,8 @@ namespace NorteZa.Tests.User
             }
             Assert.Equal("Pickup", Settings.deliveryOptionFlag);
             Assert.Equal("O2", Settings.outletIdFlag);
+            // The progress page stored the server's client settings and the profile's name.
+            Assert.True(AppFixture.WaitFor(() => (Settings.UserGuideURL ?? "").EndsWith("/pages/user-guide") && Settings.UsersFullName == "Kamal Silva"));
         }
 
         [Fact]
@@ -166,7 +153,7 @@ namespace NorteZa.Tests.User
         public void ResendAfterTheCountdownSendsANewCodeThatReplacesTheOld()
         {
             var phone = NewPhone();
-            ReturningCustomer(phone);
+            ReturningCustomer(fixture, phone);
             var app = StartAtSignIn(fixture);
             var otp = AskForCode(app, phone);
             var first = fixture.State.LastMessageTo("+94" + phone);
