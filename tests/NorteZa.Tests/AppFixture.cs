@@ -4,7 +4,9 @@ using System.Net;
 using System.Net.Sockets;
 using System.Threading;
 using Acr.UserDialogs;
+using System.Reflection;
 using Microsoft.AspNetCore.Builder;
+using Plugin.Connectivity;
 using Rg.Plugins.Popup.Services;
 using RentenorApi;
 using Xamarin.Forms;
@@ -48,8 +50,17 @@ namespace NorteZa.Tests
         }
 
         /// <summary>Creates and starts the real App, as the head does.</summary>
+        private App lastApp;
+
         public App Start()
         {
+            // Pages that move on by themselves after a few seconds (the progress page, the
+            // thank-you pages) navigate through the shared NavigationService, so an earlier App
+            // left on one is let finish before the next start.
+            if (lastApp != null)
+            {
+                WaitFor(() => !IsPassingPage(CurrentPage(lastApp)), 10);
+            }
             // What an earlier test left open on this device: popups, and unused dialog answers.
             FormsHost.RunOnMainThread(() => PopupNavigation.Instance.PopAllAsync(false)).GetAwaiter().GetResult();
             while (UserDialogs.ConfirmAnswers.TryDequeue(out _))
@@ -58,13 +69,28 @@ namespace NorteZa.Tests
             while (UserDialogs.ActionSheetAnswers.TryDequeue(out _))
             {
             }
+            // On a phone one App lives at a time: the handlers an earlier test's App attached to
+            // the device's network state go, so a change of network reaches this App alone.
+            var connectivity = CrossConnectivity.Current;
+            foreach (var name in new[] { "ConnectivityChanged", "ConnectivityTypeChanged" })
+            {
+                connectivity.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic)?.SetValue(connectivity, null);
+            }
             App app = null;
             FormsHost.Invoke(() =>
             {
                 app = new App();
                 FormsHost.LoadApplication(app);
             });
+            lastApp = app;
             return app;
+        }
+
+        private static bool IsPassingPage(Page page)
+        {
+            return page is NorteZa.PartialViews.Views.ProgressIndicatorPage.View.ProgressIndicatorPage
+                || page is NorteZa.UserModule.SignUp.View.SignUpThankyouPage
+                || page is NorteZa.UserModule.Delivery.View.ThankyouStratShopingPage;
         }
 
         /// <summary>Waits on the test thread until the condition, read on the main thread, holds.</summary>

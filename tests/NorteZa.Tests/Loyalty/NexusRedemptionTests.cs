@@ -28,7 +28,7 @@ namespace NorteZa.Tests.Loyalty
         }
 
         /// <summary>A signed-in member with the given balance on the redemption page for a cart of total.</summary>
-        private (App App, User User, LoyaltyMember Member, NexusRedemptionViewModel Vm, SelectCardPaymentModel Payment) OnRedemptionPage(double points, double total, bool member = true)
+        private (App App, RentenorApi.User User, LoyaltyMember Member, NexusRedemptionViewModel Vm, SelectCardPaymentModel Payment) OnRedemptionPage(double points, double total, bool member = true)
         {
             var (app, user) = SignedIn(fixture);
             LoyaltyMember card = null;
@@ -82,7 +82,7 @@ namespace NorteZa.Tests.Loyalty
             return Page<NexusOTPpage, NexusOTPViewModel>(app);
         }
 
-        private string ApprovalCode(User user)
+        private string ApprovalCode(RentenorApi.User user)
         {
             Assert.True(AppFixture.WaitFor(() => fixture.State.LastMessageTo(user.PhoneDigits)?.Code?.Length == 6));
             return fixture.State.LastMessageTo(user.PhoneDigits).Code;

@@ -29,10 +29,10 @@ namespace NorteZa.Tests.Loyalty
         /// A customer whose account already exists at the server, signed in the way the app does:
         /// phone number, confirmation popup, the code the server sent, then the code screen.
         /// </summary>
-        public static (App App, User User) SignedIn(AppFixture fixture)
+        public static (App App, RentenorApi.User User) SignedIn(AppFixture fixture)
         {
             var digits = "77" + Numbers.Next(1000000, 9999999);
-            User user;
+            RentenorApi.User user;
             lock (fixture.State.Sync)
             {
                 user = fixture.State.NewUser("+94" + digits, digits, "1", false, null);
