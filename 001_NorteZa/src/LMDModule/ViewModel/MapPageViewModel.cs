@@ -1,3 +1,4 @@
+using NorteZa.Services.NetworkServices;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -434,7 +435,7 @@ namespace NorteZa.LMDModule.ViewModel
                 var content = new FormUrlEncodedContent(urlParams);
                 var responseString = await content.ReadAsStringAsync();
                 var url = "geocode/json?" + responseString;
-                client.BaseAddress = new Uri("https://maps.googleapis.com/maps/api/");
+                client.BaseAddress = new Uri(RentenorApiConfig.MapsApiUrl);
                 HttpResponseMessage response = await client.GetAsync(url, HttpCompletionOption.ResponseHeadersRead);
 
                 if (response.IsSuccessStatusCode)

@@ -50,6 +50,16 @@ namespace NorteZa.Services.NetworkServices
         public static int ApiPort => new Uri(ApiUrl).Port;
 
         /// <summary>
+        /// The outside services the app asks besides the shop (its public address, that address's
+        /// country, map geocoding) are reached under the same setting, so nothing leaves this machine.
+        /// </summary>
+        public static string PublicIpUrl => ApiUrl + "/outside/ip";
+
+        public static string IpCountryUrl => ApiUrl + "/outside/ip-country/json/";
+
+        public static string MapsApiUrl => ApiUrl + "/outside/maps/api/";
+
+        /// <summary>
         /// The {env} segment of every route: /api/v1/{env}/...
         /// </summary>
         public static string Environment => "dev";

@@ -1,3 +1,4 @@
+using NorteZa.Services.NetworkServices;
 using NorteZa.Helpers.DIBaseViewModel;
 using NorteZa.HomeModule.HomePage.ViewModel;
 using NorteZa.HomeModule.MenuWebPage.Model;
@@ -87,7 +88,7 @@ namespace NorteZa.PartialViews.Views.ProgressIndicatorPage.ViewModel
                 var httpClient = new HttpClient();
                 // The public address as the service sees it. It is stored before being returned,
                 // so other screens can read it from settings.
-                string externalIp = await httpClient.GetStringAsync("https://api.ipify.org");
+                string externalIp = await httpClient.GetStringAsync(RentenorApiConfig.PublicIpUrl);
                 Settings.Settings.IPAddress = externalIp;
                 return externalIp;
 
@@ -104,9 +105,9 @@ namespace NorteZa.PartialViews.Views.ProgressIndicatorPage.ViewModel
         {
             try
             {
-                // An "http" request built from the address string. If "id" is empty, the address
+                // A request built from the address string. If "id" is empty, the address
                 // part is simply left out.
-                var urlval = "http://ip-api.com/json/" + id;
+                var urlval = RentenorApiConfig.IpCountryUrl + id;
 
                 using (var client = new HttpClient())
                 {
