@@ -1,5 +1,7 @@
 using System;
+using System.Collections.Generic;
 using System.Collections.ObjectModel;
+using System.Threading.Tasks;
 using Autofac;
 using NorteZa.Helpers.DIBaseViewModel;
 using NorteZa.Services.NetworkServices.DeserializeService;
@@ -21,16 +23,7 @@ namespace NorteZa.Order.ViewModel
             {
                 this.ApiResponseDeserializer = _apiResponseDeserializer;
 
-                // Orders is filled once here with five fixed entries. Its status label is set by
-                // hand next to the enum, so changing one means changing the other.
-                Orders = new ObservableCollection<OrderListModel>()
-                {
-                    new OrderListModel() {OrderNo = "624940940", OrderDate = "9-1-2020", OrderStatus = OrderStatus.Delivered, OrderType = OrderType.Delivery, OrderStatusString = "Delivered", OrderTotal = 6245},
-                    new OrderListModel() {OrderNo = "654064658", OrderDate = "4-1-2020", OrderStatus = OrderStatus.Pending, OrderType = OrderType.Pickup, OrderStatusString = "Pending",OrderTotal = 1355},
-                    new OrderListModel() {OrderNo = "466461641", OrderDate = "4-1-2020", OrderStatus = OrderStatus.PendingFeedback, OrderType = OrderType.Pickup, OrderStatusString = "Pending feedback", OrderTotal = 3126},
-                    new OrderListModel() {OrderNo = "461654566", OrderDate = "9-1-2020", OrderStatus = OrderStatus.Placed, OrderType = OrderType.Pickup, OrderStatusString = "Order placed", OrderTotal = 3215},
-                    new OrderListModel() {OrderNo = "641464614", OrderDate = "5-1-2020", OrderStatus = OrderStatus.Ready,OrderType = OrderType.Delivery, OrderStatusString = "Ready to dispatch", OrderTotal = 9568},
-                };
+                Orders = new ObservableCollection<OrderListModel>();
 
             }
             catch (Exception ex)
@@ -41,6 +34,28 @@ namespace NorteZa.Order.ViewModel
                 TrackError(ex, null);
             }
 
+        }
+
+        /// <summary>The signed-in user's orders from order-service/myorders.</summary>
+        public override async Task Initialize(object navigationData)
+        {
+            try
+            {
+                var response = await ApiManager.MyOrders(new OrderRequestModel());
+                var reply = await ApiResponseDeserializer.GetResponseDeserialized<OrdersReply>(response);
+                Orders = new ObservableCollection<OrderListModel>(reply?.result ?? new List<OrderListModel>());
+                OnPropertyChanged(nameof(Orders));
+            }
+            catch (Exception ex)
+            {
+                TrackError(ex, null);
+            }
+        }
+
+        private class OrdersReply
+        {
+            public bool isSuccess { get; set; }
+            public List<OrderListModel> result { get; set; }
         }
     }
 }
