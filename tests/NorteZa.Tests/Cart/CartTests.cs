@@ -27,6 +27,8 @@ namespace NorteZa.Tests.Cart
             var page = Open<ShoppingCartViewModel, ShoppingCartPage>(app);
             var vm = FormsHost.Invoke(() => (ShoppingCartViewModel)page.BindingContext);
             Assert.True(AppFixture.WaitFor(() => vm.ShoppingCollection.Count == lines), "cart lines");
+            // The page loads the stored cart on Initialize and again on appearing; let both finish.
+            System.Threading.Thread.Sleep(500);
             return vm;
         }
 
@@ -77,7 +79,7 @@ namespace NorteZa.Tests.Cart
             var line = FormsHost.Invoke(() => vm.ShoppingCollection.First(i => i.ItemCode == "P201"));
 
             Run(vm.IncreaseQtyCommand, line);
-            Assert.True(AppFixture.WaitFor(() => line.ItemQty == 2));
+            Assert.True(AppFixture.WaitFor(() => line.ItemQty == 2 && vm.Total == 290));
             Run(vm.IncreaseQtyCommand, line);
             Assert.True(AppFixture.WaitFor(() => UserDialogs.Log.Any(r => r.Kind == "toast" && r.Message.EndsWith("2"))), "stock toast");
             Assert.Equal(2, FormsHost.Invoke(() => line.ItemQty));
