@@ -137,12 +137,12 @@ namespace NorteZa.Tests.Cart
         }
 
         /// <summary>Places an order through the server's checkout route with the app's access token.</summary>
-        public static string Checkout(AppFixture fixture, string productId, double qty)
+        public static string Checkout(AppFixture fixture, string productId, double qty, string paymentMethodId = "2")
         {
             var token = FormsHost.Invoke(() => NorteZa.Helpers.Settings.Settings.CurrentAccessToken);
             var url = Environment.GetEnvironmentVariable("RENTENOR_API_URL") + "/api/v1/dev/order-service/checkout";
             var body = "{\"orderTypeId\":\"2\",\"storeId\":\"O1\",\"orderDate\":\"" + DateTime.Today.AddDays(1).ToString("yyyy-MM-dd")
-                + "\",\"timeSlot\":\"10:00-12:00\",\"paymentMethodId\":\"2\",\"products\":[{\"id\":\"" + productId + "\",\"qty\":" + qty + "}]}";
+                + "\",\"timeSlot\":\"10:00-12:00\",\"paymentMethodId\":\"" + paymentMethodId + "\",\"products\":[{\"id\":\"" + productId + "\",\"qty\":" + qty + "}]}";
             using (var client = new HttpClient())
             {
                 client.DefaultRequestHeaders.Add("Authorization", "Bearer " + token);

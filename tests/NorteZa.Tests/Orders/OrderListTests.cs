@@ -1,4 +1,6 @@
 using System.Linq;
+using NorteZa.HomeModule.HomePage.View;
+using NorteZa.HomeModule.HomePage.ViewModel;
 using NorteZa.Order.Model;
 using NorteZa.Order.View;
 using NorteZa.Order.ViewModel;
@@ -26,7 +28,12 @@ namespace NorteZa.Tests.Orders
             System.Threading.Thread.Sleep(20);
             var second = Checkout(fixture, "P201", 3);
 
-            var page = Open<OrderListViewModel, OrderListPage>(app);
+            // As after checkout's Orders button: home on its Orders tab, then the orders entry.
+            var home = Open<HomaMaincategoryViewModel, HomaMaincategoryPage>(app, HomeCategoryTabSwitcher.Orders.ToString());
+            var homeVm = FormsHost.Invoke(() => (HomaMaincategoryViewModel)home.BindingContext);
+            Assert.True(AppFixture.WaitFor(() => homeVm.CurrentStateText == HomeCategoryTabSwitcher.Orders), "orders tab");
+            Run(homeVm.OrderItemTappedCommand);
+            var page = WaitForPage<OrderListPage>(app);
             var vm = FormsHost.Invoke(() => (OrderListViewModel)page.BindingContext);
             Assert.True(AppFixture.WaitFor(() => vm.Orders.Count == 2), "orders loaded");
             FormsHost.Invoke(() =>
@@ -39,6 +46,29 @@ namespace NorteZa.Tests.Orders
                 Assert.All(vm.Orders, o => Assert.Equal(OrderStatus.Placed, o.OrderStatus));
                 Assert.All(vm.Orders, o => Assert.Equal("Order placed", o.OrderStatusString));
             });
+        }
+
+        [Fact]
+        public void UnpaidCardOrderIsListedAsPaymentPendingUntilTheGatewayConfirms()
+        {
+            var app = StartSignedIn(fixture, "771000503");
+            var orderNo = Checkout(fixture, "P101", 1, "1");
+
+            var page = Open<OrderListViewModel, OrderListPage>(app);
+            var vm = FormsHost.Invoke(() => (OrderListViewModel)page.BindingContext);
+            Assert.True(AppFixture.WaitFor(() => vm.Orders.Count == 1), "orders loaded");
+            Assert.Equal(OrderStatus.Pending, FormsHost.Invoke(() => vm.Orders[0].OrderStatus));
+            Assert.Equal("Payment pending", FormsHost.Invoke(() => vm.Orders[0].OrderStatusString));
+
+            lock (fixture.State.Sync)
+            {
+                fixture.State.MarkPaid(orderNo);
+            }
+            // Opening the list again reads the order's new status.
+            FormsHost.Invoke(() => { _ = NorteZa.Utills.DependencyInjection.Locator.Instance.Resolve<NorteZa.Services.NavigationServices.INavigationService>().NavigateToAsync<OrderListViewModel>(); });
+            Assert.True(AppFixture.WaitFor(() => AppFixture.CurrentPage(app) is OrderListPage again && again != page), "list again");
+            var vm2 = FormsHost.Invoke(() => (OrderListViewModel)AppFixture.CurrentPage(app).BindingContext);
+            Assert.True(AppFixture.WaitFor(() => vm2.Orders.Count == 1 && vm2.Orders[0].OrderStatus == OrderStatus.Placed), "placed after payment");
         }
 
         [Fact]
