@@ -192,5 +192,41 @@ namespace NorteZa.Tests.Cart
                 Assert.DoesNotContain(fixture.State.SavedCarts.Values, c => c.Name == "Weekly");
             }
         }
+        [Fact]
+        public void ClearCartAsksFirstAndOnlyYesEmptiesTheStoredCart()
+        {
+            var app = StartSignedIn(fixture, "771000406");
+            FillCart(Row("P101", "Red Apple", 150, 2), Row("P201", "Highland Set Yoghurt 80g", 70, 1));
+            var vm = OpenCart(app, 2);
+
+            UserDialogs.ConfirmAnswers.Enqueue(false);
+            var asked = UserDialogs.Log.Count(r => r.Kind == "confirm");
+            Run(vm.ClearCartCommand);
+            Assert.True(AppFixture.WaitFor(() => UserDialogs.Log.Count(r => r.Kind == "confirm") > asked), "asked");
+            System.Threading.Thread.Sleep(200);
+            Assert.Equal(2, FormsHost.Invoke(() => vm.ShoppingCollection.Count));
+
+            UserDialogs.ConfirmAnswers.Enqueue(true);
+            Run(vm.ClearCartCommand);
+            Assert.True(AppFixture.WaitFor(() => vm.IsShoppingCartEmpty && vm.Total == 0), "emptied");
+            FormsHost.Invoke(() => vm.LoadCartAsync());
+            System.Threading.Thread.Sleep(200);
+            Assert.True(FormsHost.Invoke(() => vm.IsShoppingCartEmpty));
+        }
+
+        [Fact]
+        public void ValidationRefusalWithoutItemErrorsShowsTheServersMessage()
+        {
+            var app = StartSignedIn(fixture, "771000407");
+            // The pickup store the device remembers has since closed.
+            FormsHost.Invoke(() => NorteZa.Helpers.Settings.Settings.outletIdFlag = "O9");
+            FillCart(Row("P101", "Red Apple", 150, 1));
+            var vm = OpenCart(app, 1);
+
+            Run(vm.GoToPaymentTapCommand);
+            Assert.True(AppFixture.WaitFor(() => Alerts("Unknown pickup store.") > 0), "server message");
+            Assert.IsType<ShoppingCartPage>(AppFixture.CurrentPage(app));
+            Assert.False(FormsHost.Invoke(() => vm.HasIssues));
+        }
     }
 }
