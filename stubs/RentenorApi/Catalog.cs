@@ -216,10 +216,12 @@ namespace RentenorApi
         /// <summary>The list of one reference data type, found by a loose name match.</summary>
         public JsonArray Reference(string type)
         {
-            var key = J.Key(type);
+            // Singular or plural: the app asks for "PhoneCode", "DeliveryOption", "RefundOptionNew".
+            string One(string k) => k.EndsWith("snew", StringComparison.Ordinal) ? k.Substring(0, k.Length - 4) + "new" : k.TrimEnd('s');
+            var key = One(J.Key(type));
             foreach (var pair in ReferenceData)
             {
-                if (J.Key(pair.Key) == key)
+                if (One(J.Key(pair.Key)) == key)
                 {
                     return pair.Value as JsonArray ?? new JsonArray();
                 }

@@ -38,7 +38,7 @@ namespace NorteZa.Tests.Delivery
             Set(() => vm.SelectedSuburb = vm.OutletList.First(o => o.name == "Rentenor Nugegoda"));
             Run(vm.ICommandContinueTappedcmd);
 
-            WaitForPage<ThankyouStratShopingPage>(app);
+            ThanksThenHome(app);
             Assert.Equal("Pickup", Settings.deliveryOptionFlag);
             Assert.Equal("O2", Settings.outletIdFlag);
             Assert.Equal("O2", CurrentUser(fixture).DefaultObjectId);
@@ -92,7 +92,7 @@ namespace NorteZa.Tests.Delivery
             Assert.Equal(6.9000, FormsHost.Invoke(() => mapVm.Maps.Pins[0].Position.Latitude), 4);
             Run(mapVm.ICommandNextButtonTapped);
 
-            WaitForPage<ThankyouStratShopingPage>(app);
+            ThanksThenHome(app);
             Assert.Equal("Delivery", Settings.deliveryOptionFlag);
             var user = CurrentUser(fixture);
             lock (fixture.State.Sync)

@@ -51,6 +51,16 @@ namespace NorteZa.Tests.Delivery
             }
         }
 
+        /// <summary>
+        /// The start-shopping thank-you page, which moves on to home by itself; waiting for home
+        /// also keeps its delayed move from reaching the next test's app.
+        /// </summary>
+        public static void ThanksThenHome(App app)
+        {
+            WaitForPage<ThankyouStratShopingPage>(app);
+            WaitForPage<NorteZa.HomeModule.HomePage.View.HomaMaincategoryPage>(app, 30);
+        }
+
         public static void Navigate(Func<INavigationService, System.Threading.Tasks.Task> go)
         {
             FormsHost.Invoke(() => { _ = go(Locator.Instance.Resolve<INavigationService>()); });

@@ -1562,7 +1562,7 @@ namespace NorteZa.UserModule.Delivery.ViewModel
                 // passes only when all are false. IsCityActive and IsSuburbActive hold the inverse
                 // of the picked item's isActive, so choosing an inactive city or suburb blocks the
                 // form even when every text field is filled.
-                if (IsRecipientNameVisible == false && IsContactNoVisible == false && IsStreetNameVisible == false && IsHouseNoVisible == false && IsLabelVisible == false && IsCountryVisible == false && IsCityVisible == false && IsSuburbVisible == false && IsSuburbActive == false && IsCityActive == false)
+                if (IsRecipientNameVisible == false && IsmobileNoEntryErrorMessageVisible == false && IsStreetNameVisible == false && IsHouseNoVisible == false && IsLabelVisible == false && IsCountryVisible == false && IsCityVisible == false && IsSuburbVisible == false && IsSuburbActive == false && IsCityActive == false)
                 {
                     isValidated = true;
                 }
