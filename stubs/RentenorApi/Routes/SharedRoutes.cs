@@ -140,17 +140,19 @@ namespace RentenorApi
         /// </summary>
         private static object Slots(Call c, string key)
         {
-            var pickup = key.Contains("pickup");
             var storeId = J.Str(c.Body, "storeId");
+            // Plain "TimeSlot" (the app's checkout pages): one day's slots, pickup when a store is given.
+            var oneDay = key == "timeslot";
+            var pickup = key.Contains("pickup") || (oneDay && !J.Empty(storeId));
             if (pickup && !J.Empty(storeId) && c.Catalog.Outlet(storeId) == null)
             {
                 return Fail("E0022", "Unknown pickup store.");
             }
             var from = J.Date(c.Body, "date") ?? DateTime.Now;
             var slots = SlotsFor(c, pickup ? c.Catalog.PickupSlots : c.Catalog.DeliverySlots, from.Date);
-            if (pickup)
+            if (pickup || oneDay)
             {
-                return Ok(slots.Select(s => new Dictionary<string, object>
+                return Ok(slots.Where(s => !oneDay || s.Day == from.Date).Select(s => new Dictionary<string, object>
                 {
                     ["pickupDate"] = s.Day,
                     ["timeSlotFromTo"] = $"{s.From:hh\\:mm} - {s.To:hh\\:mm}"
