@@ -98,7 +98,7 @@ namespace NorteZa.Tests.Checkout
             });
             Run(card.ICommandPay);
 
-            WaitForPage<AfterCheckoutThankYouPage>(app, 30);
+            var thanks = (AfterCheckoutThankYouPageViewModel)Vm(WaitForPage<AfterCheckoutThankYouPage>(app, 30));
             var repository = Locator.Instance.Resolve<IViewModelRepositoryService<CartItemsRepositoryService>>();
             var end = DateTime.UtcNow.AddSeconds(20);
             int left;
@@ -108,6 +108,10 @@ namespace NorteZa.Tests.Checkout
             }
             Assert.Equal(0, left);
             Assert.DoesNotContain(UserDialogs.Log, d => d.Message == NorteZa.Utills.Constants.PAYMENT_DECLINE_MESSAGE);
+
+            // The Orders link goes to the home page (its orders tab).
+            Run(thanks.ICommandOrdersPageTapped);
+            WaitForPage<NorteZa.HomeModule.HomePage.View.HomaMaincategoryPage>(app);
         }
 
         [Fact]
