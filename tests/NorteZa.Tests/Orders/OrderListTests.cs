@@ -24,9 +24,9 @@ namespace NorteZa.Tests.Orders
         public void OrderListShowsTheUsersCheckedOutOrdersNewestFirstWithStatus()
         {
             var app = StartSignedIn(fixture, "771000501");
-            var first = Checkout(fixture, "P101", 2);
+            var first = Cart.CartSteps.Checkout(fixture, "P101", 2);
             System.Threading.Thread.Sleep(20);
-            var second = Checkout(fixture, "P201", 3);
+            var second = Cart.CartSteps.Checkout(fixture, "P201", 3);
 
             // As after checkout's Orders button: home on its Orders tab, then the orders entry.
             var home = Open<HomaMaincategoryViewModel, HomaMaincategoryPage>(app, HomeCategoryTabSwitcher.Orders.ToString());
@@ -52,7 +52,7 @@ namespace NorteZa.Tests.Orders
         public void UnpaidCardOrderIsListedAsPaymentPendingUntilTheGatewayConfirms()
         {
             var app = StartSignedIn(fixture, "771000503");
-            var orderNo = Checkout(fixture, "P101", 1, "1");
+            var orderNo = Cart.CartSteps.Checkout(fixture, "P101", 1, "1");
 
             var page = Open<OrderListViewModel, OrderListPage>(app);
             var vm = FormsHost.Invoke(() => (OrderListViewModel)page.BindingContext);
