@@ -112,6 +112,8 @@ namespace RentenorApi
         public string RegexPattern { get; set; }
         public double MinAmount { get; set; }
         public double MaxAmount { get; set; }
+        /// <summary>The biller's accounts when it lists them: any other account is unknown to it.</summary>
+        public List<string> Accounts { get; set; }
     }
 
     public class Settings

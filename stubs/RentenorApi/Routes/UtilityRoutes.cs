@@ -93,6 +93,11 @@ namespace RentenorApi
                 var message = $"{account} is not a valid {detail.Name} for {mode?.Name}. {detail.DisplayMessage}".Trim();
                 return FailList("U002", message, new Dictionary<string, object> { ["valid"] = false, ["messgae"] = message, ["accountNumber"] = account });
             }
+            if (detail.Accounts?.Count > 0 && !detail.Accounts.Contains(clean))
+            {
+                var message = $"{mode?.Name} has no account {clean}.";
+                return FailList("U007", message, new Dictionary<string, object> { ["valid"] = false, ["messgae"] = message, ["accountNumber"] = account });
+            }
             return new Dictionary<string, object>
             {
                 ["isSuccess"] = true,

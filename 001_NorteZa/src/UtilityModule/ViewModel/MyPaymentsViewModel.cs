@@ -108,6 +108,17 @@ namespace NorteZa.UtilityModule.ViewModel
         private bool wasPressedBack = false;
         #endregion
 
+        public MyPaymentsViewModel(IApiResponseDeserializer apiResponseDeserializer, IViewModelRepositoryService<MyPaymentsRepositoryService> myPaymentsRepository)
+        {
+            ApiResponseDeserializer = apiResponseDeserializer;
+            MyPaymentsRepository = myPaymentsRepository;
+            _myPayments = new ObservableCollection<MyPaymentModel>();
+            NavigateBackCommand = new Command(PerformGoBack);
+            MyPaymentsDetailsCommand = new Command(PerformGoToMyPaymentsDetails);
+            DeletePaymentCommand = new Command(DeletePayment);
+            AddNewPaymentCommand = new Command(PerformGotToAddNewPayment);
+        }
+
         #region Action_Methods
         /// <summary>
         /// Both branches pop to the home category page and then push the utility payments page, so

@@ -143,6 +143,31 @@ namespace NorteZa.CartModule.CheckOutPage.ViewModel
                 };
                 if (navData.PaymentCategory == PaymentCategory.Utility)
                 {
+                    // The bills become a payment batch first; its number is what the payment confirms.
+                    DialogService.ShowLoading(Constants.DIALOG_SERVICE_LOADING);
+                    var utilityResponse = await ApiManager.UtilityPaymentCheckout(new UtilityModule.Model.UtilityPaymentCheckoutRequest
+                    {
+                        paymentItems = navData.UtilityData.Select(p => new UtilityModule.Model.UtilityPaymentPaymentItemModel
+                        {
+                            paymentModeId = int.TryParse(p.PaymentModeId, out var modeId) ? modeId : 0,
+                            amount = double.TryParse(p.Amount, NumberStyles.Any, CultureInfo.InvariantCulture, out var amount) ? amount : 0,
+                            accountNumber = p.PhoneNumber
+                        }).ToList(),
+                        clientId = Constants.CLIENT_ID,
+                        deviceId = Constants.DEVICE_ID,
+                        deviceType = Constants.DEVICE_TYPE,
+                        CurrencyCode = currency?.currencyName,
+                        CurrencyRate = currency?.rate ?? 1,
+                        IsDonation = navData.IsDonation
+                    });
+                    DialogService.HideLoading();
+                    var utilityResult = utilityResponse.IsSuccessStatusCode ? await ApiResponseDeserializer.GetResponseDeserialized<UtilityModule.Model.UtilityPaymentCheckoutResponseModel>(utilityResponse) : null;
+                    if (utilityResult?.isSuccess != true)
+                    {
+                        await DialogService.ShowAlertAsync(utilityResult?.error?.FirstOrDefault()?.description ?? "The payment could not be started. Please try again.", "Message", "OK");
+                        return;
+                    }
+                    payment.orderNo = utilityResult.result;
                     await NavigationService.NavigateToAsync<CardDetailsViewModel>(new AfterCheckoutNavigationModel(CheckoutType.Utility) { CheckoutNavData = payment });
                     return;
                 }
