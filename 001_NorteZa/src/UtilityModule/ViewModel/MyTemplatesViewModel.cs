@@ -195,6 +195,19 @@ namespace NorteZa.UtilityModule.ViewModel
         /// needs min and max amounts, then templates, then the cart rows that SetData matches
         /// against the templates.
         /// </summary>
+        public MyTemplatesViewModel(IApiResponseDeserializer apiResponseDeserializer, IViewModelRepositoryService<MyPaymentsRepositoryService> myPaymentsRepository)
+        {
+            ApiResponseDeserializer = apiResponseDeserializer;
+            MyPaymentsRepository = myPaymentsRepository;
+            NavigateBackCommand = new Xamarin.Forms.Command(PerformNavigateBack);
+            AddToPaymentsCommand = new Xamarin.Forms.Command(PerformAddToPayments);
+            ICommandDeleteSelected = new Xamarin.Forms.Command(PerformDeleteSelected);
+            MyPaymentsCommand = new Xamarin.Forms.Command(PerformGoToMyPayments);
+            EditCommand = new Xamarin.Forms.Command(PerformEdit);
+            LearnMoreCommand = new Xamarin.Forms.Command(PerformOpenLeanMore);
+            HomeCommandClicked = new Xamarin.Forms.Command(PerformNavigateHome);
+        }
+
         public override async Task Initialize(object navigationData)
         {
             try

@@ -1,0 +1,90 @@
+using System.Linq;
+using Acr.UserDialogs;
+using NorteZa.UtilityModule.ViewModel;
+using Rg.Plugins.Popup.Services;
+using Xamarin.Forms.Platform.Host;
+using Xunit;
+using static NorteZa.Tests.Utility.UtilitySession;
+
+namespace NorteZa.Tests.Utility
+{
+    [Collection("app")]
+    public class TemplatesTests
+    {
+        private readonly AppFixture fixture;
+
+        public TemplatesTests(AppFixture fixture)
+        {
+            this.fixture = fixture;
+        }
+
+        /// <summary>Signs in and adds a CEB bill saved as a template; the saved payments are then emptied.</summary>
+        private App SaveTemplate(string account)
+        {
+            var (app, _) = SignIn(fixture);
+            var payments = Open<UtilityPaymentsViewModel>(app);
+            Assert.True(Wait(() => payments.UtilityTypes.Count > 0));
+            Run(payments.UtilityTypeItemTappedCommand, Read(() => payments.UtilityTypes.First(t => t.name == "Electricity")));
+            var details = WaitForPage<UtilityPaymentsDetailsViewModel>(app);
+            Assert.True(Wait(() => details.PaymentModes?.Count > 0));
+            Run(details.UtilityItemTappedCommand, Read(() => details.PaymentModes.First(m => m.name == "CEB Electricity")));
+            var add = WaitForPage<UtilityAddToPaymentViewModel>(app);
+            Assert.True(Wait(() => add.PaymentMode != null));
+            FormsHost.Invoke(() =>
+            {
+                add.Model.Value1Label = account;
+                add.Model.Value2Label = "1200";
+                add.Model.IsTemplateSelected = true;
+            });
+            Run(add.AddToPaymentCommand);
+            Assert.True(Wait(() => SavedPayments().Count == 1));
+            Clear();
+            return app;
+        }
+
+        [Fact]
+        public void ANewUserSeesTheEmptyTemplatesViewAndTheLearnMorePopup()
+        {
+            var (app, _) = SignIn(fixture);
+            var templates = Open<MyTemplatesViewModel>(app);
+
+            Assert.True(Wait(() => templates.IsMyPaymentsEmptyViewVisible));
+            Run(templates.LearnMoreCommand);
+            Assert.True(Wait(() => PopupNavigation.Instance.PopupStack.LastOrDefault() is NorteZa.UtilityModule.View.MyTemplatesLearnMorePopup));
+        }
+
+        [Fact]
+        public void ATemplatesBillIsAddedToMyPayments()
+        {
+            var app = SaveTemplate("1234567890");
+            var templates = Open<MyTemplatesViewModel>(app);
+            Assert.True(Wait(() => templates.MyTemplates?.Count == 1 && !templates.IsMyPaymentsEmptyViewVisible));
+            Assert.Equal("1234567890 Template", Read(() => templates.MyTemplates[0].Title));
+
+            FormsHost.Invoke(() => templates.MyTemplates[0].IsChecked = true);
+            Run(templates.AddToPaymentsCommand);
+
+            Assert.True(Wait(() => SavedPayments().Count == 1));
+            Assert.Equal("1234567890", SavedPayments().Single().DETAILS_VALUE);
+        }
+
+        [Fact]
+        public void DeleteSelectedRemovesTheTemplateAtTheServer()
+        {
+            var app = SaveTemplate("2345678901");
+            var templates = Open<MyTemplatesViewModel>(app);
+            Assert.True(Wait(() => templates.MyTemplates?.Count == 1));
+            UserDialogs.ClearLog();
+
+            Run(templates.ICommandDeleteSelected);
+            Assert.True(Wait(() => UserDialogs.Log.Any(d => d.Message == "No template(s) selected")));
+
+            FormsHost.Invoke(() => templates.MyTemplates[0].IsChecked = true);
+            UserDialogs.ConfirmAnswers.Enqueue(true);
+            Run(templates.ICommandDeleteSelected);
+
+            Assert.True(Wait(() => UserDialogs.Log.Any(d => d.Message == "Templates succuesfully deleted")));
+            Assert.DoesNotContain(fixture.State.Templates, t => t.ReferenceNumber == "2345678901" && t.IsActive);
+        }
+    }
+}
