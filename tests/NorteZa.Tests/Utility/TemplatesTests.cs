@@ -86,5 +86,24 @@ namespace NorteZa.Tests.Utility
             Assert.True(Wait(() => UserDialogs.Log.Any(d => d.Message == "Templates succuesfully deleted")));
             Assert.DoesNotContain(fixture.State.Templates, t => t.ReferenceNumber == "2345678901" && t.IsActive);
         }
+    
+        [Fact]
+        public void EditingATemplatesNameSavesItAtTheServer()
+        {
+            var app = SaveTemplate("3456789012");
+            var templates = Open<MyTemplatesViewModel>(app);
+            Assert.True(Wait(() => templates.MyTemplates?.Count == 1));
+
+            Run(templates.EditCommand);
+            var edit = WaitForPage<MyTemplatesEditViewModel>(app);
+            Assert.True(Wait(() => edit.MyTemplates?.Count == 1));
+            UserDialogs.ClearLog();
+            FormsHost.Invoke(() => edit.MyTemplates[0].Title = "Home electricity");
+            Run(edit.SaveCommand);
+
+            Assert.True(Wait(() => UserDialogs.Log.Any(d => d.Message == "Templates succuesfully updated")), string.Join(" | ", UserDialogs.Log.Select(d => d.Message)));
+            Assert.Equal("Home electricity", fixture.State.Templates.Single(t => t.ReferenceNumber == "3456789012").NickName);
+            WaitForPage<MyTemplatesViewModel>(app);
+        }
     }
 }

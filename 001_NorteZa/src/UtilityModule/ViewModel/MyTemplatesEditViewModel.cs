@@ -126,6 +126,16 @@ namespace NorteZa.UtilityModule.ViewModel
         /// Sends every template currently in the list with isActive set to true. An empty list
         /// shows a message and does not call the server.
         /// </summary>
+        public MyTemplatesEditViewModel(IApiResponseDeserializer apiResponseDeserializer, IViewModelRepositoryService<MyPaymentsRepositoryService> myPaymentsRepository)
+        {
+            ApiResponseDeserializer = apiResponseDeserializer;
+            MyPaymentsRepository = myPaymentsRepository;
+            SaveCommand = new Xamarin.Forms.Command(PerformSave);
+            CancelCommand = new Xamarin.Forms.Command(PerformCancel);
+            MyPaymentsCommand = new Xamarin.Forms.Command(PerformGoToMyPayments);
+            HomeCommandClicked = new Xamarin.Forms.Command(PerformGoToHome);
+        }
+
         private async void PerformSave()
         {
             if (wasPressedPerformSave)
