@@ -78,6 +78,9 @@ namespace NorteZa.HomeModule.ItemListPage.ViewModel
             {
                 parameters.freeText = parameters.freeText ?? string.Empty;
                 CategoryTitle = parameters.freeText;
+                // The category id selects the items; the name as search text would start a second
+                // first-page search from the SearchString setter and list every item twice.
+                parameters.freeText = string.Empty;
                 await base.Initialize(new SearchNavigationParams(parameters, SearchType.CarousalSearch));
                 OnPropertyChanged(nameof(Items));
                 await LoadSubCategoriesAsync(parameters);

@@ -1,0 +1,90 @@
+using System;
+using System.Linq;
+using System.Windows.Input;
+using NorteZa.HomeModule.HomePage.View;
+using NorteZa.Onboarding.View;
+using NorteZa.Onboarding.ViewModel;
+using NorteZa.Services.NavigationServices;
+using NorteZa.UserModule.Delivery.View;
+using NorteZa.UserModule.Delivery.ViewModel;
+using NorteZa.UserModule.SignIn.ViewModel;
+using NorteZa.Utills.DependencyInjection;
+using Xamarin.Forms;
+using Xamarin.Forms.Platform.Host;
+using Xunit;
+
+namespace NorteZa.Tests.Home
+{
+    /// <summary>Steps shared by the home-area tests: the guest path from the first run to the home page.</summary>
+    public static class HomeSteps
+    {
+        public static void Run(ICommand command, object parameter = null)
+        {
+            FormsHost.Invoke(() => command.Execute(parameter));
+        }
+
+        public static T Vm<T>(Page page) where T : class
+        {
+            return FormsHost.Invoke(() => page.BindingContext as T);
+        }
+
+        public static T WaitPage<T>(App app, int seconds = 20) where T : Page
+        {
+            Assert.True(AppFixture.WaitFor(() => AppFixture.CurrentPage(app) is T, seconds),
+                "expected " + typeof(T).Name + " but the app shows " + FormsHost.Invoke(() => AppFixture.CurrentPage(app)?.GetType().Name));
+            return (T)AppFixture.CurrentPage(app);
+        }
+
+        public static INavigationService Navigation => Locator.Instance.Resolve<INavigationService>();
+
+        private static App guestApp;
+        private static string guestSettings;
+
+        /// <summary>
+        /// The home page of a guest session: the one started earlier in this run when the app is still the
+        /// current one (back to its root page), else a new start through the guest path.
+        /// </summary>
+        public static App Home(AppFixture fixture)
+        {
+            var settings = Environment.GetEnvironmentVariable("NORTEZA_SETTINGS_FILE");
+            if (guestApp != null && settings == guestSettings && FormsHost.Invoke(() => Application.Current == guestApp))
+            {
+                FormsHost.Invoke(() =>
+                {
+                    Rg.Plugins.Popup.Services.PopupNavigation.Instance.PopAllAsync(false);
+                    return ((NavigationPage)guestApp.MainPage).PopToRootAsync(false);
+                });
+                WaitPage<HomaMaincategoryPage>(guestApp);
+                return guestApp;
+            }
+            guestApp = StartAsGuest(fixture);
+            guestSettings = Environment.GetEnvironmentVariable("NORTEZA_SETTINGS_FILE");
+            return guestApp;
+        }
+
+        /// <summary>First run, onboarding skipped, guest sign-in, store pickup at the first outlet, home.</summary>
+        public static App StartAsGuest(AppFixture fixture)
+        {
+            fixture.FreshSettings();
+            var app = fixture.Start();
+            var onboarding = WaitPage<OnBoardingPage>(app);
+            Run(Vm<OnBoardingViewModel>(onboarding).ICommandSkipButtonTapped);
+            var signIn = WaitPage<NorteZa.UserModule.SignIn.View.SignInPhonenumPage>(app);
+            Run(Vm<SignInPhonenumViewModel>(signIn).CommandSignInGuestBtnClicked);
+            var deliveryPickup = WaitPage<DeliveryPickupPage>(app);
+            var choose = Vm<DeliveryPickupViewModel>(deliveryPickup);
+            Run(choose.ICommand_CheckedStorePickup);
+            Run(choose.ICommandContinue);
+            var pickup = WaitPage<StorePickupPage>(app);
+            var store = Vm<StorePickupViewModel>(pickup);
+            Assert.True(AppFixture.WaitFor(() => store.cityList != null && store.cityList.Count > 0));
+            FormsHost.Invoke(() => store.SelectedDeliveryCity = store.cityList.First());
+            Run(store.SelectBySelection_BehaviorSuburb);
+            Assert.True(AppFixture.WaitFor(() => store.OutletList != null && store.OutletList.Count > 0));
+            FormsHost.Invoke(() => store.SelectedSuburb = store.OutletList.First());
+            Run(store.ICommandContinueTappedcmd);
+            WaitPage<HomaMaincategoryPage>(app, 30);
+            return app;
+        }
+    }
+}
