@@ -1,0 +1,61 @@
+using System.Linq;
+using NorteZa.HomeModule.BrandsPage.View;
+using NorteZa.HomeModule.BrandsPage.ViewModel;
+using NorteZa.HomeModule.CampaignPage.View;
+using NorteZa.HomeModule.CampaignPage.ViewModel;
+using NorteZa.HomeModule.HomePage.ViewModel;
+using Rg.Plugins.Popup.Services;
+using Xamarin.Forms.Platform.Host;
+using Xunit;
+
+namespace NorteZa.Tests.Home
+{
+    [Collection("app")]
+    public class CampaignTests
+    {
+        private readonly AppFixture fixture;
+
+        public CampaignTests(AppFixture fixture)
+        {
+            this.fixture = fixture;
+        }
+
+        [Fact]
+        public void BannerOpensTheCampaignWhoseBrandAndGroupOpenTheirItemsAndGuestsCannotAdd()
+        {
+            var app = HomeSteps.Home(fixture);
+            var home = HomeSteps.Vm<HomaMaincategoryViewModel>(AppFixture.CurrentPage(app));
+            Assert.True(AppFixture.WaitFor(() => home.Banners.Count > 0));
+
+            HomeSteps.Run(home.CarouselImageTapCommand, FormsHost.Invoke(() => home.Banners.First(b => b.campaignID == "C1")));
+            var campaignPage = HomeSteps.WaitPage<CampaignPage>(app);
+            var campaign = HomeSteps.Vm<CampaignPageViewModel>(campaignPage);
+            Assert.True(AppFixture.WaitFor(() => campaign.Campaign != null));
+            Assert.Equal("Avurudu Festival", FormsHost.Invoke(() => campaign.Campaign.name));
+            Assert.Equal(new[] { "Party corner", "Tea time" }, FormsHost.Invoke(() => campaign.CategoryList.Select(g => g.groupName).ToList()));
+            Assert.Equal(new[] { "B1", "B4" }, FormsHost.Invoke(() => campaign.BrandList.Select(b => b.brandID).OrderBy(x => x).ToList()));
+            Assert.NotEmpty(FormsHost.Invoke(() => campaign.FeaturedProductsList.ToList()));
+
+            HomeSteps.Run(campaign.BrandTappedCommand, FormsHost.Invoke(() => campaign.BrandList.First(b => b.brandID == "B1")));
+            var brands = HomeSteps.Vm<BrandsPageViewModel>(HomeSteps.WaitPage<BrandsPage>(app));
+            Assert.True(AppFixture.WaitFor(() => brands.Items.Count == 3));
+            Assert.Equal("Ceylon Leaf", FormsHost.Invoke(() => brands.Title));
+            Assert.Equal(new[] { "P410", "P411", "P412" }, FormsHost.Invoke(() => brands.Items.Select(i => i.ItemId).OrderBy(x => x).ToList()));
+
+            // A guest gets the sign-in popup and the quantity stays.
+            var item = FormsHost.Invoke(() => brands.Items.First());
+            HomeSteps.Run(brands.AddItemCommand, item);
+            Assert.True(AppFixture.WaitFor(() => PopupNavigation.Instance.PopupStack.Count == 1));
+            Assert.Equal(0, FormsHost.Invoke(() => item.ItemQty));
+            FormsHost.Invoke(() => PopupNavigation.Instance.PopAllAsync(false));
+
+            FormsHost.Invoke(() => HomeSteps.Navigation.PopAsync(false));
+            HomeSteps.WaitPage<CampaignPage>(app);
+            HomeSteps.Run(campaign.CategoryTappedCommand, FormsHost.Invoke(() => campaign.CategoryList.First(g => g.groupName == "Tea time")));
+            Assert.True(AppFixture.WaitFor(() => AppFixture.CurrentPage(app) is BrandsPage p && p.BindingContext != brands));
+            var group = HomeSteps.Vm<BrandsPageViewModel>(AppFixture.CurrentPage(app));
+            Assert.True(AppFixture.WaitFor(() => group.Items.Count > 0));
+            Assert.Equal("Tea time", FormsHost.Invoke(() => group.Title));
+        }
+    }
+}
