@@ -154,7 +154,7 @@ namespace RentenorApi
             {
                 return (null, null, null, "Please enter your mobile number.");
             }
-            var codes = c.Catalog.Reference("PhoneCodes") ?? new JsonArray();
+            var codes = c.Catalog.Reference("PhoneCode") ?? new JsonArray();
             var country = codes.FirstOrDefault(x => !J.Empty(countryId) && J.Str(x, "id") == countryId)
                 ?? codes.FirstOrDefault(x => J.Num(x, "order") == 1) ?? codes.FirstOrDefault();
             var prefix = J.Str(country, "name") ?? string.Empty;
@@ -364,7 +364,7 @@ namespace RentenorApi
         public static Dictionary<string, object> ProfileResult(Call c, User user)
         {
             var member = c.State.MemberOf(user);
-            var defaultCountry = J.Str((c.Catalog.Reference("PhoneCodes") ?? new JsonArray()).FirstOrDefault(x => J.Num(x, "order") == 1), "id");
+            var defaultCountry = J.Str((c.Catalog.Reference("PhoneCode") ?? new JsonArray()).FirstOrDefault(x => J.Num(x, "order") == 1), "id");
             var spent = c.State.Orders.Values.Where(o => o.UserId == user.Id && o.Status != "Pending" && o.Status != "Cancelled").Sum(o => o.Total);
             var premium = !user.IsGuest && spent >= c.Settings.PremiumCustomerSpend;
             return new Dictionary<string, object>

@@ -62,6 +62,50 @@ namespace NorteZa.Tests.Home
             return guestApp;
         }
 
+        private static int phoneSeed = new Random().Next(1000000, 8000000);
+
+        /// <summary>
+        /// A returning customer (account made, a pickup store as default) made in the server, then signed in
+        /// from a first run by phone number and the code the server sent, up to the home page.
+        /// </summary>
+        public static App StartAsCustomer(AppFixture fixture)
+        {
+            var phone = "76" + System.Threading.Interlocked.Increment(ref phoneSeed).ToString("D7");
+            lock (fixture.State.Sync)
+            {
+                var user = fixture.State.NewUser("+94" + phone, phone, "1", false, null);
+                user.AccountCreated = true;
+                user.FirstName = "Nimal";
+                user.LastName = "Perera";
+                user.DefaultOrderTypeId = "2";
+                user.DefaultObjectId = "O1";
+            }
+            guestApp = null;
+            fixture.FreshSettings();
+            FormsHost.Invoke(() => Rg.Plugins.Popup.Services.PopupNavigation.Instance.PopAllAsync(false));
+            var app = fixture.Start();
+            Run(Vm<OnBoardingViewModel>(WaitPage<OnBoardingPage>(app)).ICommandSkipButtonTapped);
+            var signIn = Vm<SignInPhonenumViewModel>(WaitPage<NorteZa.UserModule.SignIn.View.SignInPhonenumPage>(app));
+            Assert.True(AppFixture.WaitFor(() => !string.IsNullOrEmpty(signIn.CountryCode)));
+            FormsHost.Invoke(() => signIn.MobileNoEntryValues = phone);
+            Run(signIn.CommandSignInBtnClicked);
+            Assert.True(AppFixture.WaitFor(() => Rg.Plugins.Popup.Services.PopupNavigation.Instance.PopupStack.Count == 1));
+            var confirm = FormsHost.Invoke(() => Rg.Plugins.Popup.Services.PopupNavigation.Instance.PopupStack[0].BindingContext);
+            Run((ICommand)confirm.GetType().GetProperty("ICommandRepeatYes").GetValue(confirm));
+            var otp = Vm<NorteZa.UserModule.OTP.ViewModel.SignInOTPpageViewModel>(WaitPage<NorteZa.UserModule.OTP.View.SignInOTPpage>(app));
+            var code = fixture.State.LastMessageTo("+94" + phone).Code;
+            FormsHost.Invoke(() =>
+            {
+                otp.otp1 = code.Substring(0, 1);
+                otp.otp2 = code.Substring(1, 1);
+                otp.otp3 = code.Substring(2, 1);
+                otp.otp4 = code.Substring(3);
+            });
+            Run(otp.CommandSignInOTPBtnClicked);
+            WaitPage<HomaMaincategoryPage>(app, 30);
+            return app;
+        }
+
         /// <summary>First run, onboarding skipped, guest sign-in, store pickup at the first outlet, home.</summary>
         public static App StartAsGuest(AppFixture fixture)
         {
