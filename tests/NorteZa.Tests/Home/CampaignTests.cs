@@ -57,5 +57,28 @@ namespace NorteZa.Tests.Home
             Assert.True(AppFixture.WaitFor(() => group.Items.Count > 0));
             Assert.Equal("Tea time", FormsHost.Invoke(() => group.Title));
         }
-    }
+    
+        [Fact]
+        public void ACustomerAddsAndRemovesABrandItemAndTheCartTableFollows()
+        {
+            var app = HomeSteps.StartAsCustomer(fixture);
+            FormsHost.Invoke(() => HomeSteps.Navigation.NavigateToAsync<CampaignPageViewModel>(new NorteZa.HomeModule.CampaignPage.Model.CustomPageNavigation { type = "C1" }));
+            var campaign = HomeSteps.Vm<CampaignPageViewModel>(HomeSteps.WaitPage<CampaignPage>(app));
+            Assert.True(AppFixture.WaitFor(() => campaign.BrandList != null && campaign.BrandList.Count > 0));
+            HomeSteps.Run(campaign.BrandTappedCommand, FormsHost.Invoke(() => campaign.BrandList.First(b => b.brandID == "B1")));
+            var brands = HomeSteps.Vm<BrandsPageViewModel>(HomeSteps.WaitPage<BrandsPage>(app));
+            Assert.True(AppFixture.WaitFor(() => brands.Items.Any(i => i.ItemId == "P412")));
+            var tea = FormsHost.Invoke(() => brands.Items.First(i => i.ItemId == "P412"));
+
+            HomeSteps.Run(brands.AddItemCommand, tea);
+            HomeSteps.Run(brands.AddItemCommand, tea);
+            Assert.True(AppFixture.WaitFor(() => ItemDetailTests.CartQty("P412") == 2));
+            Assert.Equal(2, FormsHost.Invoke(() => tea.ItemQty));
+            HomeSteps.Run(brands.RemoveItemCommand, tea);
+            Assert.True(AppFixture.WaitFor(() => ItemDetailTests.CartQty("P412") == 1));
+            HomeSteps.Run(brands.RemoveItemCommand, tea);
+            Assert.True(AppFixture.WaitFor(() => ItemDetailTests.CartQty("P412") == 0));
+            FormsHost.Invoke(() => PopupNavigation.Instance.PopAllAsync(false));
+        }
+}
 }

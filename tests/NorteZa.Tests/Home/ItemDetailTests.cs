@@ -25,7 +25,7 @@ namespace NorteZa.Tests.Home
             this.fixture = fixture;
         }
 
-        private static double CartQty(string itemId)
+        internal static double CartQty(string itemId)
         {
             var repository = Locator.Instance.Resolve<IViewModelRepositoryService<CartItemsRepositoryService>>();
             // Read off the main thread: WaitFor calls this there, and the read resumes on a pool thread.
