@@ -1,4 +1,4 @@
-using System;
+using NorteZa.Services.PromotionServices;
 using NorteZa.HomeModule.ItemListPage.Model;
 using NorteZa.Services.CalculationServices.WeightCalculationService;
 using NorteZa.Services.DBServices.DataBaseTables;
@@ -25,21 +25,12 @@ namespace NorteZa.Helpers.Common
         }
 
         /// <summary>
-        /// The quantity bought, when the promotion applies and the quantity reaches its minimum,
-        /// capped at the promotion's maximum; otherwise 0. A minimum or maximum of 0 means none.
-        /// For example, 5 bought with a range of 2 to 3 gives 3, and 1 bought gives 0.
+        /// The units the promotion's saving covers (PromotionService.DiscountedQty), or 0 when the
+        /// promotion does not apply.
         /// </summary>
         static double DiscountQty(bool isPromotionApplicable, double qty, double minPromoQty, double maxPromoQty)
         {
-            if (!isPromotionApplicable || qty <= 0)
-            {
-                return 0;
-            }
-            if (minPromoQty > 0 && qty < minPromoQty)
-            {
-                return 0;
-            }
-            return maxPromoQty > 0 ? Math.Min(qty, maxPromoQty) : qty;
+            return isPromotionApplicable ? PromotionService.DiscountedQty(qty, minPromoQty, maxPromoQty) : 0;
         }
 
         static IWeightCalcService WeightCalcService => Locator.Instance.Resolve<IWeightCalcService>();
