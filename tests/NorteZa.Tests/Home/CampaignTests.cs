@@ -71,6 +71,7 @@ namespace NorteZa.Tests.Home
             var tea = FormsHost.Invoke(() => brands.Items.First(i => i.ItemId == "P412"));
 
             HomeSteps.Run(brands.AddItemCommand, tea);
+            Assert.True(AppFixture.WaitFor(() => ItemDetailTests.CartQty("P412") == 1));
             HomeSteps.Run(brands.AddItemCommand, tea);
             Assert.True(AppFixture.WaitFor(() => ItemDetailTests.CartQty("P412") == 2));
             Assert.Equal(2, FormsHost.Invoke(() => tea.ItemQty));

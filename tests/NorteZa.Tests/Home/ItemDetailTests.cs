@@ -57,7 +57,9 @@ namespace NorteZa.Tests.Home
 
             HomeSteps.Run(detail.AddItemCommand);
             Assert.True(AppFixture.WaitFor(() => CartQty("P301") == 1));
+            // Each tap rewrites the cart rows in the background, so the next one waits for it.
             HomeSteps.Run(detail.AddItemCommand);
+            Assert.True(AppFixture.WaitFor(() => CartQty("P301") == 2));
             HomeSteps.Run(detail.AddItemCommand);
             Assert.True(AppFixture.WaitFor(() => CartQty("P301") == 3));
             Assert.Equal(3, FormsHost.Invoke(() => detail.ItemDetailModel.ItemCount));
@@ -71,6 +73,7 @@ namespace NorteZa.Tests.Home
             HomeSteps.Run(detail.RemoveItemCommand);
             Assert.True(AppFixture.WaitFor(() => CartQty("P301") == 2));
             HomeSteps.Run(detail.RemoveItemCommand);
+            Assert.True(AppFixture.WaitFor(() => CartQty("P301") == 1));
             HomeSteps.Run(detail.RemoveItemCommand);
             Assert.True(AppFixture.WaitFor(() => CartQty("P301") == 0 && PopupNavigation.Instance.PopupStack.Count > 0));
             Assert.Equal(0, FormsHost.Invoke(() => detail.ItemDetailModel.ItemCount));
