@@ -216,6 +216,8 @@ namespace RentenorApi
         public readonly List<JsonObject> Reviews = new List<JsonObject>();
         public readonly List<JsonObject> Feedback = new List<JsonObject>();
         public readonly Dictionary<string, List<JsonObject>> Notifications = new Dictionary<string, List<JsonObject>>();
+        /// <summary>Routes that answer a server error (500) until removed; only tests fill this.</summary>
+        public readonly HashSet<string> FailingRoutes = new HashSet<string>();
         private int sequence = 1000;
 
         public Catalog Catalog { get; }

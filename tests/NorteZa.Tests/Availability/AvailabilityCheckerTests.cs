@@ -271,5 +271,40 @@ namespace NorteZa.Tests.Availability
                 Geolocation.Position = before;
             }
         }
+
+        [Fact]
+        public void AServerFaultOpensTheRetryPageAndRetryChecksTheSameStoresAgain()
+        {
+            var app = SignedInAtCheckerHome(out var home);
+            var selection = ToStoreSelection(app, home);
+            Run(selection.ContinueAvailabilityCheckingCommand);
+            var nearby = Page<AvailabilityGpsNearbyStoresView, AvailabilityGpsNearbyStoresViewModel>(app);
+            Assert.True(AppFixture.WaitFor(() => nearby.IsStoresAvailableToContinue));
+            var stores = FormsHost.Invoke(() => nearby.StoreList.Count);
+            const string route = "availability-checker-service/availability";
+            lock (fixture.State.Sync)
+            {
+                fixture.State.FailingRoutes.Add(route);
+            }
+            try
+            {
+                Run(nearby.ContinueAvailabilityCheckingCommand);
+                var retry = Page<AvailabilityCheckerRetryPage, AvailabilityCheckerRetryViewModel>(app);
+                lock (fixture.State.Sync)
+                {
+                    fixture.State.FailingRoutes.Remove(route);
+                }
+                Run(retry.RetryCommand);
+                var check = Page<AvailabilityCheckerPage, AvailabilityCheckerViewModel>(app);
+                Assert.True(AppFixture.WaitFor(() => check.ListItems?.Count == stores));
+            }
+            finally
+            {
+                lock (fixture.State.Sync)
+                {
+                    fixture.State.FailingRoutes.Remove(route);
+                }
+            }
+        }
     }
 }
