@@ -23,6 +23,11 @@ namespace NorteZa.Tests.Delivery
         [Fact]
         public void StorePickupSavesTheOutletAndThanksTheShopper()
         {
+            PickUpAtNugegoda();
+        }
+
+        private App PickUpAtNugegoda()
+        {
             var app = StartAsGuest(fixture);
             var choice = (DeliveryPickupViewModel)Vm(AppFixture.CurrentPage(app));
             Run(choice.ICommand_CheckedStorePickup);
@@ -42,6 +47,28 @@ namespace NorteZa.Tests.Delivery
             Assert.Equal("Pickup", Settings.deliveryOptionFlag);
             Assert.Equal("O2", Settings.outletIdFlag);
             Assert.Equal("O2", CurrentUser(fixture).DefaultObjectId);
+            return app;
+        }
+
+        [Fact]
+        public void ChangingTheLocationLaterNeedsACityAndOutletThenSavesTheNewStore()
+        {
+            var app = PickUpAtNugegoda();
+            Navigate(n => n.NavigateToAsync<ChangeDeliveryLocationViewModel>());
+            var vm = (ChangeDeliveryLocationViewModel)Vm(WaitForPage<ChangeDeliveryLocation>(app));
+            Assert.True(AppFixture.WaitFor(() => vm.IsClickCollect && vm.cityList.Count > 0));
+
+            Run(vm.ICommandConfirm);
+            Assert.True(AppFixture.WaitFor(() => vm.IsCityError && vm.IsOutletError));
+            Set(() => vm.SelectedCity = vm.cityList.First(c => c.name == "Kandy"));
+            Assert.True(AppFixture.WaitFor(() => vm.OutletList.Count > 0));
+            Set(() => vm.SelectedOutlet = vm.OutletList.First(o => o.name == "Rentenor Kandy"));
+            Run(vm.ICommandConfirm);
+
+            WaitForPage<NorteZa.HomeModule.HomePage.View.HomaMaincategoryPage>(app);
+            Assert.Equal("O3", Settings.outletIdFlag);
+            Assert.Equal("11", Settings.cityIdFlag);
+            Assert.Equal("O3", CurrentUser(fixture).DefaultObjectId);
         }
 
         [Fact]

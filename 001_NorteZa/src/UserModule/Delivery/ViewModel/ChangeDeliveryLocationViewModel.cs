@@ -237,7 +237,7 @@ namespace NorteZa.UserModule.Delivery.ViewModel
                 OutletList = new ObservableCollection<ReferenceDataResult>();
                 return;
             }
-            var outlets = await LoadReferenceDataAsync(Constants.REF_SUBURB, SelectedCity.id);
+            var outlets = await LoadReferenceDataAsync("Outlet", SelectedCity.id);
             OutletList = new ObservableCollection<ReferenceDataResult>(outlets);
         }
 
