@@ -4,6 +4,8 @@ using NorteZa.CartModule.CheckOutPage.View;
 using NorteZa.CartModule.CheckOutPage.ViewModel;
 using NorteZa.CartModule.ContactlessDelivery.View;
 using NorteZa.CartModule.ContactlessDelivery.ViewModel;
+using NorteZa.CartModule.RefundOptionPage.View;
+using NorteZa.CartModule.RefundOptionPage.ViewModel;
 using NorteZa.LMDModule.View;
 using NorteZa.LMDModule.ViewModel;
 using NorteZa.Services.DBServices.DataBaseTables;
@@ -65,6 +67,30 @@ namespace NorteZa.Tests.Checkout
             Run(slots.SelectBySelection_BehaviorSuburb);
             Assert.True(AppFixture.WaitFor(() => slots.TimeSlots.Count == 4));
             Assert.Equal("09:00 - 12:00", FormsHost.Invoke(() => slots.TimeSlots[0]));
+            Run(slots.ICommand_NEXT_Tapped);
+            Assert.True(AppFixture.WaitFor(() => slots.IstimeSlotsErrorMessageVisible));
+            Set(() => slots.SelectedTimeSlot = slots.TimeSlots[0]);
+            Run(slots.ICommand_NEXT_Tapped);
+
+            // The refund page starts on the server's default option; Next needs one chosen.
+            var refund = (RefundOptionDeliveryViewModel)Vm(WaitForPage<RefundOptionDeliveryPage>(app));
+            Assert.True(AppFixture.WaitFor(() => refund.SelectedrefundMethod?.name == "Refund to my card"));
+            Set(() => refund.SelectedrefundMethod = null);
+            Run(refund.ICommand_NEXT_Tapped);
+            Assert.True(AppFixture.WaitFor(() => refund.IsrefundMethodErrorMessageVisible));
+            Set(() => refund.SelectedrefundMethod = refund.Refundoption.First(o => o.name == "Store credit"));
+            Run(refund.ICommand_NEXT_Tapped);
+
+            var select = (SelectCardPaymentViewModel)Vm(WaitForPage<SelectCardPaymentPage>(app));
+            Run(select.ICommandPay);
+            WaitForPage<CardDetailsPage>(app);
+            lock (fixture.State.Sync)
+            {
+                var order = fixture.State.Orders.Values.Single(o => o.UserId == CurrentUser(fixture).Id);
+                Assert.Equal("Store credit", order.RefundOption);
+                Assert.Equal("09:00 - 12:00", order.TimeSlot);
+                Assert.Equal(NorteZa.Helpers.Settings.Settings.deliveryAddressIdFlag, order.DeliveryAddressId);
+            }
         }
 
         private void SaveHomeAddress(App app)
