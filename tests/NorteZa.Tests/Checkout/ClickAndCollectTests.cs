@@ -155,6 +155,29 @@ namespace NorteZa.Tests.Checkout
             Assert.IsType<CheckoutClickNCollectPage>(AppFixture.CurrentPage(app));
         }
 
+        /// <summary>The payment type page (opened as its mapping allows): cash places the order at once.</summary>
+        [Fact]
+        public void CashOnThePaymentTypePagePlacesTheOrderAndEmptiesTheCart()
+        {
+            var app = PickupShopperWithCart();
+            var amounts = new NorteZa.CartModule.CheckOutPage.Model.CartAmountSummaryModel { SelectDate = DateTime.Today.AddDays(1), TimeSlot = "10:00 - 12:00", Total = 300, SubTotal = 300 };
+            Navigate(nav => nav.NavigateToAsync<SelectPaymentTypePageViewModel>(amounts));
+            var type = (SelectPaymentTypePageViewModel)Vm(WaitForPage<SelectPaymentTypePage>(app));
+            Assert.Equal("CONTINUE", FormsHost.Invoke(() => type.ButtonString));
+            Run(type.ICommand_CheckedDelivary);
+            Assert.Equal("PLACE ORDER", FormsHost.Invoke(() => type.ButtonString));
+            Run(type.ICommandContinue);
+
+            WaitForPage<AfterCheckoutThankYouPage>(app, 30);
+            lock (fixture.State.Sync)
+            {
+                var order = fixture.State.Orders.Values.Single(o => o.UserId == CurrentUser(fixture).Id);
+                Assert.Equal("Cash", order.PaymentMethod);
+                Assert.Equal(300, order.Total);
+            }
+            Assert.True(AppFixture.WaitFor(() => NorteZa.Tests.Home.ItemDetailTests.CartQty("P101") == 0));
+        }
+
         private App PickupShopperWithCart()
         {
             var app = StartAsGuest(fixture);
