@@ -8,6 +8,7 @@ using NorteZa.Menu.View;
 using NorteZa.Menu.ViewModel;
 using NorteZa.Onboarding.View;
 using NorteZa.PartialViews.Popups.GuestUserPopups;
+using NorteZa.PartialViews.Popups.NotificationPopups;
 using NorteZa.PartialViews.Popups.SignInPopups;
 using NorteZa.PartialViews.Views.ProgressIndicatorPage.View;
 using NorteZa.UserModule.Delivery.View;
@@ -184,6 +185,34 @@ namespace NorteZa.Tests.User
             Browser.ClearOpenedUris();
             Run(detail.clickVisitCommand);
             Assert.True(AppFixture.WaitFor(() => Browser.OpenedUris.Contains(link), 5));
+        }
+
+        [Fact]
+        public void TheRowMenuOpensTheActionPopupThatMarksANotificationReadOrDeletesIt()
+        {
+            var (app, user) = SignInToHome(fixture);
+            lock (fixture.State.Sync)
+            {
+                fixture.State.Notify(user.Id, "Promotion", "Read me", "First.");
+                fixture.State.Notify(user.Id, "Promotion", "Delete me", "Second.");
+            }
+            var home = Vm<HomaMaincategoryViewModel>(app);
+            FormsHost.Invoke(() => home.SelectedTabIndex = (int)HomeCategoryTabSwitcher.Notifications);
+            Assert.True(AppFixture.WaitFor(() => home.NotificationList.Count(n => n.notificationHeader.EndsWith(" me")) == 2));
+            var read = FormsHost.Invoke(() => home.NotificationList.First(n => n.notificationHeader == "Read me"));
+            var gone = FormsHost.Invoke(() => home.NotificationList.First(n => n.notificationHeader == "Delete me"));
+
+            Run(home.RemoveNotificationCommand, read);
+            Assert.True(AppFixture.WaitFor(() => Popup<NotificationActionPopup>() != null));
+            Run(Member<System.Windows.Input.ICommand>(Popup<NotificationActionPopup>().BindingContext, "ClickMarkasReadCommand"));
+            Assert.True(AppFixture.WaitFor(() => read.IsSelected && Popup<NotificationActionPopup>() == null));
+            Assert.Contains(read, FormsHost.Invoke(() => home.NotificationList.ToList()));
+
+            Run(home.RemoveNotificationCommand, gone);
+            Assert.True(AppFixture.WaitFor(() => Popup<NotificationActionPopup>() != null));
+            Run(Member<System.Windows.Input.ICommand>(Popup<NotificationActionPopup>().BindingContext, "ClickDeleteCommand"));
+            Assert.True(AppFixture.WaitFor(() => !home.NotificationList.Contains(gone)));
+            Assert.False(gone.IsSelected);
         }
     }
 }

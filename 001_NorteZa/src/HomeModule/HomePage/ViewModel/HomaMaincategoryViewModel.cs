@@ -12,10 +12,12 @@ using NorteZa.HomeModule.CampaignPage.ViewModel;
 using NorteZa.HomeModule.HomePage.Model;
 using NorteZa.HomeModule.ItemDetailPage.ViewModel;
 using NorteZa.HomeModule.ItemSearchPage.ViewModel;
+using NorteZa.PartialViews.Popups.NotificationPopups;
 using NorteZa.Services.NetworkServices.APIResponseModel;
 using NorteZa.Services.NetworkServices.DeserializeService;
 using NorteZa.UserModule.Notification.ViewModel;
 using NorteZa.Utills;
+using Rg.Plugins.Popup.Services;
 using Xamarin.Forms;
 
 namespace NorteZa.HomeModule.HomePage.ViewModel
@@ -168,7 +170,7 @@ namespace NorteZa.HomeModule.HomePage.ViewModel
             UtilityPaymentItemTappedCommand = new Command(async () => await ExecuteUtilityPaymentItemTapped());
             OrderItemTappedCommand = new Command(async () => await ExecuteOrderItemTapped());
             NotificationItemTappedCommand = new Command<NotificationDataResult>(async (x) => await ExecuteNotificationItemTapped(x));
-            RemoveNotificationCommand = new Command<NotificationDataResult>((x) => ExecuteRemoveNotification(x));
+            RemoveNotificationCommand = new Command<NotificationDataResult>(async (x) => await ExecuteNotificationMenu(x));
             NotificationCategorySelectedCommand = new Command<NotificationDataResult>((x) => ExecuteNotificationCategorySelected(x));
         }
 
@@ -360,11 +362,34 @@ namespace NorteZa.HomeModule.HomePage.ViewModel
             await NavigationService.NavigateToAsync<NotificationDetailPageViewModel>(notification);
         }
 
-        private void ExecuteRemoveNotification(NotificationDataResult notification)
+        /// <summary>
+        /// The row's menu button opens the action popup, which hands back "VIEWED" (mark as read)
+        /// or "DELETE" (take the row off the list).
+        /// </summary>
+        private async Task ExecuteNotificationMenu(NotificationDataResult notification)
         {
             if (notification != null)
             {
-                NotificationList.Remove(notification);
+                await PopupNavigation.Instance.PushAsync(new NotificationActionPopup(OnNotificationAction, notification));
+            }
+        }
+
+        private void OnNotificationAction(string action, NotificationDataResult notification)
+        {
+            var index = NotificationList.IndexOf(notification);
+            if (index < 0)
+            {
+                return;
+            }
+            if (action == "DELETE")
+            {
+                NotificationList.RemoveAt(index);
+            }
+            else if (action == "VIEWED")
+            {
+                notification.IsSelected = true;
+                // The row is rebuilt so its read colours follow.
+                NotificationList[index] = notification;
             }
         }
 
