@@ -9,6 +9,7 @@ using NorteZa.Menu.ViewModel;
 using NorteZa.Onboarding.View;
 using NorteZa.PartialViews.Popups.GuestUserPopups;
 using NorteZa.PartialViews.Popups.NotificationPopups;
+using NorteZa.PartialViews.Popups.PremiumCustomerPopups;
 using NorteZa.PartialViews.Popups.SignInPopups;
 using NorteZa.PartialViews.Views.ProgressIndicatorPage.View;
 using NorteZa.UserModule.Delivery.View;
@@ -213,6 +214,29 @@ namespace NorteZa.Tests.User
             Run(Member<System.Windows.Input.ICommand>(Popup<NotificationActionPopup>().BindingContext, "ClickDeleteCommand"));
             Assert.True(AppFixture.WaitFor(() => !home.NotificationList.Contains(gone)));
             Assert.False(gone.IsSelected);
+        }
+
+        [Fact]
+        public void APremiumCustomersFirstSignInShowsThePremiumBannerOnce()
+        {
+            var phone = NewPhone();
+            var user = ReturningCustomer(fixture, phone);
+            lock (fixture.State.Sync)
+            {
+                fixture.State.Orders["P-" + phone] = new RentenorApi.Order { OrderNo = "P-" + phone, UserId = user.Id, Status = "Delivered", Total = 60000 };
+            }
+            var app = StartAtSignIn(fixture);
+            EnterCode(AskForCode(app, phone), fixture.State.LastMessageTo("+94" + phone).Code);
+            Assert.True(AppFixture.WaitFor(() => AppFixture.CurrentPage(app) is HomaMaincategoryPage));
+            Assert.True(AppFixture.WaitFor(() => Popup<PremiumCustomerBanner>() != null));
+            Assert.True(Settings.IsFirstPremiumLogin);
+            Run(Member<System.Windows.Input.ICommand>(Popup<PremiumCustomerBanner>().BindingContext, "CloseCommand"));
+            Assert.True(AppFixture.WaitFor(() => Popup<PremiumCustomerBanner>() == null && !Settings.IsFirstPremiumLogin));
+
+            // Home again: no banner.
+            FormsHost.Invoke(() => { _ = NorteZa.Utills.DependencyInjection.Locator.Instance.Resolve<NorteZa.Services.NavigationServices.INavigationService>().NavigateToAsync<HomaMaincategoryViewModel>(); });
+            System.Threading.Thread.Sleep(1000);
+            Assert.Null(Popup<PremiumCustomerBanner>());
         }
     }
 }

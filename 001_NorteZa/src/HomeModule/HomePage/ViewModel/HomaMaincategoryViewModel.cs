@@ -12,7 +12,9 @@ using NorteZa.HomeModule.CampaignPage.ViewModel;
 using NorteZa.HomeModule.HomePage.Model;
 using NorteZa.HomeModule.ItemDetailPage.ViewModel;
 using NorteZa.HomeModule.ItemSearchPage.ViewModel;
+using NorteZa.PartialViews.Popups.FulfillmentPopups;
 using NorteZa.PartialViews.Popups.NotificationPopups;
+using NorteZa.PartialViews.Popups.PremiumCustomerPopups;
 using NorteZa.Services.NetworkServices.APIResponseModel;
 using NorteZa.Services.NetworkServices.DeserializeService;
 using NorteZa.UserModule.Notification.ViewModel;
@@ -190,10 +192,28 @@ namespace NorteZa.HomeModule.HomePage.ViewModel
                 {
                     await LoadNotificationsAsync();
                 }
+                await ShowFirstLoginBannersAsync();
             }
             catch (Exception ex)
             {
                 TrackError(ex);
+            }
+        }
+
+        /// <summary>
+        /// The first sign-in as a premium customer, or the first served by a fulfilment centre
+        /// (flags the progress page keeps from the profile), shows its banner once; closing the
+        /// banner clears the flag.
+        /// </summary>
+        private async Task ShowFirstLoginBannersAsync()
+        {
+            if (Helpers.Settings.Settings.IsPremiumCustomer && Helpers.Settings.Settings.IsFirstPremiumLogin)
+            {
+                await PopupNavigation.Instance.PushAsync(new PremiumCustomerBanner(_ => Helpers.Settings.Settings.IsFirstPremiumLogin = false));
+            }
+            if (Helpers.Settings.Settings.IsFirstFullfilmentCenterLogin)
+            {
+                await PopupNavigation.Instance.PushAsync(new FulfillmentBanner(_ => Helpers.Settings.Settings.IsFirstFullfilmentCenterLogin = false));
             }
         }
 
