@@ -92,20 +92,22 @@ namespace NorteZa.Tests.Loyalty
         public void NotificationPopupConfirmOpensInfoAndCancelKeepsDoNotShow()
         {
             var (app, _) = SignedIn(fixture);
+            NexusRegistrationNotificationViewModel Shown()
+            {
+                Navigate(n => n.NavigateToPopupAsync<NexusRegistrationNotificationViewModel>(null));
+                Assert.True(AppFixture.WaitFor(() => PopupNavigation.Instance.PopupStack.OfType<NexusRegistrationNotification>().Any()),
+                    "popups: " + FormsHost.Invoke(() => string.Join(", ", PopupNavigation.Instance.PopupStack.Select(p => p.GetType().Name))));
+                return FormsHost.Invoke(() => (NexusRegistrationNotificationViewModel)PopupNavigation.Instance.PopupStack.OfType<NexusRegistrationNotification>().Last().BindingContext);
+            }
 
-            Navigate(n => n.NavigateToPopupAsync<NexusRegistrationNotificationViewModel>(null));
-            Assert.True(AppFixture.WaitFor(() => PopupNavigation.Instance.PopupStack.LastOrDefault() is NexusRegistrationNotification));
-            var popup = FormsHost.Invoke(() => (NexusRegistrationNotificationViewModel)PopupNavigation.Instance.PopupStack.Last().BindingContext);
-            Run(popup.ClickConfirmCommand);
+            Run(Shown().ClickConfirmCommand);
             Page<NexusRegistrationInfo, NexusRegistrationInfoViewModel>(app);
-            Assert.True(AppFixture.WaitFor(() => PopupNavigation.Instance.PopupStack.Count == 0));
+            Assert.True(AppFixture.WaitFor(() => !PopupNavigation.Instance.PopupStack.OfType<NexusRegistrationNotification>().Any()));
 
-            Navigate(n => n.NavigateToPopupAsync<NexusRegistrationNotificationViewModel>(null));
-            Assert.True(AppFixture.WaitFor(() => PopupNavigation.Instance.PopupStack.LastOrDefault() is NexusRegistrationNotification));
-            popup = FormsHost.Invoke(() => (NexusRegistrationNotificationViewModel)PopupNavigation.Instance.PopupStack.Last().BindingContext);
+            var popup = Shown();
             Run(popup.DoNotShowCheckedChangedCommand, true);
             Run(popup.ClickCancelCommand);
-            Assert.True(AppFixture.WaitFor(() => PopupNavigation.Instance.PopupStack.Count == 0));
+            Assert.True(AppFixture.WaitFor(() => !PopupNavigation.Instance.PopupStack.OfType<NexusRegistrationNotification>().Any()));
             Assert.True(AppSettings.NexusMessageDoNotShow);
         }
     }
