@@ -1,3 +1,4 @@
+using Acr.UserDialogs;
 using System;
 using System.Linq;
 using System.Threading;
@@ -50,7 +51,8 @@ namespace NorteZa.Tests.Utility
             // The popup's view model is internal: its Yes command is read by name.
             var confirm = FormsHost.Invoke(() => PopupNavigation.Instance.PopupStack.Last().BindingContext);
             Run((ICommand)confirm.GetType().GetProperty("ICommandRepeatYes").GetValue(confirm));
-            Assert.True(AppFixture.WaitFor(() => AppFixture.CurrentPage(app) is SignInOTPpage));
+            Assert.True(AppFixture.WaitFor(() => AppFixture.CurrentPage(app) is SignInOTPpage),
+                "OTP page: " + FormsHost.Invoke(() => AppFixture.CurrentPage(app)?.GetType().Name + " " + string.Join("|", UserDialogs.Log.Select(d => d.Message))));
             var code = fixture.State.LastMessageTo("+94" + phone).Code;
             var otp = (SignInOTPpageViewModel)AppFixture.CurrentPage(app).BindingContext;
             FormsHost.Invoke(() =>
