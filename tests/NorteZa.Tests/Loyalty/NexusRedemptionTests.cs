@@ -141,7 +141,10 @@ namespace NorteZa.Tests.Loyalty
 
             Submit(vm, 50);
             Assert.True(Alerted(Constants.NexusRedemption_NOPOINTS));
-            Assert.Empty(fixture.State.Redemptions.Values.Where(r => r.UserId == user.Id));
+            lock (fixture.State.Sync)
+            {
+                Assert.DoesNotContain(fixture.State.Redemptions.Values, r => r.UserId == user.Id);
+            }
         }
 
         [Fact]
@@ -168,7 +171,10 @@ namespace NorteZa.Tests.Loyalty
             Assert.True(Alerted(Constants.NexusRedemption_VALIDAMOUNT));
 
             Assert.Empty(PopupNavigation.Instance.PopupStack);
-            Assert.Empty(fixture.State.Redemptions.Values.Where(r => r.UserId == user.Id));
+            lock (fixture.State.Sync)
+            {
+                Assert.DoesNotContain(fixture.State.Redemptions.Values, r => r.UserId == user.Id);
+            }
         }
 
         [Fact]
@@ -193,7 +199,7 @@ namespace NorteZa.Tests.Loyalty
             Assert.Equal(500, member.Balance);
 
             Run(otp.CommandResendOTPBtnClicked);
-            Assert.True(AppFixture.WaitFor(() => fixture.State.Redemptions.Values.Count(r => r.UserId == user.Id) == 2));
+            Assert.True(AppFixture.WaitFor(() => { lock (fixture.State.Sync) { return fixture.State.Redemptions.Values.Count(r => r.UserId == user.Id) == 2; } }));
             Enter(otp, ApprovalCode(user));
             Page<SelectCardPaymentPage, SelectCardPaymentViewModel>(app);
             Assert.Equal(450, member.Balance);

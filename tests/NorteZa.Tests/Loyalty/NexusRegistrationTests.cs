@@ -84,7 +84,10 @@ namespace NorteZa.Tests.Loyalty
             Assert.True(AppFixture.WaitFor(() => PopupNavigation.Instance.PopupStack.LastOrDefault() is NexusRegistrationMembershipConfirmation));
             Run(((NexusRegistrationMembershipConfirmationViewModel)FormsHost.Invoke(() => PopupNavigation.Instance.PopupStack.Last().BindingContext)).ClickConfirmCommand);
             Assert.True(Alerted("already a Nexus member"));
-            Assert.Single(fixture.State.Members.Values, m => m.UserId == user.Id);
+            lock (fixture.State.Sync)
+            {
+                Assert.Single(fixture.State.Members.Values, m => m.UserId == user.Id);
+            }
             Page<NexusRegistration, NexusRegistrationViewModel>(app);
         }
 

@@ -115,10 +115,14 @@ namespace NorteZa.Tests.Utility
             var select = WaitForPage<SelectCardPaymentViewModel>(app);
             Run(select.ICommandPay);
             var card = WaitForPage<CardDetailsViewModel>(app);
-            var batch = fixture.State.Batches.Values.OrderBy(b => b.CreatedOn).Last();
-            if (markPaid)
+            RentenorApi.UtilityBatch batch;
+            lock (fixture.State.Sync)
             {
-                fixture.State.MarkPaid(batch.BatchNo);
+                batch = fixture.State.Batches.Values.OrderBy(b => b.CreatedOn).Last();
+                if (markPaid)
+                {
+                    fixture.State.MarkPaid(batch.BatchNo);
+                }
             }
             UserDialogs.ClearLog();
             FormsHost.Invoke(() =>

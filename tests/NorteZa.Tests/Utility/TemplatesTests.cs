@@ -102,7 +102,10 @@ namespace NorteZa.Tests.Utility
             Run(edit.SaveCommand);
 
             Assert.True(Wait(() => UserDialogs.Log.Any(d => d.Message == "Templates succuesfully updated")), string.Join(" | ", UserDialogs.Log.Select(d => d.Message)));
-            Assert.Equal("Home electricity", fixture.State.Templates.Single(t => t.ReferenceNumber == "3456789012").NickName);
+            lock (fixture.State.Sync)
+            {
+                Assert.Equal("Home electricity", fixture.State.Templates.Single(t => t.ReferenceNumber == "3456789012").NickName);
+            }
             WaitForPage<MyTemplatesViewModel>(app);
         }
     }
