@@ -46,18 +46,24 @@ namespace NorteZa.Tests.Utility
         }
 
         [Fact]
-        public void UtilityPaymentsListBillersFromServerAndOpenABiller()
+        public void EachCategoryTileOpensItsOwnBillers()
         {
             var (app, _) = SignIn(fixture);
             var payments = Open<UtilityPaymentsViewModel>(app);
+            var page = Read(() => AppFixture.CurrentPage(app));
 
             Assert.True(Wait(() => payments.UtilityTypes.Count == 3));
             Assert.Equal(new[] { "Electricity", "Water", "Mobile" }, Read(() => payments.UtilityTypes.Select(t => t.name).ToArray()));
-            Run(payments.UtilityTypeItemTappedCommand, Read(() => payments.UtilityTypes[0]));
-            var details = WaitForPage<UtilityPaymentsDetailsViewModel>(app);
-            Assert.True(Wait(() => details.UtilityTitle == "Electricity"));
-            Assert.Equal("Electricity bills", Read(() => details.SubText));
-            Assert.Contains("CEB Electricity", Read(() => details.PaymentModes.Select(m => m.name).ToList()));
+            foreach (var (category, biller) in new[] { ("Electricity", "CEB Electricity"), ("Water", "National Water Board"), ("Mobile", "Mobitel Postpaid") })
+            {
+                TapItem(page, Read(() => payments.UtilityTypes.First(t => t.name == category)));
+                var details = WaitForPage<UtilityPaymentsDetailsViewModel>(app);
+                Assert.True(Wait(() => details.UtilityTitle == category && details.PaymentModes != null));
+                Assert.Equal(category + " bills", Read(() => details.SubText));
+                Assert.Equal(new[] { biller }, Read(() => details.PaymentModes.Select(m => m.name).ToArray()));
+                Run(details.NavigateBackCommand);
+                WaitForPage<UtilityPaymentsViewModel>(app);
+            }
         }
 
         [Fact]

@@ -101,6 +101,21 @@ namespace NorteZa.Tests.Utility
             return (TViewModel)FormsHost.Invoke(() => AppFixture.CurrentPage(app).BindingContext);
         }
 
+        /// <summary>
+        /// Taps the tile the page's CollectionView shows for the item: its template's tap gesture,
+        /// with the command and parameter the template binds.
+        /// </summary>
+        public static void TapItem(Page page, object item)
+        {
+            FormsHost.Invoke(() =>
+            {
+                var view = (View)NorteZa.Tests.Menu.MenuTests.Find<CollectionView>(page).ItemTemplate.CreateContent();
+                view.BindingContext = item;
+                var tap = view.GestureRecognizers.OfType<TapGestureRecognizer>().Single();
+                tap.Command.Execute(tap.CommandParameter);
+            });
+        }
+
         public static void Run(ICommand command, object parameter = null)
         {
             FormsHost.Invoke(() => command.Execute(parameter));

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
+using System.Linq;
 using System.Threading.Tasks;
 using System.Windows.Input;
 using NorteZa.Helpers.Common;
@@ -160,7 +161,9 @@ namespace NorteZa.UtilityModule.ViewModel
             wasPressed = true;
             try
             {
-                var navData = new UtilityPaymentModesNavData(utilityType, PaymentModes, PaymentModeDetails);
+                // The category's page lists the category's own payment modes.
+                var modes = new ObservableCollection<PaymentModesResultModel>(PaymentModes.Where(m => m.categoryId == utilityType.id));
+                var navData = new UtilityPaymentModesNavData(utilityType, modes, PaymentModeDetails);
                 await NavigationService.NavigateToAsync<UtilityPaymentsDetailsViewModel>(navData);
             }
             catch (Exception ex)

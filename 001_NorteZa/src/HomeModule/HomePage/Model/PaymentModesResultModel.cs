@@ -13,6 +13,12 @@ namespace NorteZa.HomeModule.HomePage.Model
         [JsonProperty("name")]
         public string name { get; set; }
 
+        /// <summary>
+        /// Id of the payment category (ReferenceDataResult.id) the mode is listed under.
+        /// </summary>
+        [JsonProperty("categoryId")]
+        public string categoryId { get; set; }
+
         [JsonProperty("imageUrl")]
         public string imageUrl { get; set; }
     }
