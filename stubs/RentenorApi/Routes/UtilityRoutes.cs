@@ -241,7 +241,7 @@ namespace RentenorApi
             return listShape ? FailList("U004", message) : Fail("U004", message);
         }
 
-        /// <summary>Checks every bill, works the commissions out again and opens an unpaid payment batch.</summary>
+        /// <summary>Checks every bill and its stated commissions and opens an unpaid payment batch.</summary>
         private static object Checkout(Call c)
         {
             var items = J.Arr(c.Body, "paymentItems");
@@ -270,6 +270,11 @@ namespace RentenorApi
                     return FailList("U002", $"{J.Str(item, "accountNumber")} is not a valid {detail.Name} for {mode.Name}.");
                 }
                 var (card, service) = Commissions(c, modeId, amount);
+                // The fees the app shows and states must be the ones the commission route gives.
+                if (Math.Abs(J.Num(item, "cardCommision") - card) > 0.005 || Math.Abs(J.Num(item, "serviceCommission") - service) > 0.005)
+                {
+                    return FailList("U008", $"The fees for {mode.Name} are {J.Money(card)} and {J.Money(service)}. Please review your payments.");
+                }
                 batch.Lines.Add(new UtilityLine { PaymentId = c.State.Next(), ModeId = modeId, AccountNumber = account, Amount = amount, CardCommission = card, ServiceCommission = service });
             }
             c.State.Batches[batch.BatchNo] = batch;

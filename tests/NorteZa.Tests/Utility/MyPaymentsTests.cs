@@ -70,7 +70,7 @@ namespace NorteZa.Tests.Utility
         }
 
         [Fact]
-        public void MyPaymentsDetailsTotalTheEditedAmounts()
+        public void MyPaymentsDetailsShowTheServersFeesOnTheEditedAmountsAndTheCardPaysThem()
         {
             var (app, add) = AddBills(("1234567890", "1500"), ("2345678901", "250.5"));
             var my = OpenMyPayments(app, add, 2);
@@ -80,8 +80,16 @@ namespace NorteZa.Tests.Utility
 
             var details = WaitForPage<MyPaymentsDetailsViewModel>(app);
             Assert.True(Wait(() => details.MyPayments?.Count == 2));
-            Assert.Equal(1800, Read(() => details.TotalAmount));
             Assert.Equal(300, SavedPayments().Single(p => p.DETAILS_VALUE == "2345678901").AMOUNT);
+            // CEB's commission at the server: 1.5 % of the amount and 25.00 a bill.
+            var shown = Read(() => NorteZa.Tests.Menu.MenuTests.Find<Xamarin.Forms.ListView>(AppFixture.CurrentPage(app)).ItemsSource
+                .Cast<NorteZa.UtilityModule.Model.MyPaymentsDetailsModel>().Select(p => (p.ConvinienceFee, p.ServiceFee, p.TotalAmount)).ToArray());
+            Assert.Equal(new[] { ("22.50", "25.00", "1547.50"), ("4.50", "25.00", "329.50") }, shown);
+            Assert.Equal(1877, Read(() => details.TotalAmount));
+
+            var batchNo = PayToCard(app, false);
+
+            Assert.Equal(1877, fixture.State.Batches[batchNo].Total);
         }
 
         [Fact]
@@ -124,6 +132,7 @@ namespace NorteZa.Tests.Utility
                     fixture.State.MarkPaid(batch.BatchNo);
                 }
             }
+            Assert.Equal(batch.Total, Read(() => card.Amount));
             UserDialogs.ClearLog();
             FormsHost.Invoke(() =>
             {

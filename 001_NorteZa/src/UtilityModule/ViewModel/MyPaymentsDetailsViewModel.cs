@@ -9,6 +9,7 @@ using NorteZa.CartModule.CheckOutPage.Model;
 using NorteZa.CartModule.CheckOutPage.ViewModel;
 using NorteZa.Helpers.DIBaseViewModel;
 using NorteZa.Services.DBServices.DataBaseTables;
+using NorteZa.Services.NetworkServices.DeserializeService;
 using NorteZa.Services.RepositoryServices.ViewModelRepositoryService;
 using NorteZa.UtilityModule.Model;
 using Xamarin.Forms;
@@ -22,6 +23,7 @@ namespace NorteZa.UtilityModule.ViewModel
     public class MyPaymentsDetailsViewModel : BaseViewModel
     {
         private readonly IViewModelRepositoryService<MyPaymentsRepositoryService> MyPaymentsRepository;
+        private readonly IApiResponseDeserializer ApiResponseDeserializer;
         private bool wasPressedPay;
 
         public string PageTitle { get; set; } = "My Payments";
@@ -86,9 +88,11 @@ namespace NorteZa.UtilityModule.ViewModel
         public ICommand NavigateBackCommand { get; set; }
         public ICommand PayCommand { get; set; }
 
-        public MyPaymentsDetailsViewModel(IViewModelRepositoryService<MyPaymentsRepositoryService> myPaymentsRepository)
+        public MyPaymentsDetailsViewModel(IViewModelRepositoryService<MyPaymentsRepositoryService> myPaymentsRepository,
+            IApiResponseDeserializer apiResponseDeserializer)
         {
             MyPaymentsRepository = myPaymentsRepository;
+            ApiResponseDeserializer = apiResponseDeserializer;
             NavigateBackCommand = new Command(async () => await NavigationService.PopAsync(true));
             PayCommand = new Command(async () => await ExecutePay());
         }
@@ -100,6 +104,7 @@ namespace NorteZa.UtilityModule.ViewModel
 
         /// <summary>
         /// Reads the saved payments from the device database; those without an amount are skipped.
+        /// The fees of each payment are the server's commission on its amount.
         /// </summary>
         private async Task LoadPayments()
         {
@@ -107,7 +112,19 @@ namespace NorteZa.UtilityModule.ViewModel
             {
                 var records = await MyPaymentsRepository.GetAllRecords() as List<MyPaymentsTable> ?? new List<MyPaymentsTable>();
                 var payments = records.Where(o => o.AMOUNT > 0).ToList();
-                MyPayments = new ObservableCollection<MyPaymentsDetailsModel>(payments.Select(o => new MyPaymentsDetailsModel
+                var items = new List<UtilityPaymentPaymentItemModel>();
+                foreach (var o in payments)
+                {
+                    var item = new UtilityPaymentPaymentItemModel
+                    {
+                        paymentModeId = int.TryParse(o.PAYMENT_MODE_ID, out var id) ? id : 0,
+                        amount = o.AMOUNT,
+                        accountNumber = o.DETAILS_VALUE
+                    };
+                    await LoadCommission(item);
+                    items.Add(item);
+                }
+                MyPayments = new ObservableCollection<MyPaymentsDetailsModel>(payments.Select((o, i) => new MyPaymentsDetailsModel
                 {
                     PaymentModeDetailsId = o.ITEM_ID,
                     PaymentModeId = o.PAYMENT_MODE_ID,
@@ -117,23 +134,37 @@ namespace NorteZa.UtilityModule.ViewModel
                     PhoneNumber = o.DETAILS_VALUE,
                     IconSource = o.ICON_SOURCE,
                     Amount = o.AMOUNT.ToString("0.00", CultureInfo.InvariantCulture),
-                    ConvinienceFee = "0.00",
-                    ServiceFee = "0.00",
-                    TotalAmount = o.AMOUNT.ToString("0.00", CultureInfo.InvariantCulture)
+                    ConvinienceFee = items[i].cardCommision.ToString("0.00", CultureInfo.InvariantCulture),
+                    ServiceFee = items[i].serviceCommission.ToString("0.00", CultureInfo.InvariantCulture),
+                    TotalAmount = UtilityCalcService.CalculateUtilityTotal(new List<UtilityPaymentPaymentItemModel> { items[i] }).ToString("0.00", CultureInfo.InvariantCulture)
                 }));
                 Amount = payments.Sum(o => o.AMOUNT);
-                ConvinienceFee = 0;
-                ServiceFee = 0;
-                TotalAmount = UtilityCalcService.CalculateUtilityTotal(payments.Select(o => new UtilityPaymentPaymentItemModel
-                {
-                    paymentModeId = int.TryParse(o.ITEM_ID, out var id) ? id : 0,
-                    amount = o.AMOUNT,
-                    accountNumber = o.DETAILS_VALUE
-                }).ToList());
+                ConvinienceFee = items.Sum(o => o.cardCommision);
+                ServiceFee = items.Sum(o => o.serviceCommission);
+                TotalAmount = UtilityCalcService.CalculateUtilityTotal(items);
             }
             catch (Exception ex)
             {
                 TrackError(ex);
+            }
+        }
+
+        /// <summary>
+        /// Asks the server's commission on the item's amount and sets the item's card and service
+        /// commission; a refusal is shown with the server's message.
+        /// </summary>
+        private async Task LoadCommission(UtilityPaymentPaymentItemModel item)
+        {
+            var response = await ApiManager.Commission(new CommissionRequestModel { paymentModeId = item.paymentModeId, amount = item.amount });
+            var result = response?.IsSuccessStatusCode == true ? await ApiResponseDeserializer.GetResponseDeserialized<CommissionResponseModel>(response) : null;
+            if (result?.isSuccess == true && result.result != null)
+            {
+                item.cardCommision = result.result.cardCommission;
+                item.serviceCommission = result.result.serviceCommission;
+            }
+            else
+            {
+                await DialogService.ShowAlertAsync(result?.error?.FirstOrDefault()?.description ?? "The fees could not be loaded. Please try again.", "Message", "OK");
             }
         }
 

@@ -151,7 +151,9 @@ namespace NorteZa.CartModule.CheckOutPage.ViewModel
                         {
                             paymentModeId = int.TryParse(p.PaymentModeId, out var modeId) ? modeId : 0,
                             amount = double.TryParse(p.Amount, NumberStyles.Any, CultureInfo.InvariantCulture, out var amount) ? amount : 0,
-                            accountNumber = p.PhoneNumber
+                            accountNumber = p.PhoneNumber,
+                            cardCommision = double.TryParse(p.ConvinienceFee, NumberStyles.Any, CultureInfo.InvariantCulture, out var card) ? card : 0,
+                            serviceCommission = double.TryParse(p.ServiceFee, NumberStyles.Any, CultureInfo.InvariantCulture, out var service) ? service : 0
                         }).ToList(),
                         clientId = Constants.CLIENT_ID,
                         deviceId = Constants.DEVICE_ID,
