@@ -18,8 +18,8 @@ namespace NorteZa.Tests.Utility
             this.fixture = fixture;
         }
 
-        /// <summary>Signs in and adds a CEB bill saved as a template; the saved payments are then emptied.</summary>
-        private App SaveTemplate(string account)
+        /// <summary>Signs in and adds CEB bills saved as templates; the saved payments are then emptied.</summary>
+        private App SaveTemplate(params string[] accounts)
         {
             var (app, _) = SignIn(fixture);
             var payments = Open<UtilityPaymentsViewModel>(app);
@@ -30,14 +30,17 @@ namespace NorteZa.Tests.Utility
             Run(details.UtilityItemTappedCommand, Read(() => details.PaymentModes.First(m => m.name == "CEB Electricity")));
             var add = WaitForPage<UtilityAddToPaymentViewModel>(app);
             Assert.True(Wait(() => add.PaymentMode != null));
-            FormsHost.Invoke(() =>
+            for (var i = 0; i < accounts.Length; i++)
             {
-                add.Model.Value1Label = account;
-                add.Model.Value2Label = "1200";
-                add.Model.IsTemplateSelected = true;
-            });
-            Run(add.AddToPaymentCommand);
-            Assert.True(Wait(() => SavedPayments().Count == 1));
+                FormsHost.Invoke(() =>
+                {
+                    add.Model.Value1Label = accounts[i];
+                    add.Model.Value2Label = "1200";
+                    add.Model.IsTemplateSelected = true;
+                });
+                Run(add.AddToPaymentCommand);
+                Assert.True(Wait(() => SavedPayments().Count == i + 1 && add.Model.Value1Label == ""));
+            }
             Clear();
             return app;
         }
@@ -69,22 +72,28 @@ namespace NorteZa.Tests.Utility
         }
 
         [Fact]
-        public void DeleteSelectedRemovesTheTemplateAtTheServer()
+        public void DeleteSelectedRemovesTheTemplateAtTheServerAndKeepsTheOthersMarks()
         {
-            var app = SaveTemplate("2345678901");
+            var app = SaveTemplate("4567890123", "2345678901");
             var templates = Open<MyTemplatesViewModel>(app);
-            Assert.True(Wait(() => templates.MyTemplates?.Count == 1));
+            Assert.True(Wait(() => templates.MyTemplates?.Count == 2));
+            var inPayments = Read(() => templates.MyTemplates.Single(t => t.PhoneNumber == "4567890123"));
+            FormsHost.Invoke(() => inPayments.IsChecked = true);
+            Run(templates.AddToPaymentsCommand);
+            Assert.True(Wait(() => SavedPayments().Count == 1 && !inPayments.IsCardEnabled));
             UserDialogs.ClearLog();
 
             Run(templates.ICommandDeleteSelected);
             Assert.True(Wait(() => UserDialogs.Log.Any(d => d.Message == "No template(s) selected")));
 
-            FormsHost.Invoke(() => templates.MyTemplates[0].IsChecked = true);
+            FormsHost.Invoke(() => templates.MyTemplates.Single(t => t.PhoneNumber == "2345678901").IsChecked = true);
             UserDialogs.ConfirmAnswers.Enqueue(true);
             Run(templates.ICommandDeleteSelected);
 
             Assert.True(Wait(() => UserDialogs.Log.Any(d => d.Message == "Templates succuesfully deleted")));
             Assert.DoesNotContain(fixture.State.Templates, t => t.ReferenceNumber == "2345678901" && t.IsActive);
+            // The reloaded list still marks the bill already in payments: checked and not to be added again.
+            Assert.True(Wait(() => templates.MyTemplates.Count == 1 && templates.MyTemplates[0].IsChecked && !templates.MyTemplates[0].IsCardEnabled));
         }
     
         [Fact]

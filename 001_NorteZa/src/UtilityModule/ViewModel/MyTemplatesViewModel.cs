@@ -814,6 +814,7 @@ namespace NorteZa.UtilityModule.ViewModel
                         {
                             await DialogService.ShowAlertAsync("Templates succuesfully deleted", "Message", "OK");
                             await LoadUtilityTemplates();
+                            SetData();
                         }
 
                     }
