@@ -1,6 +1,7 @@
 // Stand-in for DLToolkit.Forms.Controls.FlowListView (DLToolkit.Forms.Controls.FlowListView): a
 // ListView that lays FlowItemsSource out in rows of FlowColumnCount items. The rows become the
-// ListView's ItemsSource and are rebuilt when the items or the column count change.
+// ListView's ItemsSource and are rebuilt when the items or the column count change; a row's cell
+// holds one view per item, made from FlowColumnTemplate.
 using System.Collections;
 using System.Collections.Generic;
 using System.Collections.Specialized;
@@ -28,6 +29,7 @@ namespace DLToolkit.Forms.Controls
         public FlowListView()
         {
             ItemTapped += OnRowTapped;
+            ItemTemplate = new DataTemplate(() => new FlowRowCell(this));
         }
 
         public IEnumerable FlowItemsSource
@@ -100,6 +102,35 @@ namespace DLToolkit.Forms.Controls
             }
 
             ItemsSource = rows;
+        }
+
+        /// <summary>One row: the items of the row side by side, each in the view FlowColumnTemplate makes.</summary>
+        private sealed class FlowRowCell : ViewCell
+        {
+            private readonly FlowListView owner;
+
+            public FlowRowCell(FlowListView owner)
+            {
+                this.owner = owner;
+            }
+
+            protected override void OnBindingContextChanged()
+            {
+                base.OnBindingContextChanged();
+                var grid = new Grid { ColumnSpacing = 0 };
+                if (BindingContext is IList<object> row && owner.FlowColumnTemplate != null)
+                {
+                    for (int i = 0; i < row.Count; i++)
+                    {
+                        grid.ColumnDefinitions.Add(new ColumnDefinition { Width = GridLength.Star });
+                        var column = (View)owner.FlowColumnTemplate.CreateContent();
+                        column.BindingContext = row[i];
+                        Grid.SetColumn(column, i);
+                        grid.Children.Add(column);
+                    }
+                }
+                View = grid;
+            }
         }
 
         private void OnRowTapped(object sender, ItemTappedEventArgs e)

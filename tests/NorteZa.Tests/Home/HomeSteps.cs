@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Input;
 using NorteZa.HomeModule.HomePage.View;
@@ -36,6 +37,51 @@ namespace NorteZa.Tests.Home
         }
 
         public static INavigationService Navigation => Locator.Instance.Resolve<INavigationService>();
+
+        /// <summary>
+        /// Every element of type T a page shows (logical children, depth first), with the cells a
+        /// ListView makes for its rows as a renderer asks for them.
+        /// </summary>
+        public static List<T> Views<T>(Element root) where T : Element
+        {
+            var found = new List<T>();
+            if (root is T match)
+            {
+                found.Add(match);
+            }
+            IEnumerable<Element> children = ((IElementController)root).LogicalChildren;
+            if (root is ListView list)
+            {
+                var rows = ((ITemplatedItemsView<Cell>)list).TemplatedItems;
+                children = Enumerable.Range(0, rows.Count).Select(i => (Element)rows[i]);
+            }
+            else if (root is ViewCell cell && cell.View != null)
+            {
+                children = new[] { cell.View };
+            }
+            foreach (var child in children.ToList())
+            {
+                found.AddRange(Views<T>(child));
+            }
+            return found;
+        }
+
+        /// <summary>The view with a tap gesture that shows the given item.</summary>
+        public static View Tile(Element root, object item)
+        {
+            return FormsHost.Invoke(() => Views<View>(root).First(v => v.BindingContext == item && v.GestureRecognizers.OfType<TapGestureRecognizer>().Any()));
+        }
+
+        public static void Tap(View view)
+        {
+            FormsHost.Invoke(() => view.GestureRecognizers.OfType<TapGestureRecognizer>().First().SendTapped(view));
+        }
+
+        /// <summary>Presses the button with the text shown for the given item.</summary>
+        public static void Press(Element root, object item, string text)
+        {
+            FormsHost.Invoke(() => ((IButtonController)Views<Button>(root).First(b => b.BindingContext == item && b.Text == text)).SendClicked());
+        }
 
         private static App guestApp;
         private static string guestSettings;

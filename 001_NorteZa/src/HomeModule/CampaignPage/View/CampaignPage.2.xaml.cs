@@ -17,6 +17,10 @@ namespace NorteZa.HomeModule.CampaignPage.View
             // Must run first in the constructor; named elements from the XAML stay null until it
             // has run.
             InitializeComponent();
+            BindableLayout.SetItemTemplate(CategoryStack, CreateCategoryTemplate());
+            BindableLayout.SetItemTemplate(BrandStack, CreateBrandItemTemplate());
+            BindableLayout.SetItemTemplate(FeaturedStack, new DataTemplate(() => new amy(this).LoadDataTemplate()));
+            BindableLayout.SetItemTemplate(BestSellersStack, new DataTemplate(() => new CampaignItemTemplate(this).LoadDataTemplate()));
         }
     }
 }
