@@ -1,6 +1,7 @@
 // Stand-in for Syncfusion.SfAutoComplete.XForms: a text box that keeps its text, raises
-// ValueChanged when the text changes and filters DataSource by the text into FilteredItems using
-// SuggestionMode. Nothing is drawn, so there is no drop-down to pick from.
+// ValueChanged when the text changes, Completed on the return key (SendCompleted) and filters
+// DataSource by the text into FilteredItems using SuggestionMode. Nothing is drawn, so there is
+// no drop-down to pick from.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -126,6 +127,14 @@ namespace Syncfusion.SfAutoComplete.XForms
         public event EventHandler<ValueChangedEventArgs> ValueChanged;
 
         public event EventHandler Completed;
+
+        /// <summary>
+        /// The keyboard's search (return) key, as the platform raises it.
+        /// </summary>
+        public void SendCompleted()
+        {
+            Completed?.Invoke(this, EventArgs.Empty);
+        }
 
         private void Refilter()
         {

@@ -6,6 +6,7 @@ using NorteZa.HomeModule.ItemSearchPage.View;
 using NorteZa.HomeModule.ItemSearchPage.ViewModel;
 using NorteZa.ShopingCart.View;
 using RentenorApi;
+using Syncfusion.SfAutoComplete.XForms;
 using Xamarin.Forms.Platform.Host;
 using Xunit;
 
@@ -22,11 +23,33 @@ namespace NorteZa.Tests.Home
         }
 
         /// <summary>The search page as the home page's search bar opens it.</summary>
-        private static ItemSearchPageViewModel OpenSearch(App app)
+        internal static ItemSearchPageViewModel OpenSearch(App app)
         {
             FormsHost.Invoke(() => HomeSteps.Navigation.NavigateToAsync<ItemSearchPageViewModel>(
                 new SearchNavigationParams(new SearchRequestParamModel { freeText = string.Empty, pageNo = 0 }, SearchType.Default)));
             return HomeSteps.Vm<ItemSearchPageViewModel>(HomeSteps.WaitPage<ItemSearchPage>(app));
+        }
+
+        /// <summary>Types the text into the page's search bar and presses the keyboard's search key.</summary>
+        internal static void TypeAndSearch(App app, ItemSearchPageViewModel search, string text)
+        {
+            var bar = FormsHost.Invoke(() => Menu.MenuTests.Find<SfAutoComplete>(AppFixture.CurrentPage(app)));
+            FormsHost.Invoke(() => bar.Text = text);
+            // The suggestions for the text are made before the key is pressed.
+            Assert.True(AppFixture.WaitFor(() => search.ItemListView != null));
+            FormsHost.Invoke(() => bar.SendCompleted());
+        }
+
+        [Fact]
+        public void TypingTeaAndPressingSearchListsEachResultOnce()
+        {
+            var app = HomeSteps.Home(fixture);
+            var search = OpenSearch(app);
+
+            TypeAndSearch(app, search, "tea");
+            Assert.True(AppFixture.WaitFor(() => search.ItemList.Count >= 3));
+            Assert.False(AppFixture.WaitFor(() => search.ItemList.Count > 3, 2), "a result listed twice");
+            Assert.Equal(new[] { "P410", "P411", "P412" }, FormsHost.Invoke(() => search.ItemList.Select(i => i.ItemId).OrderBy(x => x).ToList()));
         }
 
         [Fact]

@@ -1031,15 +1031,21 @@ namespace NorteZa.HomeModule.ItemSearchPage.ViewModel
         }
 
         /// <summary>
-        /// Commits the last suggestion keyword. The setter already starts a search when the text
-        /// changes, so SearchItems here runs a second time.
+        /// Commits the last suggestion keyword. The setter starts the search when the text
+        /// changes; the same text pressed again is searched here, so each press searches once.
         /// </summary>
         public async void SearchCompleted()
         {
             try
             {
-                SearchString = _searchItem;
-                await SearchItems();
+                if (SearchString != _searchItem)
+                {
+                    SearchString = _searchItem;
+                }
+                else
+                {
+                    await SearchItems();
+                }
             }
             catch (Exception exception)
             {
