@@ -1,11 +1,14 @@
 using System.Linq;
 using NorteZa.Helpers.Settings;
+using NorteZa.HomeModule.HomePage.ViewModel;
 using NorteZa.LMDModule.View;
 using NorteZa.LMDModule.ViewModel;
 using NorteZa.UserModule.Delivery.View;
 using NorteZa.UserModule.Delivery.ViewModel;
 using Xamarin.Forms.Platform.Host;
 using Xunit;
+using NorteZa.Tests.Home;
+using NorteZa.Tests.Menu;
 using static NorteZa.Tests.Delivery.DeliverySteps;
 
 namespace NorteZa.Tests.Delivery
@@ -26,7 +29,22 @@ namespace NorteZa.Tests.Delivery
             PickUpAtNugegoda();
         }
 
-        private App PickUpAtNugegoda()
+        [Fact]
+        public void PickupNotKeptAsDefaultServesHomeAndSearchFromTheChosenStore()
+        {
+            var app = PickUpAtNugegoda(asDefault: false);
+            // Nugegoda holds 4 of the featured bananas and no black tea (the first store 40 and 35).
+            var home = (HomaMaincategoryViewModel)Vm(AppFixture.CurrentPage(app));
+            Assert.True(AppFixture.WaitFor(() => home.FeaturedItems.Any(p => p.id == "P100")));
+            Assert.Equal(4, home.FeaturedItems.First(p => p.id == "P100").availableStock);
+
+            var search = SearchTests.OpenSearch(app);
+            SearchTests.TypeAndSearch(app, search, "tea");
+            Assert.True(AppFixture.WaitFor(() => search.ItemList.Any(i => i.ItemId == "P410")));
+            Assert.False(search.ItemList.First(i => i.ItemId == "P410").IsItemAvailable);
+        }
+
+        private App PickUpAtNugegoda(bool asDefault = true)
         {
             var app = StartAsGuest(fixture);
             var choice = (DeliveryPickupViewModel)Vm(AppFixture.CurrentPage(app));
@@ -41,12 +59,17 @@ namespace NorteZa.Tests.Delivery
             Assert.True(AppFixture.WaitFor(() => vm.OutletList.Count > 0));
             Assert.Equal(new[] { "Rentenor Kollupitiya", "Rentenor Nugegoda" }, vm.OutletList.Select(o => o.name).ToArray());
             Set(() => vm.SelectedSuburb = vm.OutletList.First(o => o.name == "Rentenor Nugegoda"));
+            if (!asDefault)
+            {
+                HomeSteps.Tap(FormsHost.Invoke(() => MenuTests.Find<Plugin.InputKit.Shared.Controls.CheckBox>(page)));
+                Assert.False(vm.IsDefaultPickups);
+            }
             Run(vm.ICommandContinueTappedcmd);
 
             ThanksThenHome(app);
             Assert.Equal("Pickup", Settings.deliveryOptionFlag);
             Assert.Equal("O2", Settings.outletIdFlag);
-            Assert.Equal("O2", CurrentUser(fixture).DefaultObjectId);
+            Assert.Equal(asDefault ? "O2" : null, CurrentUser(fixture).DefaultObjectId);
             return app;
         }
 

@@ -305,8 +305,7 @@ namespace NorteZa.Helpers.Settings
         }
 
         /// <summary>
-        /// Holds free text, defaulting to "Delivery"; pickupFlag is stored separately, so the two
-        /// can disagree if only one is updated.
+        /// Holds free text, defaulting to "Delivery"; pickupFlag reads and writes this same value.
         /// </summary>
         public static string deliveryOptionFlag
         {
@@ -341,10 +340,13 @@ namespace NorteZa.Helpers.Settings
             set => AppSettings.AddOrUpdateValue(availibiltyCheckerId, value);
         }
 
+        /// <summary>
+        /// True while the shopper's choice (deliveryOptionFlag) is store pickup.
+        /// </summary>
         public static bool pickupFlag
         {
-            get => AppSettings.GetValueOrDefault(pickup, pickupDefault);
-            set => AppSettings.AddOrUpdateValue(pickup, value);
+            get => deliveryOptionFlag == "Pickup";
+            set => deliveryOptionFlag = value ? "Pickup" : "Delivery";
         }
 
 

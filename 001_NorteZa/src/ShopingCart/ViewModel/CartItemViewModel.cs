@@ -746,9 +746,6 @@ namespace NorteZa.ShopingCart.ViewModel
                 // The birthday is sent only when both time checks pass; otherwise an empty string
                 // is sent.
                 validateCartRequestModel.DateOfBirth = TimeService.checkCreateDate() && TimeService.checkCurrentTime() ? Settings.BirthdayDetail : "";
-                // The pickup or delivery choice here reads deliveryOptionFlag, while Search uses
-                // pickupFlag. The two settings have to agree for the search and the validation to
-                // target the same place.
                 if (Settings.deliveryOptionFlag.Equals("Pickup"))
                 {
                     validateCartRequestModel.storeId = Settings.outletIdFlag;
