@@ -2,10 +2,12 @@ using System;
 using System.Linq;
 using System.Windows.Input;
 using Acr.UserDialogs;
+using NorteZa.HomeModule.HomePage.View;
 using NorteZa.PartialViews.Popups.SignUpPopups;
 using NorteZa.PartialViews.Popups.UpdateProfile;
 using NorteZa.PartialViews.Views.ProgressIndicatorPage.View;
 using NorteZa.UserModule.Delivery.View;
+using NorteZa.UserModule.Delivery.ViewModel;
 using NorteZa.UserModule.Profile.View;
 using NorteZa.UserModule.Profile.ViewModel;
 using NorteZa.UserModule.SignUp.View;
@@ -47,7 +49,7 @@ namespace NorteZa.Tests.User
         }
 
         [Fact]
-        public void CreateAccountWithAVerifiedEmailThenThankYouThenDeliveryOrPickupSetup()
+        public void CreateAccountWithAVerifiedEmailThenStorePickupAndTheNextStartGoesHome()
         {
             var (app, phone) = NewCustomerAtCreateAccount();
             var email = "c" + phone + "@example.lk";
@@ -90,6 +92,24 @@ namespace NorteZa.Tests.User
             Assert.True(user.AccountCreated);
             Assert.Equal("Sunethra", user.FirstName);
             Assert.Equal(email, user.VerifiedEmail);
+
+            // Store pickup ends the first run: the next start goes through the progress page home.
+            var choice = Vm<DeliveryPickupViewModel>(app);
+            Run(choice.ICommand_CheckedStorePickup);
+            Run(choice.ICommandContinue);
+            Assert.True(AppFixture.WaitFor(() => AppFixture.CurrentPage(app) is StorePickupPage));
+            var pickup = Vm<StorePickupViewModel>(app);
+            Assert.True(AppFixture.WaitFor(() => pickup.cityList != null && pickup.cityList.Count > 0));
+            FormsHost.Invoke(() => pickup.SelectedDeliveryCity = pickup.cityList.First());
+            Run(pickup.SelectBySelection_BehaviorSuburb);
+            Assert.True(AppFixture.WaitFor(() => pickup.OutletList != null && pickup.OutletList.Count > 0));
+            FormsHost.Invoke(() => pickup.SelectedSuburb = pickup.OutletList.First());
+            Run(pickup.ICommandContinueTappedcmd);
+            Delivery.DeliverySteps.ThanksThenHome(app);
+
+            app = fixture.Start();
+            Assert.True(AppFixture.WaitFor(() => AppFixture.CurrentPage(app) is ProgressIndicatorPage));
+            Assert.True(AppFixture.WaitFor(() => AppFixture.CurrentPage(app) is HomaMaincategoryPage, 30));
         }
 
         [Fact]

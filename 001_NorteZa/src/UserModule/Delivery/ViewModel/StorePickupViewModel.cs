@@ -180,6 +180,7 @@ namespace NorteZa.UserModule.Delivery.ViewModel
                         return;
                     }
                 }
+                Settings.firstTimeFlag = false;
                 Settings.deliveryOptionFlag = "Pickup";
                 Settings.outletIdFlag = SelectedSuburb.id;
                 Settings.cityIdFlag = SelectedDeliveryCity.id;
