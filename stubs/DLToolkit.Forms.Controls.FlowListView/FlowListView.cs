@@ -1,6 +1,7 @@
 // Stand-in for DLToolkit.Forms.Controls.FlowListView (DLToolkit.Forms.Controls.FlowListView): a
 // ListView that lays FlowItemsSource out in rows of FlowColumnCount items. The rows become the
-// ListView's ItemsSource and are rebuilt when the items or the column count change.
+// ListView's ItemsSource and are rebuilt when the items or the column count change; each row's
+// cell holds one view for each item, made from FlowColumnTemplate.
 using System.Collections;
 using System.Collections.Generic;
 using System.Collections.Specialized;
@@ -28,6 +29,7 @@ namespace DLToolkit.Forms.Controls
         public FlowListView()
         {
             ItemTapped += OnRowTapped;
+            ItemTemplate = new DataTemplate(() => new RowCell(this));
         }
 
         public IEnumerable FlowItemsSource
@@ -112,6 +114,35 @@ namespace DLToolkit.Forms.Controls
                 {
                     command.Execute(row[0]);
                 }
+            }
+        }
+
+        /// <summary>A row: one column for each item, each the FlowColumnTemplate's view bound to its item.</summary>
+        private sealed class RowCell : ViewCell
+        {
+            private readonly FlowListView owner;
+
+            public RowCell(FlowListView owner)
+            {
+                this.owner = owner;
+            }
+
+            protected override void OnBindingContextChanged()
+            {
+                base.OnBindingContextChanged();
+                var items = BindingContext as IList<object> ?? (BindingContext == null ? new List<object>() : new List<object> { BindingContext });
+                var grid = new Grid { ColumnSpacing = 0 };
+                for (int i = 0; i < items.Count; i++)
+                {
+                    DataTemplate template = owner.FlowColumnTemplate is DataTemplateSelector selector ? selector.SelectTemplate(items[i], owner) : owner.FlowColumnTemplate;
+                    View view = template?.CreateContent() as View ?? new Label { Text = items[i]?.ToString() };
+                    view.BindingContext = items[i];
+                    grid.ColumnDefinitions.Add(new ColumnDefinition { Width = GridLength.Star });
+                    Grid.SetColumn(view, i);
+                    grid.Children.Add(view);
+                }
+
+                View = grid;
             }
         }
     }
