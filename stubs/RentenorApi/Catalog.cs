@@ -100,6 +100,9 @@ namespace RentenorApi
         public string CategoryId { get; set; }
         public double CardCommissionPercent { get; set; }
         public double ServiceCommission { get; set; }
+        /// <summary>The donation card: paid as a bill whose account number is the value of one card.</summary>
+        public bool IsDonationCard { get; set; }
+        public double DonationValue { get; set; }
     }
 
     public class UtilityModeDetail

@@ -39,7 +39,9 @@ namespace RentenorApi
                     ["id"] = m.Id,
                     ["name"] = m.Name,
                     ["imageUrl"] = c.Img(m.ImageUrl),
-                    ["categoryId"] = m.CategoryId
+                    ["categoryId"] = m.CategoryId,
+                    ["isDonationCard"] = m.IsDonationCard,
+                    ["donationValue"] = m.DonationValue
                 }).ToList(),
                 ["paymentModeDetails"] = c.Catalog.PaymentModeDetails.Select(d => new Dictionary<string, object>
                 {

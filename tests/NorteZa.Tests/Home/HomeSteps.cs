@@ -1,6 +1,8 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Input;
+using DLToolkit.Forms.Controls;
 using NorteZa.HomeModule.HomePage.View;
 using NorteZa.Onboarding.View;
 using NorteZa.Onboarding.ViewModel;
@@ -36,6 +38,69 @@ namespace NorteZa.Tests.Home
         }
 
         public static INavigationService Navigation => Locator.Instance.Resolve<INavigationService>();
+
+        /// <summary>A tap on a view: its own tap gesture or the first one inside it runs its command.</summary>
+        public static void Tap(Element view)
+        {
+            FormsHost.Invoke(() =>
+            {
+                var tap = FindTap(view);
+                Assert.True(tap != null, "no tap gesture in " + view.GetType().Name);
+                tap.Command.Execute(tap.CommandParameter);
+            });
+        }
+
+        private static TapGestureRecognizer FindTap(Element element)
+        {
+            var tap = (element as View)?.GestureRecognizers.OfType<TapGestureRecognizer>().FirstOrDefault();
+            return tap ?? ((IElementController)element).LogicalChildren.Select(FindTap).FirstOrDefault(t => t != null);
+        }
+
+        /// <summary>A press on the button with the text inside the element.</summary>
+        public static void Press(Element root, string text)
+        {
+            FormsHost.Invoke(() =>
+            {
+                var button = FindButton(root, text);
+                Assert.True(button != null, "no button " + text);
+                button.Command.Execute(button.CommandParameter);
+            });
+        }
+
+        private static Button FindButton(Element element, string text)
+        {
+            return element is Button button && button.Text == text ? button
+                : ((IElementController)element).LogicalChildren.Select(c => FindButton(c, text)).FirstOrDefault(b => b != null);
+        }
+
+        /// <summary>The views a list shows, one for each row (a flow list: one for each item of a row).</summary>
+        public static List<View> ItemViews(ListView list)
+        {
+            return FormsHost.Invoke(() => Enumerable.Range(0, list.TemplatedItems.Count)
+                .Select(i => ((ViewCell)list.TemplatedItems[i]).View)
+                .SelectMany<View, View>(v => list is FlowListView ? ((Grid)v).Children : new[] { v })
+                .ToList());
+        }
+
+        /// <summary>The view a list or a repeater shows for the item.</summary>
+        public static View ItemView(Element host, object item)
+        {
+            var views = host is ListView list ? ItemViews(list) : FormsHost.Invoke(() => ((StackLayout)((ScrollView)host).Content).Children.ToList());
+            var view = views.FirstOrDefault(v => FormsHost.Invoke(() => v.BindingContext) == item);
+            Assert.True(view != null, "no view for " + item);
+            return view;
+        }
+
+        /// <summary>A tap on the list row that shows the item.</summary>
+        public static void TapRow(ListView list, object item)
+        {
+            FormsHost.Invoke(() =>
+            {
+                var index = Enumerable.Range(0, list.TemplatedItems.Count)
+                    .First(i => list.TemplatedItems[i].BindingContext is IList<object> row ? row.Contains(item) : list.TemplatedItems[i].BindingContext == item);
+                list.NotifyRowTapped(index, list.TemplatedItems[index]);
+            });
+        }
 
         private static App guestApp;
         private static string guestSettings;

@@ -1,11 +1,21 @@
 using System.Linq;
+using DLToolkit.Forms.Controls;
 using NorteZa.CategoryModule.View;
 using NorteZa.CategoryModule.ViewModel;
 using NorteZa.HomeModule.HomePage.View;
 using NorteZa.HomeModule.HomePage.ViewModel;
+using NorteZa.HomeModule.CampaignPage.View;
+using NorteZa.HomeModule.CampaignPage.ViewModel;
+using NorteZa.HomeModule.ItemDetailPage.View;
+using NorteZa.HomeModule.ItemDetailPage.ViewModel;
 using NorteZa.HomeModule.ItemListPage.View;
 using NorteZa.HomeModule.ItemListPage.ViewModel;
+using NorteZa.UtilityModule.View;
+using NorteZa.UtilityModule.ViewModel;
 using RentenorApi;
+using Syncfusion.XForms.TabView;
+using UXDivers.Grial;
+using Xamarin.Forms;
 using Xamarin.Forms.Platform.Host;
 using Xunit;
 
@@ -38,6 +48,31 @@ namespace NorteZa.Tests.Home
         }
 
         [Fact]
+        public void ACustomersTilesOpenTheFeaturedItemTheBannersCampaignAndUtilityPayments()
+        {
+            var app = HomeSteps.StartAsCustomer(fixture);
+            var page = (HomaMaincategoryPage)AppFixture.CurrentPage(app);
+            var home = HomeSteps.Vm<HomaMaincategoryViewModel>(page);
+            Assert.True(AppFixture.WaitFor(() => home.FeaturedItems.Count > 0 && home.Banners.Count > 0 && home.UtilityPayments.Count > 0));
+
+            HomeSteps.Tap(HomeSteps.ItemView(page.FindByName<FlowListView>("mainCatListView"), FormsHost.Invoke(() => home.FeaturedItems.First(p => p.id == "P100"))));
+            var detail = HomeSteps.Vm<ItemsDetailViewModel>(HomeSteps.WaitPage<ItemsDetailPage>(app));
+            Assert.True(AppFixture.WaitFor(() => detail.ItemDetailModel?.ItemId == "P100"));
+            FormsHost.Invoke(() => HomeSteps.Navigation.PopAsync(false));
+
+            HomeSteps.Tap(HomeSteps.ItemView(page.FindByName<Repeater>("bannerCarousel"), FormsHost.Invoke(() => home.Banners.First(b => b.campaignID == "C1"))));
+            var campaign = HomeSteps.Vm<CampaignPageViewModel>(HomeSteps.WaitPage<CampaignPage>(app));
+            Assert.True(AppFixture.WaitFor(() => campaign.Campaign?.name == "Avurudu Festival"));
+            FormsHost.Invoke(() => HomeSteps.Navigation.PopAsync(false));
+
+            // The tiles are the utility categories of the initial utility data, which the page receives.
+            Assert.Equal(new[] { "Electricity", "Water", "Mobile" }, FormsHost.Invoke(() => home.UtilityPayments.Select(u => u.name).ToList()));
+            HomeSteps.Tap(HomeSteps.ItemView(page.FindByName<Repeater>("utilityRepeater"), FormsHost.Invoke(() => home.UtilityPayments[1])));
+            var utility = HomeSteps.Vm<UtilityPaymentsViewModel>(HomeSteps.WaitPage<UtilityPaymentsPage>(app));
+            Assert.True(AppFixture.WaitFor(() => utility.UtilityTypes.Count == 3));
+        }
+
+        [Fact]
         public void CategoryOpensSubCategoriesThenTheItemListWhichScrollsForMore()
         {
             var extra = Enumerable.Range(1, 22).Select(i => new Product
@@ -49,10 +84,14 @@ namespace NorteZa.Tests.Home
             try
             {
                 var app = HomeSteps.Home(fixture);
-                var home = HomeSteps.Vm<HomaMaincategoryViewModel>(AppFixture.CurrentPage(app));
+                var page = (HomaMaincategoryPage)AppFixture.CurrentPage(app);
+                var home = HomeSteps.Vm<HomaMaincategoryViewModel>(page);
                 Assert.True(AppFixture.WaitFor(() => home.CategoryList != null && home.CategoryList.Count > 0));
 
-                HomeSteps.Run(home.CategoryItemTappedCommand, FormsHost.Invoke(() => home.CategoryList.First(c => c.id == "D1")));
+                // The categories tab lists them; a row's tap opens its sub-categories.
+                FormsHost.Invoke(() => page.FindByName<SfTabView>("mainTabViewOfPage").SelectedIndex = (int)HomeCategoryTabSwitcher.Categories);
+                Assert.True(FormsHost.Invoke(() => home.IsCategoriesTab));
+                HomeSteps.TapRow(page.FindByName<FlowListView>("categoriesListView"), FormsHost.Invoke(() => home.CategoryList.First(c => c.id == "D1")));
                 var sub = HomeSteps.Vm<SubCategoryViewModel>(HomeSteps.WaitPage<SubCategoryView>(app));
                 Assert.True(AppFixture.WaitFor(() => sub.CategoryList != null && sub.CategoryList.Count == 3));
                 Assert.Equal(new[] { "All", "Fruits", "Vegetables" }, FormsHost.Invoke(() => sub.CategoryList.Select(c => c.name).ToList()));

@@ -119,14 +119,6 @@ namespace NorteZa.Tests.Menu
                     var web = FormsHost.Invoke(() => (MenuWebPageViewModel)AppFixture.CurrentPage(app).BindingContext);
                     Assert.True(AppFixture.WaitFor(() => web.Title == expectedWeb.Title && web.Html != null && web.Html.EndsWith(expectedWeb.Address)), title + " address");
                 }
-                if (title == "Home")
-                {
-                    var home = FormsHost.Invoke(() => (NorteZa.HomeModule.HomePage.ViewModel.HomaMaincategoryViewModel)AppFixture.CurrentPage(app).BindingContext);
-                    SignInSteps.Run(home.OrderItemTappedCommand);
-                    Assert.True(AppFixture.WaitFor(() => AppFixture.CurrentPage(app) is NorteZa.Order.View.OrderListPage), "orders from home");
-                    FormsHost.Invoke(() => app.MainPage.Navigation.PopAsync(false));
-                    Assert.True(AppFixture.WaitFor(() => AppFixture.CurrentPage(app) is HomaMaincategoryPage), "back to home");
-                }
                 FormsHost.Invoke(() => app.MainPage.Navigation.PopAsync(false));
                 Assert.True(AppFixture.WaitFor(() => AppFixture.CurrentPage(app) is UtilityPaymentsPage), "back from " + title);
             }

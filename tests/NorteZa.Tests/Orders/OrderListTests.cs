@@ -4,6 +4,8 @@ using NorteZa.HomeModule.HomePage.ViewModel;
 using NorteZa.Order.Model;
 using NorteZa.Order.View;
 using NorteZa.Order.ViewModel;
+using Syncfusion.XForms.TabView;
+using Xamarin.Forms;
 using Xamarin.Forms.Platform.Host;
 using Xunit;
 using static NorteZa.Tests.Cart.CartSteps;
@@ -21,30 +23,37 @@ namespace NorteZa.Tests.Orders
         }
 
         [Fact]
-        public void OrderListShowsTheUsersCheckedOutOrdersNewestFirstWithStatus()
+        public void HomesOrdersTabListsTheCheckedOutOrdersNewestFirstAndARowOpensItsLines()
         {
             var app = StartSignedIn(fixture, "771000501");
             var first = Cart.CartSteps.Checkout(fixture, "P101", 2);
             System.Threading.Thread.Sleep(20);
             var second = Cart.CartSteps.Checkout(fixture, "P201", 3);
 
-            // As after checkout's Orders button: home on its Orders tab, then the orders entry.
-            var home = Open<HomaMaincategoryViewModel, HomaMaincategoryPage>(app, HomeCategoryTabSwitcher.Orders.ToString());
+            var home = WaitForPage<HomaMaincategoryPage>(app);
             var homeVm = FormsHost.Invoke(() => (HomaMaincategoryViewModel)home.BindingContext);
-            Assert.True(AppFixture.WaitFor(() => homeVm.CurrentStateText == HomeCategoryTabSwitcher.Orders), "orders tab");
-            Run(homeVm.OrderItemTappedCommand);
-            var page = WaitForPage<OrderListPage>(app);
-            var vm = FormsHost.Invoke(() => (OrderListViewModel)page.BindingContext);
-            Assert.True(AppFixture.WaitFor(() => vm.Orders.Count == 2), "orders loaded");
+            FormsHost.Invoke(() => home.FindByName<SfTabView>("mainTabViewOfPage").SelectedIndex = (int)HomeCategoryTabSwitcher.Orders);
+            Assert.True(AppFixture.WaitFor(() => homeVm.IsOrdersTab && homeVm.Orders.Count == 2), "orders loaded");
             FormsHost.Invoke(() =>
             {
-                Assert.Equal(new[] { second, first }, vm.Orders.Select(o => o.OrderNo));
-                Assert.All(vm.Orders, o => Assert.Equal(OrderType.Pickup, o.OrderType));
-                Assert.Equal(210.0, vm.Orders[0].OrderTotal, 6);
-                Assert.Equal(300.0, vm.Orders[1].OrderTotal, 6);
+                Assert.Equal(new[] { second, first }, homeVm.Orders.Select(o => o.OrderNo));
+                Assert.All(homeVm.Orders, o => Assert.Equal(OrderType.Pickup, o.OrderType));
+                Assert.Equal(210.0, homeVm.Orders[0].OrderTotal, 6);
+                Assert.Equal(300.0, homeVm.Orders[1].OrderTotal, 6);
                 // Cash on delivery settles the order, so the server moves it on from pending.
-                Assert.All(vm.Orders, o => Assert.Equal(OrderStatus.Placed, o.OrderStatus));
-                Assert.All(vm.Orders, o => Assert.Equal("Order placed", o.OrderStatusString));
+                Assert.All(homeVm.Orders, o => Assert.Equal(OrderStatus.Placed, o.OrderStatus));
+                Assert.All(homeVm.Orders, o => Assert.Equal("Order placed", o.OrderStatusString));
+            });
+
+            Home.HomeSteps.Tap(Home.HomeSteps.ItemView(home.FindByName<ListView>("ordersListView"), FormsHost.Invoke(() => homeVm.Orders[0])));
+            var detail = FormsHost.Invoke(() => (OrderItemDetailedViewModel)WaitForPage<OrderItemDetailedPage>(app).BindingContext);
+            Assert.True(AppFixture.WaitFor(() => detail.OrderItems.Count == 1), "order lines");
+            FormsHost.Invoke(() =>
+            {
+                Assert.Equal(second, detail.Order.OrderNo);
+                Assert.Equal("Highland Set Yoghurt 80g", detail.OrderItems[0].ItemName);
+                Assert.Equal(3, detail.OrderItems[0].ItemCount);
+                Assert.Equal(210.0, detail.ItemsTotal, 6);
             });
         }
 

@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using System.Text.Json.Nodes;
+using DLToolkit.Forms.Controls;
 using Acr.UserDialogs;
 using NorteZa.HomeModule.HomePage.View;
 using NorteZa.HomeModule.HomePage.ViewModel;
@@ -17,7 +18,9 @@ using NorteZa.UserModule.Notification.View;
 using NorteZa.UserModule.Notification.ViewModel;
 using NorteZa.UserModule.SignIn.View;
 using NorteZa.UserModule.SignIn.ViewModel;
+using Syncfusion.XForms.TabView;
 using Xamarin.Essentials;
+using Xamarin.Forms;
 using Xamarin.Forms.Platform.Host;
 using Xunit;
 using static NorteZa.Tests.User.UserSteps;
@@ -170,11 +173,10 @@ namespace NorteZa.Tests.User
                 sent["redirectUrl"] = link;
                 sent["isExternalPage"] = true;
             }
-            var home = Vm<HomaMaincategoryViewModel>(app);
-            FormsHost.Invoke(() => home.SelectedTabIndex = (int)HomeCategoryTabSwitcher.Notifications);
+            var (page, home) = NotificationsTab(app);
             Assert.True(AppFixture.WaitFor(() => home.NotificationList.Any(n => n.notificationHeader == "Weekend offer")));
             var item = FormsHost.Invoke(() => home.NotificationList.First(n => n.notificationHeader == "Weekend offer"));
-            Run(home.NotificationItemTappedCommand, item);
+            Home.HomeSteps.Tap(Home.HomeSteps.ItemView(page.FindByName<FlowListView>("stackView"), item));
 
             Assert.True(AppFixture.WaitFor(() => AppFixture.CurrentPage(app) is NotificationDetailPage));
             var detail = Vm<NotificationDetailPageViewModel>(app);
@@ -188,6 +190,25 @@ namespace NorteZa.Tests.User
             Assert.True(AppFixture.WaitFor(() => Browser.OpenedUris.Contains(link), 5));
         }
 
+        /// <summary>The home page on its notifications tab, chosen on the tab view.</summary>
+        private static (HomaMaincategoryPage, HomaMaincategoryViewModel) NotificationsTab(App app)
+        {
+            var page = (HomaMaincategoryPage)AppFixture.CurrentPage(app);
+            FormsHost.Invoke(() => page.FindByName<SfTabView>("mainTabViewOfPage").SelectedIndex = (int)HomeCategoryTabSwitcher.Notifications);
+            return (page, Vm<HomaMaincategoryViewModel>(app));
+        }
+
+        /// <summary>A press on the menu button of the notification's row.</summary>
+        private static void RowMenu(HomaMaincategoryPage page, NorteZa.HomeModule.HomePage.Model.NotificationDataResult item)
+        {
+            var row = Home.HomeSteps.ItemView(page.FindByName<FlowListView>("stackView"), item);
+            FormsHost.Invoke(() =>
+            {
+                var button = Menu.MenuTests.Find<Xamarin.Forms.ImageButton>(row);
+                button.Command.Execute(button.CommandParameter);
+            });
+        }
+
         [Fact]
         public void TheRowMenuOpensTheActionPopupThatMarksANotificationReadOrDeletesIt()
         {
@@ -197,19 +218,18 @@ namespace NorteZa.Tests.User
                 fixture.State.Notify(user.Id, "Promotion", "Read me", "First.");
                 fixture.State.Notify(user.Id, "Promotion", "Delete me", "Second.");
             }
-            var home = Vm<HomaMaincategoryViewModel>(app);
-            FormsHost.Invoke(() => home.SelectedTabIndex = (int)HomeCategoryTabSwitcher.Notifications);
+            var (page, home) = NotificationsTab(app);
             Assert.True(AppFixture.WaitFor(() => home.NotificationList.Count(n => n.notificationHeader.EndsWith(" me")) == 2));
             var read = FormsHost.Invoke(() => home.NotificationList.First(n => n.notificationHeader == "Read me"));
             var gone = FormsHost.Invoke(() => home.NotificationList.First(n => n.notificationHeader == "Delete me"));
 
-            Run(home.RemoveNotificationCommand, read);
+            RowMenu(page, read);
             Assert.True(AppFixture.WaitFor(() => Popup<NotificationActionPopup>() != null));
             Run(Member<System.Windows.Input.ICommand>(Popup<NotificationActionPopup>().BindingContext, "ClickMarkasReadCommand"));
             Assert.True(AppFixture.WaitFor(() => read.IsSelected && Popup<NotificationActionPopup>() == null));
             Assert.Contains(read, FormsHost.Invoke(() => home.NotificationList.ToList()));
 
-            Run(home.RemoveNotificationCommand, gone);
+            RowMenu(page, gone);
             Assert.True(AppFixture.WaitFor(() => Popup<NotificationActionPopup>() != null));
             Run(Member<System.Windows.Input.ICommand>(Popup<NotificationActionPopup>().BindingContext, "ClickDeleteCommand"));
             Assert.True(AppFixture.WaitFor(() => !home.NotificationList.Contains(gone)));

@@ -1,10 +1,10 @@
 namespace NorteZa.Order.Model
 {
     /// <summary>
-    /// Body of the my order details call. No screen builds one yet, so it has no fields and goes
-    /// out as an empty JSON object.
+    /// Body of the my order details call: the number of the order whose lines are asked for.
     /// </summary>
     public class OrderDetailRequest
     {
+        public string orderNo { get; set; }
     }
 }

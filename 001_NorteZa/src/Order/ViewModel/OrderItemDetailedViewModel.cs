@@ -4,16 +4,18 @@ using System.Threading.Tasks;
 using System.Windows.Input;
 using NorteZa.Helpers.DIBaseViewModel;
 using NorteZa.Order.Model;
+using NorteZa.Services.NetworkServices.DeserializeService;
 using Xamarin.Forms;
 
 namespace NorteZa.Order.ViewModel
 {
     /// <summary>
-    /// The lines of one order (navigation data: the OrderListModel, optionally with its lines as
-    /// an OrderItemDetailedNavData) and their total.
+    /// The lines of one order (navigation data: the OrderListModel, whose lines come from the my
+    /// order details call, or an OrderItemDetailedNavData with its lines) and their total.
     /// </summary>
     public class OrderItemDetailedViewModel : BaseViewModel
     {
+        protected readonly IApiResponseDeserializer ApiResponseDeserializer;
         private OrderListModel _order;
         public OrderListModel Order
         {
@@ -44,12 +46,13 @@ namespace NorteZa.Order.ViewModel
 
         public ICommand ICommandNavigateBack { get; set; }
 
-        public OrderItemDetailedViewModel()
+        public OrderItemDetailedViewModel(IApiResponseDeserializer apiResponseDeserializer)
         {
+            ApiResponseDeserializer = apiResponseDeserializer;
             ICommandNavigateBack = new Command(async () => await NavigationService.PopAsync(true));
         }
 
-        public override Task Initialize(object navigationData)
+        public override async Task Initialize(object navigationData)
         {
             if (navigationData is OrderItemDetailedNavData data)
             {
@@ -59,8 +62,53 @@ namespace NorteZa.Order.ViewModel
             else if (navigationData is OrderListModel order)
             {
                 Order = order;
+                await LoadOrderItemsAsync(order.OrderNo);
             }
-            return base.Initialize(navigationData);
+        }
+
+        private async Task LoadOrderItemsAsync(string orderNo)
+        {
+            try
+            {
+                var response = await ApiManager.MyOrderDetails(new OrderDetailRequest { orderNo = orderNo });
+                var reply = await ApiResponseDeserializer.GetResponseDeserialized<OrderDetailReply>(response);
+                if (reply?.isSuccess == true && reply.result?.items != null)
+                {
+                    OrderItems = new ObservableCollection<OrderItemDetailModel>(reply.result.items.Select(l => new OrderItemDetailModel
+                    {
+                        ItemName = l.name,
+                        ItemPrice = l.unitPrice,
+                        ItemCount = l.qty,
+                        ItemTotal = l.lineTotal,
+                        HasDscount = l.discount > 0,
+                        DiscountString = l.discount > 0 ? $"You saved Rs. {l.discount:N}" : null
+                    }));
+                }
+            }
+            catch (System.Exception ex)
+            {
+                TrackError(ex, null);
+            }
+        }
+
+        private class OrderDetailReply
+        {
+            public bool isSuccess { get; set; }
+            public OrderDetailResult result { get; set; }
+        }
+
+        private class OrderDetailResult
+        {
+            public System.Collections.Generic.List<OrderDetailLine> items { get; set; }
+        }
+
+        private class OrderDetailLine
+        {
+            public string name { get; set; }
+            public double qty { get; set; }
+            public double unitPrice { get; set; }
+            public double discount { get; set; }
+            public double lineTotal { get; set; }
         }
     }
 

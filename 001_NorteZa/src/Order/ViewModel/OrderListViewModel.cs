@@ -52,7 +52,7 @@ namespace NorteZa.Order.ViewModel
             }
         }
 
-        private class OrdersReply
+        internal class OrdersReply
         {
             public bool isSuccess { get; set; }
             public List<OrderListModel> result { get; set; }

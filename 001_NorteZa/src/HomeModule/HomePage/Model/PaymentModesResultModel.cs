@@ -10,6 +10,15 @@ namespace NorteZa.HomeModule.HomePage.Model
         [JsonProperty("id")]
         public int id { get; set; }
 
+        /// <summary>
+        /// True for the donation card: it is paid as a utility payment of donationValue a card.
+        /// </summary>
+        [JsonProperty("isDonationCard")]
+        public bool isDonationCard { get; set; }
+
+        [JsonProperty("donationValue")]
+        public double donationValue { get; set; }
+
         [JsonProperty("name")]
         public string name { get; set; }
 

@@ -56,7 +56,7 @@ namespace NorteZa.HomeModule.HomePage.View
 					HorizontalTextAlignment = TextAlignment.Start,
 					TextColor = (Color)App.Current.Resources["DarkGreyBlue"]
 				};
-				createdDateLabel.SetBinding(Label.TextProperty, new Binding("createdDate"));
+				createdDateLabel.SetBinding(Label.TextProperty, new Binding("OrderDate"));
 				var orderDateLayout = new StackLayout
 				{
 					Spacing = 0,
@@ -96,7 +96,7 @@ namespace NorteZa.HomeModule.HomePage.View
 					HorizontalTextAlignment = TextAlignment.Start,
 					TextColor = (Color)App.Current.Resources["colorOrderTypeValue"]
 				};
-				orderTypeLabel.SetBinding(Label.TextProperty, new Binding("orderType"));
+				orderTypeLabel.SetBinding(Label.TextProperty, new Binding("OrderType"));
 				var orderTypeLayout = new StackLayout
 				{
 					Spacing = 0,

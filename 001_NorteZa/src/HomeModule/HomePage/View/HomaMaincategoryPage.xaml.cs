@@ -19,6 +19,12 @@ namespace NorteZa.HomeModule.HomePage.View {
         public HomaMaincategoryPage() {
             try {
                 InitializeComponent();
+                // The item templates the other parts of this page build, placed in their lists.
+                bannerCarousel.ItemTemplate = CreateDiscountedCarouselItemTemplate();
+                utilityRepeater.ItemTemplate = CreateUtilityItemTemplate();
+                categoriesListView.FlowColumnTemplate = CategoryItemTemplate;
+                stackView.FlowColumnTemplate = NotificationItemTemplate;
+                ordersListView.ItemTemplate = new DataTemplate(() => new OrderListItemTemplate().LoadDataTemplate());
 
                 AuthService = Locator.Instance.Resolve<IAuthService>();
                 GuestUserPopupService = Locator.Instance.Resolve<IGuestUserPopupService>();

@@ -6,18 +6,21 @@ using System.Windows.Input;
 using Acr.UserDialogs;
 using NorteZa.CategoryModule.Model;
 using NorteZa.CategoryModule.ViewModel;
+using NorteZa.Helpers.Common;
 using NorteZa.Helpers.DIBaseViewModel;
 using NorteZa.HomeModule.CampaignPage.Model;
 using NorteZa.HomeModule.CampaignPage.ViewModel;
 using NorteZa.HomeModule.HomePage.Model;
 using NorteZa.HomeModule.ItemDetailPage.ViewModel;
 using NorteZa.HomeModule.ItemSearchPage.ViewModel;
+using NorteZa.Order.Model;
 using NorteZa.PartialViews.Popups.FulfillmentPopups;
 using NorteZa.PartialViews.Popups.NotificationPopups;
 using NorteZa.PartialViews.Popups.PremiumCustomerPopups;
 using NorteZa.Services.NetworkServices.APIResponseModel;
 using NorteZa.Services.NetworkServices.DeserializeService;
 using NorteZa.UserModule.Notification.ViewModel;
+using NorteZa.UtilityModule.Model;
 using NorteZa.Utills;
 using Rg.Plugins.Popup.Services;
 using Xamarin.Forms;
@@ -27,7 +30,8 @@ namespace NorteZa.HomeModule.HomePage.ViewModel
     /// <summary>
     /// Home page: its tabs (home, orders, categories, settings, notifications), and what the home
     /// page call returns for the current store or delivery address (top-level categories,
-    /// products on promotion, best sellers, campaign banners), and the notification list. The
+    /// products on promotion, best sellers, campaign banners), the utility payment categories,
+    /// the customer's orders and the notification list. The
     /// navigation parameter, when given, is the name of the tab to open (a
     /// HomeCategoryTabSwitcher member).
     /// </summary>
@@ -40,6 +44,7 @@ namespace NorteZa.HomeModule.HomePage.ViewModel
         private ObservableCollection<ProductModel> _featuredItems = new ObservableCollection<ProductModel>();
         private ObservableCollection<ProductModel> _bestSellers = new ObservableCollection<ProductModel>();
         private ObservableCollection<CampaignBannerList> _banners = new ObservableCollection<CampaignBannerList>();
+        private ObservableCollection<OrderListModel> _orders = new ObservableCollection<OrderListModel>();
         private double _viewHeight = 160;
         private double _utilityViewHeight = 160;
 
@@ -52,11 +57,17 @@ namespace NorteZa.HomeModule.HomePage.ViewModel
                 OnPropertyChanged(nameof(CurrentStateText));
                 OnPropertyChanged(nameof(SelectedTabIndex));
                 OnPropertyChanged(nameof(IsHomeTab));
+                OnPropertyChanged(nameof(IsOrdersTab));
+                OnPropertyChanged(nameof(IsCategoriesTab));
                 OnPropertyChanged(nameof(IsNotificationsTab));
             }
         }
 
         public bool IsHomeTab => _currentStateText == HomeCategoryTabSwitcher.Home;
+
+        public bool IsOrdersTab => _currentStateText == HomeCategoryTabSwitcher.Orders;
+
+        public bool IsCategoriesTab => _currentStateText == HomeCategoryTabSwitcher.Categories;
 
         public bool IsNotificationsTab => _currentStateText == HomeCategoryTabSwitcher.Notifications;
 
@@ -74,6 +85,10 @@ namespace NorteZa.HomeModule.HomePage.ViewModel
                     if (CurrentStateText == HomeCategoryTabSwitcher.Notifications)
                     {
                         Device.BeginInvokeOnMainThread(async () => await LoadNotificationsAsync());
+                    }
+                    else if (CurrentStateText == HomeCategoryTabSwitcher.Orders)
+                    {
+                        Device.BeginInvokeOnMainThread(async () => await LoadOrdersAsync());
                     }
                 }
             }
@@ -118,6 +133,24 @@ namespace NorteZa.HomeModule.HomePage.ViewModel
                 OnPropertyChanged(nameof(Banners));
             }
         }
+
+        /// <summary>
+        /// The customer's orders, newest first, on the orders tab.
+        /// </summary>
+        public ObservableCollection<OrderListModel> Orders
+        {
+            get { return _orders; }
+            set
+            {
+                _orders = value;
+                OnPropertyChanged(nameof(Orders));
+            }
+        }
+
+        /// <summary>
+        /// The utility payment categories shown as tiles; filled from the initial utility data.
+        /// </summary>
+        public ObservableCollection<ReferenceDataResult> UtilityPayments => AppLevelCollections.UtilityPayments;
 
         public ObservableCollection<NotificationDataResult> NotificationList
         {
@@ -170,7 +203,7 @@ namespace NorteZa.HomeModule.HomePage.ViewModel
             DealsItemTappedCommand = new Command<object>(async (x) => await ExecuteProductTapped(x));
             CarouselImageTapCommand = new Command<CampaignBannerList>(async (x) => await ExecuteCarouselImageTapped(x));
             UtilityPaymentItemTappedCommand = new Command(async () => await ExecuteUtilityPaymentItemTapped());
-            OrderItemTappedCommand = new Command(async () => await ExecuteOrderItemTapped());
+            OrderItemTappedCommand = new Command<OrderListModel>(async (x) => await ExecuteOrderItemTapped(x));
             NotificationItemTappedCommand = new Command<NotificationDataResult>(async (x) => await ExecuteNotificationItemTapped(x));
             RemoveNotificationCommand = new Command<NotificationDataResult>(async (x) => await ExecuteNotificationMenu(x));
             NotificationCategorySelectedCommand = new Command<NotificationDataResult>((x) => ExecuteNotificationCategorySelected(x));
@@ -188,9 +221,14 @@ namespace NorteZa.HomeModule.HomePage.ViewModel
                     CurrentStateText = tab;
                 }
                 await LoadHomePageAsync();
+                await LoadUtilityDataAsync();
                 if (CurrentStateText == HomeCategoryTabSwitcher.Notifications)
                 {
                     await LoadNotificationsAsync();
+                }
+                else if (CurrentStateText == HomeCategoryTabSwitcher.Orders)
+                {
+                    await LoadOrdersAsync();
                 }
                 await ShowFirstLoginBannersAsync();
             }
@@ -302,6 +340,68 @@ namespace NorteZa.HomeModule.HomePage.ViewModel
         }
 
         /// <summary>
+        /// Reads the initial utility data into AppLevelCollections, which the utility tiles and the
+        /// menu hand to the utility payments page, and keeps its donation card payment mode (the
+        /// value of one card, its id and name) in Settings.DonationProperty for the donation page.
+        /// </summary>
+        private async Task LoadUtilityDataAsync()
+        {
+            try
+            {
+                var response = await ApiManager.GetInitialUtilityData(new UtilityInitialDataRequestModel
+                {
+                    type = Constants.UTILITY_INITIAL_DATA_TYPE,
+                    clientId = Constants.CLIENT_ID,
+                    deviceId = Constants.DEVICE_ID,
+                    deviceType = Constants.DEVICE_TYPE
+                });
+                if (response?.IsSuccessStatusCode == true)
+                {
+                    var utility = await ApiResponseDeserializer.GetResponseDeserialized<UtilityInitialDataResponseModel>(response);
+                    if (utility?.isSuccess == true && utility.result != null)
+                    {
+                        AppLevelCollections.UtilityPayments = new ObservableCollection<ReferenceDataResult>(utility.result.paymentCategories ?? new System.Collections.Generic.List<ReferenceDataResult>());
+                        AppLevelCollections.PaymentModes = new ObservableCollection<PaymentModesResultModel>(utility.result.paymentModes ?? new System.Collections.Generic.List<PaymentModesResultModel>());
+                        AppLevelCollections.PaymentModeDetails = new ObservableCollection<PaymentModeDetailsResultModel>(utility.result.paymentModeDetails ?? new System.Collections.Generic.List<PaymentModeDetailsResultModel>());
+                        OnPropertyChanged(nameof(UtilityPayments));
+                        var donation = AppLevelCollections.PaymentModes.FirstOrDefault(m => m.isDonationCard);
+                        if (donation != null)
+                        {
+                            Helpers.Settings.Settings.DonationProperty = new DonationCard { donationValue = donation.donationValue, paymentModeID = donation.id, paymentModeName = donation.name };
+                        }
+                    }
+                }
+            }
+            catch (Exception ex)
+            {
+                TrackError(ex);
+            }
+        }
+
+        /// <summary>
+        /// Fills the orders tab from order-service/myorders.
+        /// </summary>
+        public async Task LoadOrdersAsync()
+        {
+            try
+            {
+                var response = await ApiManager.MyOrders(new OrderRequestModel());
+                if (response.IsSuccessStatusCode)
+                {
+                    var orders = await ApiResponseDeserializer.GetResponseDeserialized<Order.ViewModel.OrderListViewModel.OrdersReply>(response);
+                    if (orders?.isSuccess == true && orders.result != null)
+                    {
+                        Orders = new ObservableCollection<OrderListModel>(orders.result);
+                    }
+                }
+            }
+            catch (Exception ex)
+            {
+                TrackError(ex);
+            }
+        }
+
+        /// <summary>
         /// Fills the notifications tab; unread notifications (IsSelected false) show a red dot.
         /// </summary>
         public async Task LoadNotificationsAsync()
@@ -367,9 +467,16 @@ namespace NorteZa.HomeModule.HomePage.ViewModel
             await NavigationService.NavigateToAsync<UtilityModule.ViewModel.UtilityPaymentsViewModel>();
         }
 
-        private async Task ExecuteOrderItemTapped()
+        /// <summary>
+        /// A tapped order opens its detail page, which reads the order's lines.
+        /// </summary>
+        private async Task ExecuteOrderItemTapped(OrderListModel order)
         {
-            await NavigationService.NavigateToAsync<Order.ViewModel.OrderListViewModel>();
+            if (order == null)
+            {
+                return;
+            }
+            await NavigationService.NavigateToAsync<Order.ViewModel.OrderItemDetailedViewModel>(order);
         }
 
         private async Task ExecuteNotificationItemTapped(NotificationDataResult notification)
