@@ -1,7 +1,7 @@
 // Stand-in for DLToolkit.Forms.Controls.FlowListView (DLToolkit.Forms.Controls.FlowListView): a
 // ListView that lays FlowItemsSource out in rows of FlowColumnCount items. The rows become the
-// ListView's ItemsSource and are rebuilt when the items or the column count change; a row's cell
-// holds one view per item, made from FlowColumnTemplate.
+// ListView's ItemsSource and are rebuilt when the items or the column count change; each row's
+// cell holds one view for each item, made from FlowColumnTemplate.
 using System.Collections;
 using System.Collections.Generic;
 using System.Collections.Specialized;
@@ -29,7 +29,7 @@ namespace DLToolkit.Forms.Controls
         public FlowListView()
         {
             ItemTapped += OnRowTapped;
-            ItemTemplate = new DataTemplate(() => new FlowRowCell(this));
+            ItemTemplate = new DataTemplate(() => new RowCell(this));
         }
 
         public IEnumerable FlowItemsSource
@@ -104,35 +104,6 @@ namespace DLToolkit.Forms.Controls
             ItemsSource = rows;
         }
 
-        /// <summary>One row: the items of the row side by side, each in the view FlowColumnTemplate makes.</summary>
-        private sealed class FlowRowCell : ViewCell
-        {
-            private readonly FlowListView owner;
-
-            public FlowRowCell(FlowListView owner)
-            {
-                this.owner = owner;
-            }
-
-            protected override void OnBindingContextChanged()
-            {
-                base.OnBindingContextChanged();
-                var grid = new Grid { ColumnSpacing = 0 };
-                if (BindingContext is IList<object> row && owner.FlowColumnTemplate != null)
-                {
-                    for (int i = 0; i < row.Count; i++)
-                    {
-                        grid.ColumnDefinitions.Add(new ColumnDefinition { Width = GridLength.Star });
-                        var column = (View)owner.FlowColumnTemplate.CreateContent();
-                        column.BindingContext = row[i];
-                        Grid.SetColumn(column, i);
-                        grid.Children.Add(column);
-                    }
-                }
-                View = grid;
-            }
-        }
-
         private void OnRowTapped(object sender, ItemTappedEventArgs e)
         {
             // A tapped row stands for its item only when the row has a single column.
@@ -143,6 +114,35 @@ namespace DLToolkit.Forms.Controls
                 {
                     command.Execute(row[0]);
                 }
+            }
+        }
+
+        /// <summary>A row: one column for each item, each the FlowColumnTemplate's view bound to its item.</summary>
+        private sealed class RowCell : ViewCell
+        {
+            private readonly FlowListView owner;
+
+            public RowCell(FlowListView owner)
+            {
+                this.owner = owner;
+            }
+
+            protected override void OnBindingContextChanged()
+            {
+                base.OnBindingContextChanged();
+                var items = BindingContext as IList<object> ?? (BindingContext == null ? new List<object>() : new List<object> { BindingContext });
+                var grid = new Grid { ColumnSpacing = 0 };
+                for (int i = 0; i < items.Count; i++)
+                {
+                    DataTemplate template = owner.FlowColumnTemplate is DataTemplateSelector selector ? selector.SelectTemplate(items[i], owner) : owner.FlowColumnTemplate;
+                    View view = template?.CreateContent() as View ?? new Label { Text = items[i]?.ToString() };
+                    view.BindingContext = items[i];
+                    grid.ColumnDefinitions.Add(new ColumnDefinition { Width = GridLength.Star });
+                    Grid.SetColumn(view, i);
+                    grid.Children.Add(view);
+                }
+
+                View = grid;
             }
         }
     }

@@ -51,7 +51,7 @@ namespace NorteZa.Tests.Home
 
             // A guest gets the sign-in popup and the quantity stays.
             var item = FormsHost.Invoke(() => brands.Items.First());
-            HomeSteps.Press(brandsPage, item, "ADD");
+            HomeSteps.Press(brandsPage, "ADD", item);
             Assert.True(AppFixture.WaitFor(() => PopupNavigation.Instance.PopupStack.Count == 1));
             Assert.Equal(0, FormsHost.Invoke(() => item.ItemQty));
             FormsHost.Invoke(() => PopupNavigation.Instance.PopAllAsync(false));
@@ -80,17 +80,17 @@ namespace NorteZa.Tests.Home
             var tea = FormsHost.Invoke(() => brands.Items.First(i => i.ItemId == "P412"));
             Button Shown(string text) => FormsHost.Invoke(() => HomeSteps.Views<Button>(brandsPage).First(b => b.BindingContext == tea && b.Text == text));
 
-            HomeSteps.Press(brandsPage, tea, "ADD");
+            HomeSteps.Press(brandsPage, "ADD", tea);
             Assert.True(AppFixture.WaitFor(() => ItemDetailTests.CartQty("P412") == 1));
             // Once in the cart, the row shows the quantity between - and + in place of ADD.
             Assert.True(AppFixture.WaitFor(() => !Shown("ADD").IsVisible && ((View)Shown("+").Parent).IsVisible));
-            HomeSteps.Press(brandsPage, tea, "+");
+            HomeSteps.Press(brandsPage, "+", tea);
             Assert.True(AppFixture.WaitFor(() => ItemDetailTests.CartQty("P412") == 2));
             Assert.Equal(2, FormsHost.Invoke(() => tea.ItemQty));
             Assert.Equal("2", FormsHost.Invoke(() => HomeSteps.Views<Label>(Shown("+").Parent).Single().Text));
-            HomeSteps.Press(brandsPage, tea, "-");
+            HomeSteps.Press(brandsPage, "-", tea);
             Assert.True(AppFixture.WaitFor(() => ItemDetailTests.CartQty("P412") == 1));
-            HomeSteps.Press(brandsPage, tea, "-");
+            HomeSteps.Press(brandsPage, "-", tea);
             Assert.True(AppFixture.WaitFor(() => ItemDetailTests.CartQty("P412") == 0));
             Assert.True(AppFixture.WaitFor(() => Shown("ADD").IsVisible));
             FormsHost.Invoke(() => PopupNavigation.Instance.PopAllAsync(false));

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Input;
+using DLToolkit.Forms.Controls;
 using NorteZa.HomeModule.HomePage.View;
 using NorteZa.Onboarding.View;
 using NorteZa.Onboarding.ViewModel;
@@ -72,15 +73,61 @@ namespace NorteZa.Tests.Home
             return FormsHost.Invoke(() => Views<View>(root).First(v => v.BindingContext == item && v.GestureRecognizers.OfType<TapGestureRecognizer>().Any()));
         }
 
-        public static void Tap(View view)
+        /// <summary>A tap on a view: its own tap gesture, or the first one inside it, is sent as a tap.</summary>
+        public static void Tap(Element view)
         {
-            FormsHost.Invoke(() => view.GestureRecognizers.OfType<TapGestureRecognizer>().First().SendTapped(view));
+            FormsHost.Invoke(() =>
+            {
+                var tapped = FindTapped(view);
+                Assert.True(tapped != null, "no tap gesture in " + view.GetType().Name);
+                tapped.GestureRecognizers.OfType<TapGestureRecognizer>().First().SendTapped(tapped);
+            });
         }
 
-        /// <summary>Presses the button with the text shown for the given item.</summary>
-        public static void Press(Element root, object item, string text)
+        private static View FindTapped(Element element)
         {
-            FormsHost.Invoke(() => ((IButtonController)Views<Button>(root).First(b => b.BindingContext == item && b.Text == text)).SendClicked());
+            return element is View view && view.GestureRecognizers.OfType<TapGestureRecognizer>().Any() ? view
+                : ((IElementController)element).LogicalChildren.Select(FindTapped).FirstOrDefault(v => v != null);
+        }
+
+        /// <summary>A press on the button with the text inside the element (the item's button when an item is given).</summary>
+        public static void Press(Element root, string text, object item = null)
+        {
+            FormsHost.Invoke(() =>
+            {
+                var button = Views<Button>(root).FirstOrDefault(b => b.Text == text && (item == null || b.BindingContext == item));
+                Assert.True(button != null, "no button " + text);
+                ((IButtonController)button).SendClicked();
+            });
+        }
+
+        /// <summary>The views a list shows, one for each row (a flow list: one for each item of a row).</summary>
+        public static List<View> ItemViews(ListView list)
+        {
+            return FormsHost.Invoke(() => Enumerable.Range(0, list.TemplatedItems.Count)
+                .Select(i => ((ViewCell)list.TemplatedItems[i]).View)
+                .SelectMany<View, View>(v => list is FlowListView ? ((Grid)v).Children : new[] { v })
+                .ToList());
+        }
+
+        /// <summary>The view a list or a repeater shows for the item.</summary>
+        public static View ItemView(Element host, object item)
+        {
+            var views = host is ListView list ? ItemViews(list) : FormsHost.Invoke(() => ((StackLayout)((ScrollView)host).Content).Children.ToList());
+            var view = views.FirstOrDefault(v => FormsHost.Invoke(() => v.BindingContext) == item);
+            Assert.True(view != null, "no view for " + item);
+            return view;
+        }
+
+        /// <summary>A tap on the list row that shows the item.</summary>
+        public static void TapRow(ListView list, object item)
+        {
+            FormsHost.Invoke(() =>
+            {
+                var index = Enumerable.Range(0, list.TemplatedItems.Count)
+                    .First(i => list.TemplatedItems[i].BindingContext is IList<object> row ? row.Contains(item) : list.TemplatedItems[i].BindingContext == item);
+                list.NotifyRowTapped(index, list.TemplatedItems[index]);
+            });
         }
 
         private static App guestApp;
