@@ -447,11 +447,14 @@ namespace NorteZa.ShopingCart.ViewModel
                     }
                     return;
                 }
+                // The server's delivery charge for this cart is part of what the order costs.
+                double deliveryCharge = result.result?.deliveryCharge ?? 0;
                 var amounts = new CartAmountSummaryModel
                 {
                     SubTotal = ShoppingCartSubTotal,
                     TotalDiscount = TotalDiscount,
-                    Total = Total,
+                    DeliveryCharge = deliveryCharge,
+                    Total = Total + deliveryCharge,
                     CartValidationCallback = OnCheckoutItemErrors
                 };
                 if (Settings.IsPremiumCustomer)
