@@ -51,9 +51,16 @@ namespace RentenorApi
         public string UnitMeasure { get; set; } = "NO";
         public double BaseQty { get; set; } = 1;
         public string BaseQtyForDisplay { get; set; }
-        public double MinPerOrder { get; set; } = 1;
+        /// <summary>
+        /// The app counts an item in its measure (kg, g, l, ml; pieces for NO): the first tap buys
+        /// the minimum, each further tap one slab, and a line costs qty / BaseQty x Price. Unless
+        /// the data says otherwise, a tap buys one base quantity (a 450 g loaf, a 200 g block).
+        /// </summary>
+        public double MinPerOrder { get => minPerOrder ?? BaseQty; set => minPerOrder = value; }
         public double MaxPerOrder { get; set; } = 10;
-        public double Slab { get; set; } = 1;
+        public double Slab { get => slab ?? BaseQty; set => slab = value; }
+        private double? minPerOrder;
+        private double? slab;
         public double ItmUnit { get; set; } = 1;
         public bool IsLiquor { get; set; }
         public string LiquorType { get; set; }
@@ -163,7 +170,11 @@ namespace RentenorApi
 
         public string CurrencySymbol => J.Str(Currency, "displayValue", "Rs");
 
-        /// <summary>Reads catalog.json from the folder (the output folder when null).</summary>
+        /// <summary>
+        /// Reads catalog.json from the folder (the output folder when null). The file counts stock
+        /// and the order limit in base quantities (loaves, blocks, bottles); they are turned into
+        /// the item's measure here, as the app compares them with what the taps buy.
+        /// </summary>
         public static Catalog Load(string folder)
         {
             folder ??= AppContext.BaseDirectory;
@@ -174,7 +185,7 @@ namespace RentenorApi
                 var node = J.Get(root, name);
                 return node == null ? new T() : node.Deserialize<T>(J.ReadOptions);
             }
-            return new Catalog
+            var catalog = new Catalog
             {
                 Settings = Typed<Settings>("settings"),
                 Currency = J.Get(root, "currency") as JsonObject ?? new JsonObject(),
@@ -194,6 +205,16 @@ namespace RentenorApi
                 CrmCustomers = J.Arr(root, "crmCustomers"),
                 Notifications = J.Arr(root, "notifications")
             };
+            foreach (var p in catalog.Products)
+            {
+                p.MaxPerOrder *= p.BaseQty;
+                p.DefaultStock *= p.BaseQty;
+                foreach (var outlet in p.Stock.Keys.ToList())
+                {
+                    p.Stock[outlet] *= p.BaseQty;
+                }
+            }
+            return catalog;
         }
 
         public Product Product(string idOrCode)

@@ -75,7 +75,9 @@ namespace RentenorApi
         public double UnitPrice { get; set; }
         public double Discount { get; set; }
         public string PromotionId { get; set; }
-        public double LineTotal => Math.Round(UnitPrice * Qty - Discount, 2);
+        /// <summary>The quantity UnitPrice is for; Qty is in the item's measure.</summary>
+        public double BaseQty { get; set; } = 1;
+        public double LineTotal => Math.Round(UnitPrice * Qty / BaseQty - Discount, 2);
     }
 
     public class SavedCart

@@ -105,7 +105,7 @@ namespace RentenorApi
         private static Dictionary<string, object> StockItem(Call c, Product p, Outlet outlet, bool withSimilar)
         {
             var stock = c.State.StockAt(p, outlet);
-            var (statusId, status) = stock <= 0 ? (3, "Out of stock") : stock <= c.Settings.LowStockLevel ? (2, "Limited stock") : (1, "In stock");
+            var (statusId, status) = stock <= 0 ? (3, "Out of stock") : stock / p.BaseQty <= c.Settings.LowStockLevel ? (2, "Limited stock") : (1, "In stock");
             var item = new Dictionary<string, object>
             {
                 ["id"] = p.Id,

@@ -37,7 +37,7 @@ namespace RentenorApi
             public List<CartLine> Lines = new List<CartLine>();
             public List<object> ItemErrors = new List<object>();
             public List<object> Promotions = new List<object>();
-            public double SubTotal => Math.Round(Lines.Sum(l => l.UnitPrice * l.Qty), 2);
+            public double SubTotal => Math.Round(Lines.Sum(l => l.UnitPrice * l.Qty / l.BaseQty), 2);
             public double Discount => Math.Round(Lines.Sum(l => l.Discount), 2);
         }
 
@@ -93,8 +93,9 @@ namespace RentenorApi
                         check.ItemErrors.Add(ItemError(p.Id, liquor));
                     }
                 }
-                var (discount, covered) = CatalogueRoutes.LineDiscount(p, qty);
-                check.Lines.Add(new CartLine { ProductId = p.Id, Name = p.Name, Qty = qty, UnitPrice = p.Price, Discount = discount, PromotionId = covered > 0 ? p.Promotion.Id : null });
+                // Priced as the app prices a line: the price is for one base quantity.
+                var (discount, covered) = CatalogueRoutes.LineDiscount(p, qty / p.BaseQty);
+                check.Lines.Add(new CartLine { ProductId = p.Id, Name = p.Name, Qty = qty, BaseQty = p.BaseQty, UnitPrice = p.Price, Discount = discount, PromotionId = covered > 0 ? p.Promotion.Id : null });
                 if (covered > 0)
                 {
                     check.Promotions.Add(CatalogueRoutes.PromotionOut(c, p));

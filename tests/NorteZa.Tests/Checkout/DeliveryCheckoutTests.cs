@@ -6,10 +6,9 @@ using NorteZa.CartModule.ContactlessDelivery.View;
 using NorteZa.CartModule.ContactlessDelivery.ViewModel;
 using NorteZa.CartModule.RefundOptionPage.View;
 using NorteZa.CartModule.RefundOptionPage.ViewModel;
-using NorteZa.LMDModule.View;
-using NorteZa.LMDModule.ViewModel;
 using NorteZa.Services.DBServices.DataBaseTables;
 using NorteZa.Services.RepositoryServices.ViewModelRepositoryService;
+using NorteZa.Tests.Home;
 using NorteZa.ShopingCart.View;
 using NorteZa.ShopingCart.ViewModel;
 using NorteZa.UserModule.Delivery.View;
@@ -93,29 +92,42 @@ namespace NorteZa.Tests.Checkout
             }
         }
 
-        private void SaveHomeAddress(App app)
+        /// <summary>
+        /// Bread (450 g a tap) twice and cheese (200 g) once, by taps on their pages: the cart
+        /// prices them as the server does, and the card page asks the server's total with its
+        /// delivery charge.
+        /// </summary>
+        [Fact]
+        public void AWeighedCartByDeliveryIsAskedWhatTheServerCharges()
         {
-            var choice = (DeliveryPickupViewModel)Vm(AppFixture.CurrentPage(app));
-            Run(choice.ICommandContinue);
-            var who = (SetupDeliveryInfoPageViewModel)Vm(WaitForPage<SetupDeliveryInfoPage>(app));
-            Run(who.CommandNextButtonClicked);
-            var address = (AddressPageViewModel)Vm(WaitForPage<AddressPage>(app));
-            Set(() => address.IsNewAddressSelected = true);
-            Run(address.ICommandContinue);
-            var vm = (SetupDeliveryInfoDetailPageViewModel)Vm(WaitForPage<SetupDeliveryInfoDetailPage>(app));
-            Assert.True(AppFixture.WaitFor(() => vm.countryList != null && vm.countryList.Count > 0 && vm.cityList != null && vm.cityList.Count > 0));
-            var cities = FormsHost.Invoke(() => vm.cityList);
-            Set(() => vm.country1 = vm.countryList[0]);
-            Assert.True(AppFixture.WaitFor(() => vm.cityList != cities && vm.cityList.Count > 0));
-            Set(() => vm.city1 = vm.cityList.First(c => c.name == "Colombo"));
-            Assert.True(AppFixture.WaitFor(() => vm.suburbList != null && vm.suburbList.Count > 0));
-            Set(() => { vm.suburb1 = vm.suburbList[0]; vm.HouseNo = "7"; vm.StreetName = "Flower Road"; vm.Label = "Home"; });
-            Run(vm.ICommandNextButtonTapped);
-            var map = (MapPageViewModel)Vm(WaitForPage<MapPage>(app));
-            Run(map.ICommandGetCurrentLocation);
-            Assert.True(AppFixture.WaitFor(() => map.Maps.Pins.Count == 1));
-            Run(map.ICommandNextButtonTapped);
-            ThanksThenHome(app);
+            var (app, _) = NorteZa.Tests.Loyalty.SignInSteps.SignedIn(fixture);
+            SaveHomeAddress(app);
+            NorteZa.Tests.Cart.CartSteps.FillCart();
+            var bread = ItemDetailTests.OpenFromSearch(app, "bread", "P300");
+            Run(bread.AddItemCommand);
+            Assert.True(AppFixture.WaitFor(() => ItemDetailTests.CartQty("P300") == 1));
+            Run(bread.AddItemCommand);
+            Assert.True(AppFixture.WaitFor(() => ItemDetailTests.CartQty("P300") == 2));
+            var cheese = ItemDetailTests.OpenFromSearch(app, "cheddar", "P210");
+            Run(cheese.AddItemCommand);
+            Assert.True(AppFixture.WaitFor(() => ItemDetailTests.CartQty("P210") == 1));
+
+            Navigate(nav => nav.NavigateToAsync<ShoppingCartViewModel>());
+            var cartVm = (ShoppingCartViewModel)Vm(WaitForPage<ShoppingCartPage>(app));
+            Assert.True(AppFixture.WaitFor(() => cartVm.ShoppingCollection.Count == 2 && cartVm.ShoppingCartSubTotal == 360 + 1250), "cart " + FormsHost.Invoke(() => cartVm.ShoppingCartSubTotal));
+            CheckoutByDelivery(app);
+
+            var select = (SelectCardPaymentViewModel)Vm(WaitForPage<SelectCardPaymentPage>(app));
+            Assert.Equal(1610 + 250, FormsHost.Invoke(() => select.TotalAmount));
+            Run(select.ICommandPay);
+            var card = (CardDetailsViewModel)Vm(WaitForPage<CardDetailsPage>(app));
+            Assert.Equal(1860, FormsHost.Invoke(() => card.Amount));
+            lock (fixture.State.Sync)
+            {
+                var order = fixture.State.Orders.Values.Single(o => o.UserId == CurrentUser(fixture).Id);
+                Assert.Equal((250.0, 1860.0), (order.DeliveryCharge, order.Total));
+                Assert.Equal(1860, fixture.State.Payments[order.OrderNo].Amount);
+            }
         }
     }
 }

@@ -1,10 +1,21 @@
 using System;
 using System.Linq;
 using System.Windows.Input;
+using NorteZa.CartModule.CheckOutPage.ViewModel;
+using NorteZa.CartModule.ContactlessDelivery.View;
+using NorteZa.CartModule.ContactlessDelivery.ViewModel;
+using NorteZa.CartModule.DateTimeSelection.View;
+using NorteZa.CartModule.RefundOptionPage.View;
+using NorteZa.CartModule.RefundOptionPage.ViewModel;
 using NorteZa.Helpers.DIBaseViewModel;
+using NorteZa.LMDModule.View;
+using NorteZa.LMDModule.ViewModel;
 using NorteZa.Onboarding.View;
 using NorteZa.Services.NavigationServices;
+using NorteZa.ShopingCart.View;
+using NorteZa.ShopingCart.ViewModel;
 using NorteZa.UserModule.Delivery.View;
+using NorteZa.UserModule.Delivery.ViewModel;
 using NorteZa.UserModule.SignIn.View;
 using NorteZa.UserModule.SignIn.ViewModel;
 using NorteZa.Utills.DependencyInjection;
@@ -39,6 +50,67 @@ namespace NorteZa.Tests.Delivery
             Run(signIn, ((SignInPhonenumViewModel)Vm(signIn)).CommandSignInGuestBtnClicked);
             WaitForPage<DeliveryPickupPage>(app);
             return app;
+        }
+
+        /// <summary>
+        /// From the delivery/pickup page: delivery to a new home address in Colombo placed on the
+        /// map, then the thank-you page and home.
+        /// </summary>
+        public static void SaveHomeAddress(App app)
+        {
+            var choice = (DeliveryPickupViewModel)Vm(WaitForPage<DeliveryPickupPage>(app));
+            Run(choice.ICommandContinue);
+            var who = (SetupDeliveryInfoPageViewModel)Vm(WaitForPage<SetupDeliveryInfoPage>(app));
+            Run(who.CommandNextButtonClicked);
+            var address = (AddressPageViewModel)Vm(WaitForPage<AddressPage>(app));
+            Set(() => address.IsNewAddressSelected = true);
+            Run(address.ICommandContinue);
+            var vm = (SetupDeliveryInfoDetailPageViewModel)Vm(WaitForPage<SetupDeliveryInfoDetailPage>(app));
+            Assert.True(AppFixture.WaitFor(() => vm.countryList != null && vm.countryList.Count > 0 && vm.cityList != null && vm.cityList.Count > 0));
+            var cities = FormsHost.Invoke(() => vm.cityList);
+            Set(() => vm.country1 = vm.countryList[0]);
+            Assert.True(AppFixture.WaitFor(() => vm.cityList != cities && vm.cityList.Count > 0));
+            Set(() => vm.city1 = vm.cityList.First(c => c.name == "Colombo"));
+            Assert.True(AppFixture.WaitFor(() => vm.suburbList != null && vm.suburbList.Count > 0));
+            Set(() => { vm.suburb1 = vm.suburbList[0]; vm.HouseNo = "7"; vm.StreetName = "Flower Road"; vm.Label = "Home"; });
+            Run(vm.ICommandNextButtonTapped);
+            var map = (MapPageViewModel)Vm(WaitForPage<MapPage>(app));
+            Run(map.ICommandGetCurrentLocation);
+            Assert.True(AppFixture.WaitFor(() => map.Maps.Pins.Count == 1));
+            Run(map.ICommandNextButtonTapped);
+            ThanksThenHome(app);
+        }
+
+        /// <summary>
+        /// Delivery checkout from the cart page: the first way to receive the order and refund,
+        /// tomorrow's first slot, the refund page's default; ends where the refund page goes next.
+        /// </summary>
+        public static void CheckoutByDelivery(App app)
+        {
+            var cart = (ShoppingCartViewModel)Vm(WaitForPage<ShoppingCartPage>(app));
+            Assert.True(AppFixture.WaitFor(() => cart.ShoppingCollection.Count > 0));
+            Run(cart.GoToPaymentTapCommand);
+            var contactless = (ContactlessDeliveryOptionViewModel)Vm(WaitForPage<ContactlessDeliveryOptionPage>(app));
+            Assert.True(AppFixture.WaitFor(() => contactless.RecieveOrder?.Count > 0 && contactless.Refundoption?.Count > 0));
+            Set(() => contactless.SelectedRecieveOrder = contactless.RecieveOrder.First());
+            Assert.True(AppFixture.WaitFor(() => contactless.Refundoption?.Count > 0));
+            Set(() => contactless.SelectedRefundType = contactless.Refundoption.First());
+            Run(contactless.ICommandConfirmButtonTapped);
+            var slots = (DateTimeSelectionViewModel)Vm(WaitForPage<DeliveryTimeSelectionPage>(app));
+            Set(() => slots.SelectedDate = DateTime.Today.AddDays(1));
+            Run(slots.SelectBySelection_BehaviorSuburb);
+            // The page's own first load (today's slots, none late in the day) may land after the
+            // tap; the date is then chosen again.
+            for (int tries = 0; tries < 3 && !AppFixture.WaitFor(() => slots.TimeSlots.Count > 0, 5); tries++)
+            {
+                Run(slots.SelectBySelection_BehaviorSuburb);
+            }
+            Assert.True(AppFixture.WaitFor(() => slots.TimeSlots.Count > 0));
+            Set(() => slots.SelectedTimeSlot = slots.TimeSlots[0]);
+            Run(slots.ICommand_NEXT_Tapped);
+            var refund = (RefundOptionDeliveryViewModel)Vm(WaitForPage<RefundOptionDeliveryPage>(app));
+            Assert.True(AppFixture.WaitFor(() => refund.SelectedrefundMethod != null));
+            Run(refund.ICommand_NEXT_Tapped);
         }
 
         /// <summary>The server's user for the app's current access token.</summary>

@@ -33,7 +33,7 @@ namespace NorteZa.Tests.Home
             return rows.Where(r => r.ITEM_ID == itemId).Sum(r => r.CART_ITEM_QTY);
         }
 
-        private static ItemsDetailViewModel OpenFromSearch(App app, string text, string itemId)
+        internal static ItemsDetailViewModel OpenFromSearch(App app, string text, string itemId)
         {
             FormsHost.Invoke(() => HomeSteps.Navigation.NavigateToAsync<ItemSearchPageViewModel>(
                 new SearchNavigationParams(new SearchRequestParamModel { freeText = string.Empty, pageNo = 0 }, SearchType.Default)));
