@@ -76,6 +76,9 @@ namespace NorteZa.Tests
             {
                 connectivity.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic)?.SetValue(connectivity, null);
             }
+            // Values the app keeps for the session only: a new start has none.
+            NorteZa.Helpers.Settings.Settings.NexusRegistrationStatus = null;
+            NorteZa.Helpers.Settings.Settings.NexusPopupPoppedUpCount = 0;
             App app = null;
             FormsHost.Invoke(() =>
             {

@@ -378,7 +378,7 @@ namespace RentenorApi
                 ["contactNumber"] = user.ContactNumber,
                 ["registrationStatus"] = new List<object>
                 {
-                    new Dictionary<string, object> { ["typeId"] = "1", ["type"] = "Nexus", ["status"] = member == null ? "NotRegistered" : "Registered", ["phoneNumber"] = user.Phone, ["birthday"] = user.Birthday, ["contactNumber"] = user.ContactNumber },
+                    new Dictionary<string, object> { ["typeId"] = "1", ["type"] = "Nexus", ["status"] = member == null ? "No" : "Yes", ["phoneNumber"] = user.Phone, ["birthday"] = user.Birthday, ["contactNumber"] = user.ContactNumber },
                     new Dictionary<string, object> { ["typeId"] = "2", ["type"] = "Email", ["status"] = !J.Empty(user.Email) && user.Email == user.VerifiedEmail ? "Verified" : "NotVerified", ["phoneNumber"] = user.Phone, ["birthday"] = user.Birthday, ["contactNumber"] = user.ContactNumber }
                 },
                 ["isForeignNumber"] = !user.IsGuest && user.CountryId != defaultCountry,

@@ -7,6 +7,7 @@ using NorteZa.NexusModule.NexusRedemption.View;
 using NorteZa.NexusModule.NexusRedemption.ViewModel;
 using NorteZa.PartialViews.Popups.NexusPopups.NexusRedemption;
 using NorteZa.ShopingCart.View;
+using NorteZa.ShopingCart.ViewModel;
 using NorteZa.Utills;
 using Rg.Plugins.Popup.Services;
 using RentenorApi;
@@ -91,6 +92,50 @@ namespace NorteZa.Tests.Loyalty
         private static string Wrong(string code)
         {
             return new string(code.Select(ch => (char)('0' + (ch - '0' + 1) % 10)).ToArray());
+        }
+
+        /// <summary>
+        /// A Nexus member checking out by delivery comes to redemption with the points the server
+        /// holds; more than the balance is refused, the texted code (after a wrong one) takes the
+        /// points and the card pays the rest of the order.
+        /// </summary>
+        [Fact]
+        public void AMemberCheckingOutByDeliveryRedeemsPointsAndTheCardPaysTheRest()
+        {
+            var (app, user) = SignedIn(fixture);
+            LoyaltyMember member;
+            lock (fixture.State.Sync)
+            {
+                member = fixture.State.Register(user, null);
+                member.PointsAwarded = 300;
+            }
+            NorteZa.Tests.Delivery.DeliverySteps.SaveHomeAddress(app);
+            NorteZa.Tests.Cart.CartSteps.FillCart(NorteZa.Tests.Cart.CartSteps.Row("P101", "Red Apple", 150, 2));
+            Navigate(n => n.NavigateToAsync<ShoppingCartViewModel>());
+            NorteZa.Tests.Delivery.DeliverySteps.CheckoutByDelivery(app);
+
+            var vm = Page<NexusRedemptionPage, NexusRedemptionViewModel>(app);
+            Assert.True(AppFixture.WaitFor(() => vm.GetAvaiablePoints == 300 && vm.ShowSubtotalPoints == "550" && !vm.IsEntryActive));
+            Submit(vm, 400);
+            Assert.True(Alerted(Constants.NexusRedemption_VALIDAMOUNT));
+
+            var otp = ToOtpPage(app, vm, 100);
+            var code = ApprovalCode(user);
+            Enter(otp, Wrong(code));
+            Assert.True(Alerted("The approval code is incorrect."));
+            Enter(otp, code);
+            var select = Page<SelectCardPaymentPage, SelectCardPaymentViewModel>(app);
+            Assert.Equal(200, member.Balance);
+            Assert.Equal(450, FormsHost.Invoke(() => select.TotalAmount));
+
+            Run(select.ICommandPay);
+            Page<CardDetailsPage, CardDetailsViewModel>(app);
+            lock (fixture.State.Sync)
+            {
+                var order = fixture.State.Orders.Values.Single(o => o.UserId == user.Id);
+                Assert.Equal((550.0, 100.0), (order.Total, order.NexusAmount));
+                Assert.Equal(450, fixture.State.Payments[order.OrderNo].Amount);
+            }
         }
 
         [Fact]

@@ -447,7 +447,8 @@ namespace NorteZa.ShopingCart.ViewModel
                     }
                     return;
                 }
-                // The server's delivery charge for this cart is part of what the order costs.
+                // The server's delivery charge for this cart is part of what the order costs. A
+                // registered Nexus member goes on to points redemption when the shop offers it.
                 double deliveryCharge = result.result?.deliveryCharge ?? 0;
                 var amounts = new CartAmountSummaryModel
                 {
@@ -455,6 +456,7 @@ namespace NorteZa.ShopingCart.ViewModel
                     TotalDiscount = TotalDiscount,
                     DeliveryCharge = deliveryCharge,
                     Total = Total + deliveryCharge,
+                    IsNexus = Settings.IsNexusRedeemAvailable && Settings.NexusRegistrationStatus?.Status?.ToUpper() == "YES",
                     CartValidationCallback = OnCheckoutItemErrors
                 };
                 if (Settings.IsPremiumCustomer)
@@ -464,8 +466,9 @@ namespace NorteZa.ShopingCart.ViewModel
                     await PopupNavigation.Instance.PushAsync(new PremiumCustomerAdditionalItems((items, isNexus) =>
                     {
                         amounts.PremiumAdditionalItems = items;
+                        amounts.IsNexus = isNexus;
                         Device.BeginInvokeOnMainThread(async () => await ContinueCheckout(amounts));
-                    }, false));
+                    }, amounts.IsNexus));
                     return;
                 }
                 await ContinueCheckout(amounts);

@@ -91,7 +91,8 @@ namespace NorteZa.CartModule.CheckOutPage.ViewModel
             }
             else
             {
-                TotalAmount = navData?.CartData?.Total ?? 0;
+                // Points redeemed on the Nexus page pay that part of the order.
+                TotalAmount = (navData?.CartData?.Total ?? 0) - (navData?.IsNexusRedemOption == true ? navData.NexusAmount : 0);
             }
             // Prices are in the shop's own currency; it is the only one offered.
             var local = new CurrencyModel { currencyName = "LKR", rate = 1, isDefault = true, jeP_T_CurrencyId = "LKR" };
@@ -177,6 +178,9 @@ namespace NorteZa.CartModule.CheckOutPage.ViewModel
                 request.CurrencyCode = currency?.currencyName;
                 request.CurrencyRate = currency?.rate ?? 1;
                 request.isSave = false;
+                request.IsNexusRedeemPayment = navData.IsNexusRedemOption;
+                request.nexusAmount = navData.NexusAmount;
+                request.NexusReferenceId = navData.TrxReferance;
                 var response = await ApiManager.PlaceMyOrder(request);
                 DialogService.HideLoading();
                 if (!response.IsSuccessStatusCode)

@@ -526,6 +526,7 @@ namespace NorteZa.PartialViews.Views.ProgressIndicatorPage.ViewModel
                         Settings.Settings.IsFirstPremiumLogin = _data.result.isFirstLogin;
                         Settings.Settings.PhoneNumber = _data.result.PhoneNoWithoutCCode;
                         Settings.Settings.IsFirstFullfilmentCenterLogin = _data.result.isFirstLoginForFullfilmentCenter;
+                        Settings.Settings.NexusRegistrationStatus = _data.result.RegistrationStatus?.FirstOrDefault(s => s.Type == "Nexus");
                     }
                 }
             }
