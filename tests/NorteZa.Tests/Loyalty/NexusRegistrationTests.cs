@@ -1,11 +1,19 @@
+using System;
+using System.Collections.Generic;
 using System.Linq;
+using System.Windows.Input;
 using Acr.UserDialogs;
 using NorteZa.HomeModule.HomePage.View;
 using NorteZa.HomeModule.HomePage.ViewModel;
+using NorteZa.HomeModule.ItemDetailPage.View;
+using NorteZa.HomeModule.ItemDetailPage.ViewModel;
 using NorteZa.NexusModule.NexusRegistration.View;
 using NorteZa.NexusModule.NexusRegistration.ViewModel;
 using NorteZa.PartialViews.Popups.NexusPopups.NexusRegistrationNotificationPopup;
 using NorteZa.PartialViews.Popups.NexusPopups.NexusRegistrationPopup;
+using NorteZa.ShopingCart.View;
+using NorteZa.ShopingCart.ViewModel;
+using NorteZa.Tests.Home;
 using Rg.Plugins.Popup.Services;
 using Xamarin.Forms.Platform.Host;
 using Xunit;
@@ -37,8 +45,8 @@ namespace NorteZa.Tests.Loyalty
         {
             var (app, user) = SignedIn(fixture);
             // The menu opens the info page over the home page.
-            Navigate(n => n.NavigateToAsync<HomaMaincategoryViewModel>());
-            Page<HomaMaincategoryPage, object>(app);
+            NorteZa.Tests.Delivery.DeliverySteps.SaveHomeAddress(app);
+            NorteZa.Tests.Cart.CartSteps.FillCart();
             var form = OpenForm(app);
 
             Run(form.TermsCommand);
@@ -57,6 +65,12 @@ namespace NorteZa.Tests.Loyalty
             Assert.True(Alerted(member.CardNo));
             Assert.True(AppFixture.WaitFor(() => AppSettings.RegisteredWithNexus));
             Page<HomaMaincategoryPage, object>(app);
+
+            // The Rs 200 membership fee is in the cart.
+            Navigate(n => n.NavigateToAsync<ShoppingCartViewModel>());
+            var cart = Page<ShoppingCartPage, ShoppingCartViewModel>(app);
+            Assert.True(AppFixture.WaitFor(() => cart.ShoppingCollection.Count == 1 && cart.ShoppingCollection[0].ItemCode == "P900" && cart.Total == 200));
+            Assert.True(AppSettings.NexusItemAddedToCart);
         }
 
         [Fact]
@@ -91,27 +105,62 @@ namespace NorteZa.Tests.Loyalty
             Page<NexusRegistration, NexusRegistrationViewModel>(app);
         }
 
+        /// <summary>
+        /// A Nexus Deal added on its page offers registration: confirm opens the info page, cancel
+        /// closes it, and from the third time "do not show again" with cancel stops it.
+        /// </summary>
         [Fact]
-        public void NotificationPopupConfirmOpensInfoAndCancelKeepsDoNotShow()
+        public void ANexusDealAddedOffersRegistrationUntilDoNotShowAgain()
         {
             var (app, _) = SignedIn(fixture);
-            NexusRegistrationNotificationViewModel Shown()
+            NorteZa.Tests.Cart.CartSteps.FillCart();
+            var detail = ItemDetailTests.OpenFromSearch(app, "green tea", "P412");
+            NexusRegistrationNotification Add(int qty)
             {
-                Navigate(n => n.NavigateToPopupAsync<NexusRegistrationNotificationViewModel>(null));
-                Assert.True(AppFixture.WaitFor(() => PopupNavigation.Instance.PopupStack.OfType<NexusRegistrationNotification>().Any()),
-                    "popups: " + FormsHost.Invoke(() => string.Join(", ", PopupNavigation.Instance.PopupStack.Select(p => p.GetType().Name))));
-                return FormsHost.Invoke(() => (NexusRegistrationNotificationViewModel)PopupNavigation.Instance.PopupStack.OfType<NexusRegistrationNotification>().Last().BindingContext);
+                Run(detail.AddItemCommand);
+                Assert.True(AppFixture.WaitFor(() => ItemDetailTests.CartQty("P412") == qty));
+                return FormsHost.Invoke(() => PopupNavigation.Instance.PopupStack.OfType<NexusRegistrationNotification>().LastOrDefault());
+            }
+            void Tap(NexusRegistrationNotification popup, Func<NexusRegistrationNotificationViewModel, ICommand> bound)
+            {
+                FormsHost.Invoke(() =>
+                {
+                    var command = bound((NexusRegistrationNotificationViewModel)popup.BindingContext);
+                    var button = Buttons(popup).Single(b => b.Command == command);
+                    button.Command.Execute(button.CommandParameter);
+                });
+                Assert.True(AppFixture.WaitFor(() => !PopupNavigation.Instance.PopupStack.OfType<NexusRegistrationNotification>().Any()));
             }
 
-            Run(Shown().ClickConfirmCommand);
+            var first = Add(1);
+            Assert.NotNull(first);
+            Assert.False(FormsHost.Invoke(() => ((NexusRegistrationNotificationViewModel)first.BindingContext).ShowCheckBox));
+            Tap(first, vm => vm.ClickConfirmCommand);
             Page<NexusRegistrationInfo, NexusRegistrationInfoViewModel>(app);
-            Assert.True(AppFixture.WaitFor(() => !PopupNavigation.Instance.PopupStack.OfType<NexusRegistrationNotification>().Any()));
+            Navigate(n => n.PopAsync());
+            Page<ItemsDetailPage, ItemsDetailViewModel>(app);
 
-            var popup = Shown();
-            Run(popup.DoNotShowCheckedChangedCommand, true);
-            Run(popup.ClickCancelCommand);
-            Assert.True(AppFixture.WaitFor(() => !PopupNavigation.Instance.PopupStack.OfType<NexusRegistrationNotification>().Any()));
+            Tap(Add(2), vm => vm.ClickCancelCommand);
+            Assert.False(AppSettings.NexusMessageDoNotShow);
+
+            var third = Add(3);
+            Assert.True(FormsHost.Invoke(() => ((NexusRegistrationNotificationViewModel)third.BindingContext).ShowCheckBox));
+            FormsHost.Invoke(() =>
+            {
+                var box = NorteZa.Tests.Menu.MenuTests.Find<Plugin.InputKit.Shared.Controls.CheckBox>(third);
+                box.GestureRecognizers.OfType<Xamarin.Forms.TapGestureRecognizer>().Single().Command.Execute(null);
+            });
+            Tap(third, vm => vm.ClickCancelCommand);
             Assert.True(AppSettings.NexusMessageDoNotShow);
+
+            Assert.Null(Add(4));
+            Page<ItemsDetailPage, ItemsDetailViewModel>(app);
+        }
+
+        private static IEnumerable<Xamarin.Forms.Button> Buttons(Xamarin.Forms.Element root)
+        {
+            return (root is Xamarin.Forms.Button button ? new[] { button } : Enumerable.Empty<Xamarin.Forms.Button>())
+                .Concat(((Xamarin.Forms.IElementController)root).LogicalChildren.SelectMany(Buttons));
         }
     }
 }

@@ -7,6 +7,7 @@ using NorteZa.NexusModule.NexusRegistration.Model;
 using NorteZa.PartialViews.Popups.NexusPopups.NexusRegistrationPopup;
 using NorteZa.Services.NetworkServices.APIResponseModel;
 using NorteZa.Services.NetworkServices.DeserializeService;
+using NorteZa.Services.ProfileAndNexusService;
 using NorteZa.Utills;
 using Xamarin.Forms;
 
@@ -14,11 +15,12 @@ namespace NorteZa.NexusModule.NexusRegistration.ViewModel
 {
     /// <summary>
     /// Registers the signed-in customer with the loyalty programme once the terms are accepted
-    /// and the membership popup is confirmed.
+    /// and the membership popup is confirmed; the membership fee then goes into the cart.
     /// </summary>
     public class NexusRegistrationViewModel : BaseViewModel
     {
         protected readonly IApiResponseDeserializer ApiResponseDeserializer;
+        private readonly IProfileAndNexusService ProfileAndNexusService;
         private bool wasPressed;
 
         public string FullName { get; set; } = Settings.UsersFullName;
@@ -39,9 +41,10 @@ namespace NorteZa.NexusModule.NexusRegistration.ViewModel
         public ICommand TermsCommand { get; set; }
         public ICommand RegisterCommand { get; set; }
 
-        public NexusRegistrationViewModel(IApiResponseDeserializer apiResponseDeserializer)
+        public NexusRegistrationViewModel(IApiResponseDeserializer apiResponseDeserializer, IProfileAndNexusService profileAndNexusService)
         {
             ApiResponseDeserializer = apiResponseDeserializer;
+            ProfileAndNexusService = profileAndNexusService;
             ICommandNavigateBack = new Command(async () => await NavigationService.PopAsync(true));
             TermsCommand = new Command(async () => await NavigationService.NavigateToAsync<NexusRegistrationTermsAndConditionsViewModel>());
             RegisterCommand = new Command(async () => await ExecuteRegister());
@@ -84,6 +87,7 @@ namespace NorteZa.NexusModule.NexusRegistration.ViewModel
                     if (result?.isSuccess == true)
                     {
                         Settings.RegisteredWithNexus = true;
+                        await ProfileAndNexusService.AddNexusRegistrationFeeToCart(await ProfileAndNexusService.GetNexusProductAsync());
                         await DialogService.ShowAlertAsync(result.result, "Nexus", Constants.DEFAULT_ALERT_OKBUTTON);
                         await NavigationService.NavigateToHomePage();
                         return;
