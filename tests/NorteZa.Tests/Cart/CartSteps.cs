@@ -108,6 +108,20 @@ namespace NorteZa.Tests.Cart
             return (TPage)page;
         }
 
+        /// <summary>Fills the card page's form with a test card, as a customer types it.</summary>
+        public static void EnterCard(NorteZa.CartModule.CheckOutPage.ViewModel.CardDetailsViewModel card)
+        {
+            FormsHost.Invoke(() =>
+            {
+                card.FirstName = "Nimal";
+                card.LastName = "Perera";
+                card.CardNumber = "4111 1111 1111 1111";
+                card.ExpiryMonth = "12";
+                card.ExpiryYear = (DateTime.Today.Year + 2).ToString();
+                card.SecurityCode = "123";
+            });
+        }
+
         /// <summary>Puts lines in the device cart the way the item pages do (CartItemsTable upserts).</summary>
         public static void FillCart(params CartItemsTable[] rows)
         {

@@ -51,15 +51,7 @@ namespace NorteZa.Tests.Checkout
                 orderNo = order.OrderNo;
             }
             UserDialogs.ClearLog();
-            Set(() =>
-            {
-                card.FirstName = "Kamal";
-                card.LastName = "Silva";
-                card.CardNumber = "4111 1111 1111 1111";
-                card.ExpiryMonth = "12";
-                card.ExpiryYear = (DateTime.Today.Year + 2).ToString();
-                card.SecurityCode = "123";
-            });
+            Cart.CartSteps.EnterCard(card);
             Run(card.ICommandPay);
 
             var thanks = (AfterCheckoutThankYouPageViewModel)Vm(WaitForPage<AfterCheckoutThankYouPage>(app, 30));

@@ -57,15 +57,7 @@ namespace NorteZa.Tests.Home
             HomeSteps.Press(page, "Pay Rs. 1000.00");
             HomeSteps.Run(HomeSteps.Vm<SelectCardPaymentViewModel>(HomeSteps.WaitPage<SelectCardPaymentPage>(app)).ICommandPay);
             var card = HomeSteps.Vm<CardDetailsViewModel>(HomeSteps.WaitPage<CardDetailsPage>(app));
-            FormsHost.Invoke(() =>
-            {
-                card.FirstName = "Nimal";
-                card.LastName = "Perera";
-                card.CardNumber = "4111 1111 1111 1111";
-                card.ExpiryMonth = "12";
-                card.ExpiryYear = (System.DateTime.Today.Year + 2).ToString();
-                card.SecurityCode = "123";
-            });
+            Cart.CartSteps.EnterCard(card);
             UserDialogs.ClearLog();
             HomeSteps.Run(card.ICommandPay);
             HomeSteps.WaitPage<AfterCheckoutThankYouPage>(app);

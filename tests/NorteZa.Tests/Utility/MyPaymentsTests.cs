@@ -134,15 +134,7 @@ namespace NorteZa.Tests.Utility
             }
             Assert.Equal(batch.Total, Read(() => card.Amount));
             UserDialogs.ClearLog();
-            FormsHost.Invoke(() =>
-            {
-                card.FirstName = "Nimal";
-                card.LastName = "Perera";
-                card.CardNumber = "4111 1111 1111 1111";
-                card.ExpiryMonth = "12";
-                card.ExpiryYear = (System.DateTime.Today.Year + 2).ToString();
-                card.SecurityCode = "123";
-            });
+            Cart.CartSteps.EnterCard(card);
             Run(card.ICommandPay);
             WaitForPage<AfterCheckoutThankYouPageViewModel>(app);
             return batch.BatchNo;
