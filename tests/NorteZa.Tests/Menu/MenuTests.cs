@@ -4,6 +4,7 @@ using System.Windows.Input;
 using Acr.UserDialogs;
 using NorteZa.AvailabilityChecker.View;
 using NorteZa.HomeModule.HomePage.View;
+using NorteZa.HomeModule.HomePage.ViewModel;
 using NorteZa.HomeModule.MenuWebPage.View;
 using NorteZa.HomeModule.MenuWebPage.ViewModel;
 using NorteZa.Menu.View;
@@ -49,29 +50,41 @@ namespace NorteZa.Tests.Menu
             return null;
         }
 
-        /// <summary>Signs in, opens utility payments (the home tile's way) and returns its hamburger's view model.</summary>
-        private (App App, HamburgerViewModel Menu) OpenPageWithMenu(string digits)
+        private HamburgerView hamburger;
+
+        /// <summary>Signs in (or goes on as a guest), taps home's first utility tile and returns the utility page's hamburger's view model.</summary>
+        private (App App, HamburgerViewModel Menu) OpenPageWithMenu(bool signedIn)
         {
-            var app = digits == null ? SignInSteps.StartAsGuest(fixture) : SignInSteps.StartSignedIn(fixture, digits);
+            var app = signedIn ? Home.HomeSteps.StartAsCustomer(fixture) : Home.HomeSteps.StartAsGuest(fixture);
             FormsHost.Invoke(() => PopupNavigation.Instance.PopAllAsync(false));
             Assert.True(AppFixture.WaitFor(() => PopupNavigation.Instance.PopupStack.Count == 0), "no popups left");
-            var page = SignInSteps.Open<UtilityPaymentsViewModel, UtilityPaymentsPage>(app);
-            var menu = FormsHost.Invoke(() => (HamburgerViewModel)Find<HamburgerView>(page).BindingContext);
-            return (app, menu);
+            var home = Home.HomeSteps.WaitPage<HomaMaincategoryPage>(app);
+            var vm = Home.HomeSteps.Vm<HomaMaincategoryViewModel>(home);
+            Assert.True(AppFixture.WaitFor(() => vm.UtilityPayments.Count > 0), "utility tiles");
+            Home.HomeSteps.Tap(Home.HomeSteps.ItemView(home.FindByName<UXDivers.Grial.Repeater>("utilityRepeater"), FormsHost.Invoke(() => vm.UtilityPayments[0])));
+            var page = Home.HomeSteps.WaitPage<UtilityPaymentsPage>(app);
+            hamburger = FormsHost.Invoke(() => Find<HamburgerView>(page));
+            return (app, FormsHost.Invoke(() => (HamburgerViewModel)hamburger.BindingContext));
         }
 
-        private static void OpenMenu(HamburgerViewModel menu)
+        private void OpenMenu()
         {
-            SignInSteps.Run(menu.OpenMasterViewCommand);
+            Home.HomeSteps.Tap(hamburger);
             Assert.True(AppFixture.WaitFor(() => PopupNavigation.Instance.PopupStack.LastOrDefault() is MasterMenuSliderView), "menu open");
+        }
+
+        /// <summary>Taps the open menu's row of the item with the title.</summary>
+        private static void Choose(HamburgerViewModel menu, string title)
+        {
+            Home.HomeSteps.TapRow(Find<DLToolkit.Forms.Controls.FlowListView>(MasterMenuSliderView.Instance), FormsHost.Invoke(() => menu.SideBarItems.Single(i => i.Title == title)));
         }
 
         [Fact]
         public void SideMenuOpensWithTheSignedInItemsAndCloses()
         {
-            var (app, menu) = OpenPageWithMenu("771000101");
+            var (app, menu) = OpenPageWithMenu(true);
 
-            OpenMenu(menu);
+            OpenMenu();
             var titles = FormsHost.Invoke(() => menu.SideBarItems.Select(i => i.Title).ToList());
             Assert.Equal(MasterMenuSliderView.Instance.BindingContext, menu);
             Assert.Contains("Profile Information", titles);
@@ -87,7 +100,7 @@ namespace NorteZa.Tests.Menu
         [Fact]
         public void EachMenuItemOpensItsPageAndLogoutSignsOut()
         {
-            var (app, menu) = OpenPageWithMenu("771000102");
+            var (app, menu) = OpenPageWithMenu(true);
             NorteZa.Helpers.Settings.Settings.IsAvailibiltyCheckerAvailable = true;
             var expected = new List<(string Title, System.Type Page)>
             {
@@ -108,9 +121,8 @@ namespace NorteZa.Tests.Menu
             foreach (var (title, pageType) in expected)
             {
                 var before = FormsHost.Invoke(() => app.MainPage.Navigation.NavigationStack.Count);
-                OpenMenu(menu);
-                var item = FormsHost.Invoke(() => menu.SideBarItems.Single(i => i.Title == title));
-                FormsHost.Invoke(() => menu.MenuItemSelectedCommand.Execute(item));
+                OpenMenu();
+                Choose(menu, title);
                 Assert.True(AppFixture.WaitFor(() => pageType.IsInstanceOfType(AppFixture.CurrentPage(app))
                     && app.MainPage.Navigation.NavigationStack.Count == before + 1), title + " opens " + pageType.Name);
                 Assert.Empty(PopupNavigation.Instance.PopupStack);
@@ -124,9 +136,8 @@ namespace NorteZa.Tests.Menu
             }
 
             UserDialogs.ConfirmAnswers.Enqueue(true);
-            OpenMenu(menu);
-            var logout = FormsHost.Invoke(() => menu.SideBarItems.Single(i => i.Title == "Logout"));
-            FormsHost.Invoke(() => menu.MenuItemSelectedCommand.Execute(logout));
+            OpenMenu();
+            Choose(menu, "Logout");
             Assert.True(AppFixture.WaitFor(() => AppFixture.CurrentPage(app) is SignInPhonenumPage
                 && app.MainPage.Navigation.NavigationStack.Count == 1), "signed out");
             Assert.True(NorteZa.Helpers.Settings.Settings.isSignout);
@@ -136,19 +147,18 @@ namespace NorteZa.Tests.Menu
         [Fact]
         public void GuestGetsLoginItemAndTheSignInPromptForAccountPages()
         {
-            var (app, menu) = OpenPageWithMenu(null);
-            OpenMenu(menu);
+            var (app, menu) = OpenPageWithMenu(false);
+            OpenMenu();
             Assert.Equal("Login", FormsHost.Invoke(() => menu.SideBarItems.Last().Title));
 
             foreach (var title in new[] { "Contact Us", "Profile Information" })
             {
-                var item = FormsHost.Invoke(() => menu.SideBarItems.Single(i => i.Title == title));
-                FormsHost.Invoke(() => menu.MenuItemSelectedCommand.Execute(item));
+                Choose(menu, title);
                 Assert.True(AppFixture.WaitFor(() => PopupNavigation.Instance.PopupStack.LastOrDefault() is NorteZa.PartialViews.Popups.GuestUserPopups.GuestUserConfirmPopup), title + " prompt");
                 Assert.IsType<UtilityPaymentsPage>(AppFixture.CurrentPage(app));
                 FormsHost.Invoke(() => PopupNavigation.Instance.PopAllAsync(false));
                 Assert.True(AppFixture.WaitFor(() => PopupNavigation.Instance.PopupStack.Count == 0));
-                OpenMenu(menu);
+                OpenMenu();
             }
             SignInSteps.Run(menu.CloseMasterViewCommand);
         }
@@ -156,16 +166,15 @@ namespace NorteZa.Tests.Menu
         [Fact]
         public void AnsweringNoToLogoutKeepsTheSession()
         {
-            var (app, menu) = OpenPageWithMenu("771000103");
+            var (app, menu) = OpenPageWithMenu(true);
             var token = NorteZa.Helpers.Settings.Settings.CurrentAccessToken;
             while (UserDialogs.ConfirmAnswers.TryDequeue(out _))
             {
             }
             UserDialogs.ConfirmAnswers.Enqueue(false);
             UserDialogs.ClearLog();
-            OpenMenu(menu);
-            var logout = FormsHost.Invoke(() => menu.SideBarItems.Single(i => i.Title == "Logout"));
-            FormsHost.Invoke(() => menu.MenuItemSelectedCommand.Execute(logout));
+            OpenMenu();
+            Choose(menu, "Logout");
 
             Assert.True(AppFixture.WaitFor(() => UserDialogs.Log.Any(d => d.Kind == "confirm" && d.Title == "Logout")), "confirm asked");
             System.Threading.Thread.Sleep(300);
