@@ -51,6 +51,7 @@ namespace NorteZa.Tests
 
         /// <summary>Creates and starts the real App, as the head does.</summary>
         private App lastApp;
+        private DateTime lastPassingPageShown;
 
         public App Start()
         {
@@ -60,6 +61,13 @@ namespace NorteZa.Tests
             if (lastApp != null)
             {
                 WaitFor(() => !IsPassingPage(CurrentPage(lastApp)), 10);
+            }
+            // Each appearance of such a page starts its delayed navigation again (at most 5 s), even
+            // when the app has moved on; the next start comes after the last one has run.
+            var settled = lastPassingPageShown.AddSeconds(6) - DateTime.UtcNow;
+            if (settled > TimeSpan.Zero)
+            {
+                Thread.Sleep(settled);
             }
             // What an earlier test left open on this device: popups, and unused dialog answers.
             FormsHost.RunOnMainThread(() => PopupNavigation.Instance.PopAllAsync(false)).GetAwaiter().GetResult();
@@ -79,10 +87,18 @@ namespace NorteZa.Tests
             // Values the app keeps for the session only: a new start has none.
             NorteZa.Helpers.Settings.Settings.NexusRegistrationStatus = null;
             NorteZa.Helpers.Settings.Settings.NexusPopupPoppedUpCount = 0;
+            NorteZa.Helpers.Common.AppLevelCollections.UtilityPayments = new System.Collections.ObjectModel.ObservableCollection<NorteZa.Services.NetworkServices.APIResponseModel.ReferenceDataResult>();
             App app = null;
             FormsHost.Invoke(() =>
             {
                 app = new App();
+                app.PageAppearing += (sender, page) =>
+                {
+                    if (IsPassingPage(page))
+                    {
+                        lastPassingPageShown = DateTime.UtcNow;
+                    }
+                };
                 FormsHost.LoadApplication(app);
             });
             lastApp = app;

@@ -34,35 +34,24 @@ namespace NorteZa.Tests.Utility
         /// <summary>Starts a first run and signs a new phone number in; returns the app and the phone digits.</summary>
         public static (App App, string Phone) SignIn(AppFixture fixture)
         {
-            App app;
-            string phone;
-            for (var attempt = 1; ; attempt++)
-            {
-                // Popups left by an earlier test's app would sit above this run's pages.
-                FormsHost.Invoke(() => PopupNavigation.Instance.PopAllAsync(false));
-                fixture.FreshSettings();
-                app = fixture.Start();
-                Assert.True(AppFixture.WaitFor(() => AppFixture.CurrentPage(app) is OnBoardingPage));
-                Run(((OnBoardingViewModel)AppFixture.CurrentPage(app).BindingContext).ICommandSkipButtonTapped);
-                Assert.True(AppFixture.WaitFor(() => AppFixture.CurrentPage(app) is SignInPhonenumPage page
-                    && !string.IsNullOrEmpty(((SignInPhonenumViewModel)page.BindingContext).CountryCode), 10),
-                    "phone page: " + FormsHost.Invoke(() => AppFixture.CurrentPage(app)?.GetType().Name + " " + (AppFixture.CurrentPage(app).BindingContext as SignInPhonenumViewModel)?.CountryCode));
-                phone = "77" + (DateTime.UtcNow.Ticks % 100000 * 100 + Interlocked.Increment(ref counter) % 100).ToString("0000000");
-                var signIn = (SignInPhonenumViewModel)AppFixture.CurrentPage(app).BindingContext;
-                FormsHost.Invoke(() => signIn.MobileNoEntryValues = phone);
-                Run(signIn.CommandSignInBtnClicked);
-                Assert.True(AppFixture.WaitFor(() => PopupNavigation.Instance.PopupStack.LastOrDefault() is PhoneNumberConfirmationPopup));
-                // The popup's view model is internal: its Yes command is read by name.
-                var confirm = FormsHost.Invoke(() => PopupNavigation.Instance.PopupStack.Last().BindingContext);
-                Run((ICommand)confirm.GetType().GetProperty("ICommandRepeatYes").GetValue(confirm));
-                // Now and then in a full run the code page is passed over by a navigation that an
-                // earlier test's app still had under way; the sign-in then starts again once.
-                if (AppFixture.WaitFor(() => AppFixture.CurrentPage(app) is SignInOTPpage) || attempt == 2)
-                {
-                    break;
-                }
-            }
-            Assert.True(AppFixture.CurrentPage(app) is SignInOTPpage,
+            // Popups left by an earlier test's app would sit above this run's pages.
+            FormsHost.Invoke(() => PopupNavigation.Instance.PopAllAsync(false));
+            fixture.FreshSettings();
+            var app = fixture.Start();
+            Assert.True(AppFixture.WaitFor(() => AppFixture.CurrentPage(app) is OnBoardingPage));
+            Run(((OnBoardingViewModel)AppFixture.CurrentPage(app).BindingContext).ICommandSkipButtonTapped);
+            Assert.True(AppFixture.WaitFor(() => AppFixture.CurrentPage(app) is SignInPhonenumPage page
+                && !string.IsNullOrEmpty(((SignInPhonenumViewModel)page.BindingContext).CountryCode), 10),
+                "phone page: " + FormsHost.Invoke(() => AppFixture.CurrentPage(app)?.GetType().Name + " " + (AppFixture.CurrentPage(app).BindingContext as SignInPhonenumViewModel)?.CountryCode));
+            var phone = "77" + (DateTime.UtcNow.Ticks % 100000 * 100 + Interlocked.Increment(ref counter) % 100).ToString("0000000");
+            var signIn = (SignInPhonenumViewModel)AppFixture.CurrentPage(app).BindingContext;
+            FormsHost.Invoke(() => signIn.MobileNoEntryValues = phone);
+            Run(signIn.CommandSignInBtnClicked);
+            Assert.True(AppFixture.WaitFor(() => PopupNavigation.Instance.PopupStack.LastOrDefault() is PhoneNumberConfirmationPopup));
+            // The popup's view model is internal: its Yes command is read by name.
+            var confirm = FormsHost.Invoke(() => PopupNavigation.Instance.PopupStack.Last().BindingContext);
+            Run((ICommand)confirm.GetType().GetProperty("ICommandRepeatYes").GetValue(confirm));
+            Assert.True(AppFixture.WaitFor(() => AppFixture.CurrentPage(app) is SignInOTPpage),
                 "OTP page: " + FormsHost.Invoke(() => AppFixture.CurrentPage(app)?.GetType().Name + " " + string.Join("|", UserDialogs.Log.Select(d => d.Message))));
             var code = fixture.State.LastMessageTo("+94" + phone).Code;
             var otp = (SignInOTPpageViewModel)AppFixture.CurrentPage(app).BindingContext;
