@@ -61,7 +61,7 @@ namespace NorteZa.Tests.Checkout
             Set(() => contactless.SelectedRefundType = contactless.Refundoption.First());
             Run(contactless.ICommandConfirmButtonTapped);
 
-            var slots = (DateTimeSelectionViewModel)Vm(WaitForPage<NorteZa.CartModule.DateTimeSelection.View.DeliveryTimeSelectionPage>(app));
+            var slots = SlotsPage(app);
             Set(() => slots.SelectedDate = DateTime.Today.AddDays(1));
             Run(slots.SelectBySelection_BehaviorSuburb);
             Assert.True(AppFixture.WaitFor(() => slots.TimeSlots.Count == 4));

@@ -96,21 +96,28 @@ namespace NorteZa.Tests.Delivery
             Assert.True(AppFixture.WaitFor(() => contactless.Refundoption?.Count > 0));
             Set(() => contactless.SelectedRefundType = contactless.Refundoption.First());
             Run(contactless.ICommandConfirmButtonTapped);
-            var slots = (DateTimeSelectionViewModel)Vm(WaitForPage<DeliveryTimeSelectionPage>(app));
+            var slots = SlotsPage(app);
             Set(() => slots.SelectedDate = DateTime.Today.AddDays(1));
             Run(slots.SelectBySelection_BehaviorSuburb);
-            // The page's own first load (today's slots, none late in the day) may land after the
-            // tap; the date is then chosen again.
-            for (int tries = 0; tries < 3 && !AppFixture.WaitFor(() => slots.TimeSlots.Count > 0, 5); tries++)
-            {
-                Run(slots.SelectBySelection_BehaviorSuburb);
-            }
             Assert.True(AppFixture.WaitFor(() => slots.TimeSlots.Count > 0));
             Set(() => slots.SelectedTimeSlot = slots.TimeSlots[0]);
             Run(slots.ICommand_NEXT_Tapped);
             var refund = (RefundOptionDeliveryViewModel)Vm(WaitForPage<RefundOptionDeliveryPage>(app));
             Assert.True(AppFixture.WaitFor(() => refund.SelectedrefundMethod != null));
             Run(refund.ICommand_NEXT_Tapped);
+        }
+
+        /// <summary>
+        /// The slot page's view model once its own first load (today's slots, started by Initialize
+        /// after the page is shown) has ended, so that it neither replaces the slots of a date
+        /// picked next nor clears the slot chosen.
+        /// </summary>
+        public static DateTimeSelectionViewModel SlotsPage(App app)
+        {
+            var slots = (DateTimeSelectionViewModel)Vm(WaitForPage<DeliveryTimeSelectionPage>(app));
+            var navData = typeof(DateTimeSelectionViewModel).GetField("navData", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
+            Assert.True(AppFixture.WaitFor(() => navData.GetValue(slots) != null && !((Acr.UserDialogs.UserDialogsImpl)Acr.UserDialogs.UserDialogs.Instance).IsLoading), "slot page loaded");
+            return slots;
         }
 
         /// <summary>The server's user for the app's current access token.</summary>
