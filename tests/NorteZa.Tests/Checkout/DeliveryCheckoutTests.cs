@@ -61,10 +61,8 @@ namespace NorteZa.Tests.Checkout
             Set(() => contactless.SelectedRefundType = contactless.Refundoption.First());
             Run(contactless.ICommandConfirmButtonTapped);
 
-            var slots = SlotsPage(app);
-            Set(() => slots.SelectedDate = DateTime.Today.AddDays(1));
-            Run(slots.SelectBySelection_BehaviorSuburb);
-            Assert.True(AppFixture.WaitFor(() => slots.TimeSlots.Count == 4));
+            var slots = PickDate(app, DateTime.Today.AddDays(1));
+            Assert.Equal(4, FormsHost.Invoke(() => slots.TimeSlots.Count));
             Assert.Equal("09:00 - 12:00", FormsHost.Invoke(() => slots.TimeSlots[0]));
             Run(slots.ICommand_NEXT_Tapped);
             Assert.True(AppFixture.WaitFor(() => slots.IstimeSlotsErrorMessageVisible));

@@ -96,10 +96,7 @@ namespace NorteZa.Tests.Delivery
             Assert.True(AppFixture.WaitFor(() => contactless.Refundoption?.Count > 0));
             Set(() => contactless.SelectedRefundType = contactless.Refundoption.First());
             Run(contactless.ICommandConfirmButtonTapped);
-            var slots = SlotsPage(app);
-            Set(() => slots.SelectedDate = DateTime.Today.AddDays(1));
-            Run(slots.SelectBySelection_BehaviorSuburb);
-            Assert.True(AppFixture.WaitFor(() => slots.TimeSlots.Count > 0));
+            var slots = PickDate(app, DateTime.Today.AddDays(1));
             Set(() => slots.SelectedTimeSlot = slots.TimeSlots[0]);
             Run(slots.ICommand_NEXT_Tapped);
             var refund = (RefundOptionDeliveryViewModel)Vm(WaitForPage<RefundOptionDeliveryPage>(app));
@@ -108,16 +105,34 @@ namespace NorteZa.Tests.Delivery
         }
 
         /// <summary>
-        /// The slot page's view model once its own first load (today's slots, started by Initialize
-        /// after the page is shown) has ended, so that it neither replaces the slots of a date
-        /// picked next nor clears the slot chosen.
+        /// On the slot page, picks the date through the page's date picker (which loads the day's
+        /// slots). A list that comes late replaces the picker's items and drops the slot chosen, so
+        /// the page's own first load (today's slots, run after the page shows) is let end before,
+        /// and the date's load after.
         /// </summary>
-        public static DateTimeSelectionViewModel SlotsPage(App app)
+        public static DateTimeSelectionViewModel PickDate(App app, DateTime date)
         {
             var slots = (DateTimeSelectionViewModel)Vm(WaitForPage<DeliveryTimeSelectionPage>(app));
             var navData = typeof(DateTimeSelectionViewModel).GetField("navData", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
-            Assert.True(AppFixture.WaitFor(() => navData.GetValue(slots) != null && !((Acr.UserDialogs.UserDialogsImpl)Acr.UserDialogs.UserDialogs.Instance).IsLoading), "slot page loaded");
+            Assert.True(AppFixture.WaitFor(() => navData.GetValue(slots) != null), "slot page initialised");
+            var today = Settled(slots);
+            Set(() => slots.SelectedDate = date);
+            Assert.True(AppFixture.WaitFor(() => slots.TimeSlots != today && slots.TimeSlots.Count > 0));
+            Settled(slots);
             return slots;
+        }
+
+        /// <summary>The slot list once it has stayed the same for a second.</summary>
+        private static System.Collections.ObjectModel.ObservableCollection<string> Settled(DateTimeSelectionViewModel slots)
+        {
+            System.Collections.ObjectModel.ObservableCollection<string> shown;
+            do
+            {
+                shown = FormsHost.Invoke(() => slots.TimeSlots);
+                System.Threading.Thread.Sleep(1000);
+            }
+            while (FormsHost.Invoke(() => slots.TimeSlots) != shown);
+            return shown;
         }
 
         /// <summary>The server's user for the app's current access token.</summary>
