@@ -221,9 +221,8 @@ namespace NorteZa.Tests.Checkout
         private static void FillClickAndCollect(CheckoutClickNCollectViewModel collect)
         {
             // Tomorrow: today's slots may be past the cut-off.
-            Set(() => collect.SelectedDate = DateTime.Today.AddDays(1));
-            Run(collect.DateSelectedCommand);
-            Assert.True(AppFixture.WaitFor(() => collect.TimeSlots.Count == 3));
+            PickDate(() => collect.TimeSlots, () => collect.SelectedDate = DateTime.Today.AddDays(1));
+            Assert.Equal(3, FormsHost.Invoke(() => collect.TimeSlots.Count));
             Assert.Equal("10:00 - 12:00", FormsHost.Invoke(() => collect.TimeSlots[0]));
             Set(() =>
             {

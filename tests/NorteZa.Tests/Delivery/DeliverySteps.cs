@@ -104,34 +104,40 @@ namespace NorteZa.Tests.Delivery
             Run(refund.ICommand_NEXT_Tapped);
         }
 
-        /// <summary>
-        /// On the slot page, picks the date through the page's date picker (which loads the day's
-        /// slots). A list that comes late replaces the picker's items and drops the slot chosen, so
-        /// the page's own first load (today's slots, run after the page shows) is let end before,
-        /// and the date's load after.
-        /// </summary>
+        /// <summary>The delivery slot page's view model, with the date picked (see PickDate).</summary>
         public static DateTimeSelectionViewModel PickDate(App app, DateTime date)
         {
             var slots = (DateTimeSelectionViewModel)Vm(WaitForPage<DeliveryTimeSelectionPage>(app));
             var navData = typeof(DateTimeSelectionViewModel).GetField("navData", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
             Assert.True(AppFixture.WaitFor(() => navData.GetValue(slots) != null), "slot page initialised");
-            var today = Settled(slots);
-            Set(() => slots.SelectedDate = date);
-            Assert.True(AppFixture.WaitFor(() => slots.TimeSlots != today && slots.TimeSlots.Count > 0));
-            Settled(slots);
+            PickDate(() => slots.TimeSlots, () => slots.SelectedDate = date);
             return slots;
         }
 
+        /// <summary>
+        /// Picks a date on a page with slots through the page's date picker, whose behaviour loads the
+        /// day's slots. A list that comes late replaces the picker's items and drops the slot chosen,
+        /// so the page's own first load (run after the page shows) is let end before, and the date's
+        /// load after.
+        /// </summary>
+        public static void PickDate(Func<System.Collections.ObjectModel.ObservableCollection<string>> timeSlots, Action pickDate)
+        {
+            var first = Settled(timeSlots);
+            Set(pickDate);
+            Assert.True(AppFixture.WaitFor(() => timeSlots() != first && timeSlots().Count > 0));
+            Settled(timeSlots);
+        }
+
         /// <summary>The slot list once it has stayed the same for a second.</summary>
-        private static System.Collections.ObjectModel.ObservableCollection<string> Settled(DateTimeSelectionViewModel slots)
+        private static System.Collections.ObjectModel.ObservableCollection<string> Settled(Func<System.Collections.ObjectModel.ObservableCollection<string>> timeSlots)
         {
             System.Collections.ObjectModel.ObservableCollection<string> shown;
             do
             {
-                shown = FormsHost.Invoke(() => slots.TimeSlots);
+                shown = FormsHost.Invoke(timeSlots);
                 System.Threading.Thread.Sleep(1000);
             }
-            while (FormsHost.Invoke(() => slots.TimeSlots) != shown);
+            while (FormsHost.Invoke(timeSlots) != shown);
             return shown;
         }
 
