@@ -208,6 +208,14 @@ namespace NorteZa.Tests.Home
             Run(Vm<OnBoardingViewModel>(onboarding).ICommandSkipButtonTapped);
             var signIn = WaitPage<NorteZa.UserModule.SignIn.View.SignInPhonenumPage>(app);
             Run(Vm<SignInPhonenumViewModel>(signIn).CommandSignInGuestBtnClicked);
+            PickUpAtFirstOutlet(app);
+            WaitPage<HomaMaincategoryPage>(app, 30);
+            return app;
+        }
+
+        /// <summary>From the delivery/pickup page: store pickup at the first city's first outlet.</summary>
+        public static void PickUpAtFirstOutlet(App app)
+        {
             var deliveryPickup = WaitPage<DeliveryPickupPage>(app);
             var choose = Vm<DeliveryPickupViewModel>(deliveryPickup);
             Run(choose.ICommand_CheckedStorePickup);
@@ -220,8 +228,6 @@ namespace NorteZa.Tests.Home
             Assert.True(AppFixture.WaitFor(() => store.OutletList != null && store.OutletList.Count > 0));
             FormsHost.Invoke(() => store.SelectedSuburb = store.OutletList.First());
             Run(store.ICommandContinueTappedcmd);
-            WaitPage<HomaMaincategoryPage>(app, 30);
-            return app;
         }
     }
 }

@@ -94,17 +94,7 @@ namespace NorteZa.Tests.User
             Assert.Equal(email, user.VerifiedEmail);
 
             // Store pickup ends the first run: the next start goes through the progress page home.
-            var choice = Vm<DeliveryPickupViewModel>(app);
-            Run(choice.ICommand_CheckedStorePickup);
-            Run(choice.ICommandContinue);
-            Assert.True(AppFixture.WaitFor(() => AppFixture.CurrentPage(app) is StorePickupPage));
-            var pickup = Vm<StorePickupViewModel>(app);
-            Assert.True(AppFixture.WaitFor(() => pickup.cityList != null && pickup.cityList.Count > 0));
-            FormsHost.Invoke(() => pickup.SelectedDeliveryCity = pickup.cityList.First());
-            Run(pickup.SelectBySelection_BehaviorSuburb);
-            Assert.True(AppFixture.WaitFor(() => pickup.OutletList != null && pickup.OutletList.Count > 0));
-            FormsHost.Invoke(() => pickup.SelectedSuburb = pickup.OutletList.First());
-            Run(pickup.ICommandContinueTappedcmd);
+            Home.HomeSteps.PickUpAtFirstOutlet(app);
             Delivery.DeliverySteps.ThanksThenHome(app);
 
             app = fixture.Start();
