@@ -41,7 +41,15 @@ namespace NorteZa.Tests.Delivery
             var search = SearchTests.OpenSearch(app);
             SearchTests.TypeAndSearch(app, search, "tea");
             Assert.True(AppFixture.WaitFor(() => search.ItemList.Any(i => i.ItemId == "P410")));
-            Assert.False(search.ItemList.First(i => i.ItemId == "P410").IsItemAvailable);
+            // Its row reads "Out of stock"; the coffee's (3 there) does not.
+            var list = FormsHost.Invoke(() => MenuTests.Find<Xamarin.Forms.ListView>(AppFixture.CurrentPage(app)));
+            bool OutOfStock(string id)
+            {
+                var row = HomeSteps.ItemView(list, FormsHost.Invoke(() => search.ItemList.First(i => i.ItemId == id)));
+                return FormsHost.Invoke(() => HomeSteps.Views<Xamarin.Forms.Label>(row).Single(l => l.Text == "Out of stock").IsVisible);
+            }
+            Assert.True(OutOfStock("P410"));
+            Assert.False(OutOfStock("P411"));
         }
 
         private App PickUpAtNugegoda(bool asDefault = true)

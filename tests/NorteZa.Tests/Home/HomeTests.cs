@@ -1,5 +1,6 @@
 using System.Linq;
 using DLToolkit.Forms.Controls;
+using FFImageLoading.Forms;
 using NorteZa.CategoryModule.View;
 using NorteZa.CategoryModule.ViewModel;
 using NorteZa.HomeModule.HomePage.View;
@@ -55,21 +56,27 @@ namespace NorteZa.Tests.Home
             var home = HomeSteps.Vm<HomaMaincategoryViewModel>(page);
             Assert.True(AppFixture.WaitFor(() => home.FeaturedItems.Count > 0 && home.Banners.Count > 0 && home.UtilityPayments.Count > 0));
 
-            HomeSteps.Tap(HomeSteps.ItemView(page.FindByName<FlowListView>("mainCatListView"), FormsHost.Invoke(() => home.FeaturedItems.First(p => p.id == "P100"))));
+            // The coffee's deal (Rs 100 off 1450) is not a whole percentage; its page shows it floored.
+            HomeSteps.Tap(HomeSteps.ItemView(page.FindByName<FlowListView>("mainCatListView"), FormsHost.Invoke(() => home.FeaturedItems.First(p => p.id == "P411"))));
             var detail = HomeSteps.Vm<ItemsDetailViewModel>(HomeSteps.WaitPage<ItemsDetailPage>(app));
-            Assert.True(AppFixture.WaitFor(() => detail.ItemDetailModel?.ItemId == "P100"));
+            Assert.True(AppFixture.WaitFor(() => detail.ItemDetailModel?.ItemId == "P411" && detail.IsVisibleDealsDiscount));
+            Assert.Equal("6", FormsHost.Invoke(() => detail.ItemDetailModel.PromotionPercentage));
             FormsHost.Invoke(() => HomeSteps.Navigation.PopAsync(false));
 
-            HomeSteps.Tap(HomeSteps.ItemView(page.FindByName<Repeater>("bannerCarousel"), FormsHost.Invoke(() => home.Banners.First(b => b.campaignID == "C1"))));
+            var banner = (CachedImage)HomeSteps.ItemView(page.FindByName<Repeater>("bannerCarousel"), FormsHost.Invoke(() => home.Banners.First(b => b.campaignID == "C1")));
+            Assert.EndsWith("banner-avurudu-app.png", FormsHost.Invoke(() => ((UriImageSource)banner.Source).Uri.ToString()));
+            HomeSteps.Tap(banner);
             var campaign = HomeSteps.Vm<CampaignPageViewModel>(HomeSteps.WaitPage<CampaignPage>(app));
             Assert.True(AppFixture.WaitFor(() => campaign.Campaign?.name == "Avurudu Festival"));
             FormsHost.Invoke(() => HomeSteps.Navigation.PopAsync(false));
 
             // The tiles are the utility categories of the initial utility data, which the page receives.
             Assert.Equal(new[] { "Electricity", "Water", "Mobile" }, FormsHost.Invoke(() => home.UtilityPayments.Select(u => u.name).ToList()));
+            // A tile opens its own category's billers.
             HomeSteps.Tap(HomeSteps.ItemView(page.FindByName<Repeater>("utilityRepeater"), FormsHost.Invoke(() => home.UtilityPayments[1])));
-            var utility = HomeSteps.Vm<UtilityPaymentsViewModel>(HomeSteps.WaitPage<UtilityPaymentsPage>(app));
-            Assert.True(AppFixture.WaitFor(() => utility.UtilityTypes.Count == 3));
+            var billers = HomeSteps.Vm<UtilityPaymentsDetailsViewModel>(HomeSteps.WaitPage<UtilityPaymentsDetailsPage>(app));
+            Assert.True(AppFixture.WaitFor(() => billers.PaymentModes != null));
+            Assert.Equal(new[] { "National Water Board" }, FormsHost.Invoke(() => billers.PaymentModes.Select(m => m.name).ToList()));
         }
 
         [Fact]

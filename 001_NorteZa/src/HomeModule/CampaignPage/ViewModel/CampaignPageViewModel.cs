@@ -256,7 +256,7 @@ namespace NorteZa.HomeModule.CampaignPage.ViewModel
                 DiscountType = product.discountType,
                 PromotionPrice = product.promotionPrice,
                 SavePrice = product.savePrice,
-                PromotionPercentage = product.promotionPercentage,
+                PromotionPercentage = string.IsNullOrEmpty(product.promotionPercentage) ? "0" : Math.Floor(double.Parse(product.promotionPercentage)).ToString(),
                 Currency = product.currency,
                 IsPromotionApplicable = product.isPromotionApplicable,
                 IsItemAvailable = product.availableStock > 0

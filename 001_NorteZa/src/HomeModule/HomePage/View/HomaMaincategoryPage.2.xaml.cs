@@ -17,7 +17,7 @@ namespace NorteZa.HomeModule.HomePage.View
                     HorizontalOptions = LayoutOptions.Center
                 };
                 // Path is case-sensitive; a mismatch leaves the image blank without throwing.
-                image.SetBinding(CachedImage.SourceProperty, "imageUrl");
+                image.SetBinding(CachedImage.SourceProperty, "mobileAppImageURL");
 
                 var tapGesture = new TapGestureRecognizer();
                 // The item's own context is the promotion, so the command is looked up on

@@ -202,7 +202,7 @@ namespace NorteZa.HomeModule.HomePage.ViewModel
             FeaturedItemTappedCommand = new Command<object>(async (x) => await ExecuteProductTapped(x));
             DealsItemTappedCommand = new Command<object>(async (x) => await ExecuteProductTapped(x));
             CarouselImageTapCommand = new Command<CampaignBannerList>(async (x) => await ExecuteCarouselImageTapped(x));
-            UtilityPaymentItemTappedCommand = new Command(async () => await ExecuteUtilityPaymentItemTapped());
+            UtilityPaymentItemTappedCommand = new Command<ReferenceDataResult>(async (x) => await ExecuteUtilityPaymentItemTapped(x));
             OrderItemTappedCommand = new Command<OrderListModel>(async (x) => await ExecuteOrderItemTapped(x));
             NotificationItemTappedCommand = new Command<NotificationDataResult>(async (x) => await ExecuteNotificationItemTapped(x));
             RemoveNotificationCommand = new Command<NotificationDataResult>(async (x) => await ExecuteNotificationMenu(x));
@@ -462,9 +462,13 @@ namespace NorteZa.HomeModule.HomePage.ViewModel
             await NavigationService.NavigateToAsync<CampaignPageViewModel>(new CustomPageNavigation() { type = banner.campaignID });
         }
 
-        private async Task ExecuteUtilityPaymentItemTapped()
+        /// <summary>
+        /// A tapped tile opens its category's own billers, as the utility page's category tap does.
+        /// </summary>
+        private async Task ExecuteUtilityPaymentItemTapped(ReferenceDataResult utilityType)
         {
-            await NavigationService.NavigateToAsync<UtilityModule.ViewModel.UtilityPaymentsViewModel>();
+            var modes = new ObservableCollection<PaymentModesResultModel>(AppLevelCollections.PaymentModes.Where(m => m.categoryId == utilityType.id));
+            await NavigationService.NavigateToAsync<UtilityModule.ViewModel.UtilityPaymentsDetailsViewModel>(new UtilityModule.ViewModel.UtilityPaymentModesNavData(utilityType, modes, AppLevelCollections.PaymentModeDetails));
         }
 
         /// <summary>

@@ -527,6 +527,7 @@ namespace NorteZa.HomeModule.ItemSearchPage.ViewModel
                             item.ItemUnitMesure = res.unitMeasure;
                             item.totalItemCount = res.totalItemCount;
                             item.AvailableStock = res.availableStock;
+                            item.IsItemAvailable = res.availableStock > 0;
                             item.ItemMinPerOrder = res.minPerOrder;
                             item.BaseQty = res.baseQty;
                             item.BaseQtyForDisplay = res.baseQtyForDisplay;
@@ -727,6 +728,7 @@ namespace NorteZa.HomeModule.ItemSearchPage.ViewModel
                             item.ItemUnitMesure = res.unitMeasure;
                             item.totalItemCount = res.totalItemCount;
                             item.AvailableStock = res.availableStock;
+                            item.IsItemAvailable = res.availableStock > 0;
                             item.BaseQty = res.baseQty;
                             item.BaseQtyForDisplay = res.baseQtyForDisplay;
                             item.ItemMinPerOrder = res.minPerOrder;
