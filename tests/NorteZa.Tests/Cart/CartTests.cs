@@ -68,8 +68,19 @@ namespace NorteZa.Tests.Cart
             Assert.True(AppFixture.WaitFor(() => vm.ShoppingCollection.Count == 1 && vm.ShoppingCollection[0].ItemQty == 4), "stored");
         }
 
+        /// <summary>Opens the item from search and taps its add button as often as given.</summary>
+        private static void AddOnItemPage(App app, string text, string itemId, int taps)
+        {
+            var detail = NorteZa.Tests.Home.ItemDetailTests.OpenFromSearch(app, text, itemId);
+            for (int i = 1; i <= taps; i++)
+            {
+                Run(detail.AddItemCommand);
+                Assert.True(AppFixture.WaitFor(() => NorteZa.Tests.Home.ItemDetailTests.CartQty(itemId) == i), itemId + " tap " + i);
+            }
+        }
+
         [Fact]
-        public void DecreasingTheLastUnitRemovesTheLineAndStockCapsIncreases()
+        public void DecreasingTheLastUnitRemovesTheLineAndStockAndTheOrderLimitCapIncreases()
         {
             var app = StartSignedIn(fixture, "771000402");
             var yoghurt = Row("P201", "Highland Set Yoghurt 80g", 70, 1);
@@ -87,6 +98,24 @@ namespace NorteZa.Tests.Cart
             var apple = FormsHost.Invoke(() => vm.ShoppingCollection.First(i => i.ItemCode == "P101"));
             Run(vm.DecreaseQtyCommand, apple);
             Assert.True(AppFixture.WaitFor(() => vm.ShoppingCollection.Count == 1 && vm.Total == 140), "apple gone");
+
+            // Butter cake, at most 3 a order, and three taps (1.5 kg) of bananas from their pages,
+            // with the store's banana stock as the catalogue has it.
+            lock (fixture.State.Sync)
+            {
+                fixture.State.Stock.Remove("O1|P100");
+            }
+            AddOnItemPage(app, "butter cake", "P301", 3);
+            AddOnItemPage(app, "banana", "P100", 3);
+            vm = OpenCart(app, 3);
+            var cake = FormsHost.Invoke(() => vm.ShoppingCollection.First(i => i.ItemCode == "P301"));
+            var banana = FormsHost.Invoke(() => vm.ShoppingCollection.First(i => i.ItemCode == "P100"));
+            Assert.Equal(1.5, FormsHost.Invoke(() => banana.ItemDisplayQty));
+            Run(vm.IncreaseQtyCommand, cake);
+            Assert.True(AppFixture.WaitFor(() => Alerts("You can add at most 3 Items.") > 0), "order limit");
+            Assert.Equal(3, FormsHost.Invoke(() => cake.ItemQty));
+            Run(vm.IncreaseQtyCommand, banana);
+            Assert.True(AppFixture.WaitFor(() => banana.ItemDisplayQty == 2), "2 kg");
         }
 
         [Fact]

@@ -133,14 +133,14 @@ namespace NorteZa.ShopingCart.ViewModel
             }
         }
 
-        private static ShoppingCartModel ToModel(CartItemsTable row)
+        private ShoppingCartModel ToModel(CartItemsTable row)
         {
             return new ShoppingCartModel
             {
                 ItemCode = row.ITEM_ID,
                 ItemName = row.ITEM_NAME,
                 ItemQty = row.CART_ITEM_QTY,
-                ItemDisplayQty = row.CART_ITEM_QTY,
+                ItemDisplayQty = WeightCalService.WeightCalculation(row.ITEM_MIN_PER_ORDER, row.CART_ITEM_SLAB_QTY, row.CART_ITEM_QTY),
                 ItemPrice = row.CART_ITEM_PRICE,
                 ItemDiscountedPrice = row.CART_ITEM_DISCOUNTED_PRICE,
                 ItemWeight = row.CART_ITEM_WEIGHT,
@@ -191,7 +191,8 @@ namespace NorteZa.ShopingCart.ViewModel
 
         /// <summary>
         /// Steps the quantity by one click (the weight service turns clicks into amounts); a
-        /// quantity of zero removes the line, and the stock on hand caps it.
+        /// quantity of zero removes the line, and the stock on hand and the most allowed per order
+        /// cap it.
         /// </summary>
         public async Task ChangeQuantity(ShoppingCartModel item, int step)
         {
@@ -214,10 +215,15 @@ namespace NorteZa.ShopingCart.ViewModel
                     DialogService.ShowToast(Constants.DEFAULT_UNIT_VALIDATION_MESSAGE + row.CART_ITEM_AVAILABLE_STOCK);
                     return;
                 }
+                if (step > 0 && !PromotionService.CheckMaximum(amount, row.CART_ITEM_UNIT_VALIDATION))
+                {
+                    await DialogService.ShowAlertAsync(Constants.DEFAULT_UNIT_VALIDATION_MESSAGE + row.CART_ITEM_UNIT_VALIDATION + (row.CART_ITEM_QTY_METRIX == "NO" ? " Items." : row.CART_ITEM_QTY_METRIX), Constants.DEFAULT_ALERT_TITLE, Constants.DEFAULT_ALERT_OKBUTTON);
+                    return;
+                }
                 row.CART_ITEM_QTY = qty;
                 await CartItemsRepository.UpdateRecord(row);
                 item.ItemQty = qty;
-                item.ItemDisplayQty = qty;
+                item.ItemDisplayQty = amount;
                 item.IsExceedMaxQty = false;
                 RaiseTotals();
             }
