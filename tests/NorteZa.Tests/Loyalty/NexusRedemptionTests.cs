@@ -110,6 +110,12 @@ namespace NorteZa.Tests.Loyalty
                 member.PointsAwarded = 300;
             }
             NorteZa.Tests.Delivery.DeliverySteps.SaveHomeAddress(app);
+            // A member on a new install is offered no registration on a Nexus Deal.
+            NorteZa.Tests.Cart.CartSteps.FillCart();
+            var tea = NorteZa.Tests.Home.ItemDetailTests.OpenFromSearch(app, "green tea", "P412");
+            Run(tea.AddItemCommand);
+            Assert.True(AppFixture.WaitFor(() => NorteZa.Tests.Home.ItemDetailTests.CartQty("P412") == 1));
+            Assert.Empty(FormsHost.Invoke(() => PopupNavigation.Instance.PopupStack.OfType<NorteZa.PartialViews.Popups.NexusPopups.NexusRegistrationNotificationPopup.NexusRegistrationNotification>().ToList()));
             NorteZa.Tests.Cart.CartSteps.FillCart(NorteZa.Tests.Cart.CartSteps.Row("P101", "Red Apple", 150, 2));
             Navigate(n => n.NavigateToAsync<ShoppingCartViewModel>());
             NorteZa.Tests.Delivery.DeliverySteps.CheckoutByDelivery(app);

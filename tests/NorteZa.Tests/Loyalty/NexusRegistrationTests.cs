@@ -71,6 +71,11 @@ namespace NorteZa.Tests.Loyalty
             var cart = Page<ShoppingCartPage, ShoppingCartViewModel>(app);
             Assert.True(AppFixture.WaitFor(() => cart.ShoppingCollection.Count == 1 && cart.ShoppingCollection[0].ItemCode == "P900" && cart.Total == 200));
             Assert.True(AppSettings.NexusItemAddedToCart);
+
+            // The new member's checkout goes on to redemption, which looks the member's number up.
+            NorteZa.Tests.Delivery.DeliverySteps.CheckoutByDelivery(app);
+            var redemption = Page<NorteZa.NexusModule.NexusRedemption.View.NexusRedemptionPage, NorteZa.NexusModule.NexusRedemption.ViewModel.NexusRedemptionViewModel>(app);
+            Assert.True(AppFixture.WaitFor(() => !redemption.IsEntryActive));
         }
 
         [Fact]

@@ -462,7 +462,7 @@ namespace NorteZa.ShopingCart.ViewModel
                     TotalDiscount = TotalDiscount,
                     DeliveryCharge = deliveryCharge,
                     Total = Total + deliveryCharge,
-                    IsNexus = Settings.IsNexusRedeemAvailable && Settings.NexusRegistrationStatus?.Status?.ToUpper() == "YES",
+                    IsNexus = Settings.IsNexusRedeemAvailable && Settings.RegisteredWithNexus,
                     CartValidationCallback = OnCheckoutItemErrors
                 };
                 if (Settings.IsPremiumCustomer)

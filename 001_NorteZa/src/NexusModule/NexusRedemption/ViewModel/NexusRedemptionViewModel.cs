@@ -154,7 +154,7 @@ namespace NorteZa.NexusModule.NexusRedemption.ViewModel
                 }
 
                 // if nexus is registered, auto get phone number and remove input field
-                if (Settings.NexusRegistrationStatus.Status?.ToUpper() == "YES")
+                if (Settings.RegisteredWithNexus)
                 {
                     // The stored number is saved without its leading zero. Adding "0" brings it to
                     // the 10 digits IsMobileNumberValid expects. If no number is stored, the empty

@@ -527,6 +527,7 @@ namespace NorteZa.PartialViews.Views.ProgressIndicatorPage.ViewModel
                         Settings.Settings.PhoneNumber = _data.result.PhoneNoWithoutCCode;
                         Settings.Settings.IsFirstFullfilmentCenterLogin = _data.result.isFirstLoginForFullfilmentCenter;
                         Settings.Settings.NexusRegistrationStatus = _data.result.RegistrationStatus?.FirstOrDefault(s => s.Type == "Nexus");
+                        Settings.Settings.RegisteredWithNexus = Settings.Settings.NexusRegistrationStatus?.Status?.ToUpper() == "YES";
                     }
                 }
             }
