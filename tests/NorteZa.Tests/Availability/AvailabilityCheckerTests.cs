@@ -238,7 +238,14 @@ namespace NorteZa.Tests.Availability
             Assert.False(banana.ShowSearchIcon);
             Assert.True(mango.ShowSearchIcon);
 
-            Run(check.ICommandProductSelected, banana);
+            // A tap on the promoted banana's row of the page's list.
+            FormsHost.Invoke(() =>
+            {
+                var list = AppFixture.CurrentPage(app).FindByName<ListView>("GroupedView");
+                var rows = ((ITemplatedItemsView<Cell>)list).TemplatedItems.GetGroup(0);
+                var index = rows.ToList().FindIndex(cell => cell.BindingContext == banana);
+                list.NotifyRowTapped(0, index, rows[index]);
+            });
             Assert.True(AppFixture.WaitFor(() => check.ShowSimilarProductsArea));
             Assert.False(FormsHost.Invoke(() => check.ShowSimilarProducts));
 
