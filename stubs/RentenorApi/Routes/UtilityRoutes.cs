@@ -343,8 +343,8 @@ namespace RentenorApi
                             ["paymentNo"] = l.PaymentId.ToString(),
                             ["paymentModeName"] = ModeName(l.ModeId),
                             ["accountNumber"] = l.AccountNumber,
-                            ["commission1"] = l.CardCommission,
-                            ["commission2"] = l.ServiceCommission,
+                            ["commission1"] = l.ServiceCommission,
+                            ["commission2"] = l.CardCommission,
                             ["payment"] = l.Amount,
                             ["lineTotal"] = l.LineTotal
                         }).ToList()

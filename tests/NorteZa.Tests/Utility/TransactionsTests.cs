@@ -66,8 +66,9 @@ namespace NorteZa.Tests.Utility
             Assert.True(Wait(() => details.TransactionCollection?.Count == 1));
             var line = Read(() => details.TransactionCollection[0]);
             Assert.Equal("1040.00", line.TransactionAmount);
-            Assert.Equal("15.00", line.ServiceCharge);
-            Assert.Equal("25.00", line.ConvenienceFee);
+            // Named as My Payments names them: the card's 1.5 % is the convenience fee, CEB's 25.00 the service charge.
+            Assert.Equal("15.00", line.ConvenienceFee);
+            Assert.Equal("25.00", line.ServiceCharge);
             Assert.Equal(row.ReferenceNumber, line.ReferenceNumber);
         }
 
