@@ -52,7 +52,7 @@ namespace NorteZa.Tests.Menu
 
         private HamburgerView hamburger;
 
-        /// <summary>Signs in (or goes on as a guest), taps home's first utility tile and returns the utility page's hamburger's view model.</summary>
+        /// <summary>Signs in (or goes on as a guest), taps home's first utility tile and returns the hamburger's view model of the category page it opens.</summary>
         private (App App, HamburgerViewModel Menu) OpenPageWithMenu(bool signedIn)
         {
             var app = signedIn ? Home.HomeSteps.StartAsCustomer(fixture) : Home.HomeSteps.StartAsGuest(fixture);
@@ -62,7 +62,7 @@ namespace NorteZa.Tests.Menu
             var vm = Home.HomeSteps.Vm<HomaMaincategoryViewModel>(home);
             Assert.True(AppFixture.WaitFor(() => vm.UtilityPayments.Count > 0), "utility tiles");
             Home.HomeSteps.Tap(Home.HomeSteps.ItemView(home.FindByName<UXDivers.Grial.Repeater>("utilityRepeater"), FormsHost.Invoke(() => vm.UtilityPayments[0])));
-            var page = Home.HomeSteps.WaitPage<UtilityPaymentsPage>(app);
+            var page = Home.HomeSteps.WaitPage<UtilityPaymentsDetailsPage>(app);
             hamburger = FormsHost.Invoke(() => Find<HamburgerView>(page));
             return (app, FormsHost.Invoke(() => (HamburgerViewModel)hamburger.BindingContext));
         }
@@ -94,7 +94,7 @@ namespace NorteZa.Tests.Menu
 
             SignInSteps.Run(menu.CloseMasterViewCommand);
             Assert.True(AppFixture.WaitFor(() => PopupNavigation.Instance.PopupStack.Count == 0), "menu closed");
-            Assert.IsType<UtilityPaymentsPage>(AppFixture.CurrentPage(app));
+            Assert.IsType<UtilityPaymentsDetailsPage>(AppFixture.CurrentPage(app));
         }
 
         [Fact]
@@ -132,7 +132,7 @@ namespace NorteZa.Tests.Menu
                     Assert.True(AppFixture.WaitFor(() => web.Title == expectedWeb.Title && web.Html != null && web.Html.EndsWith(expectedWeb.Address)), title + " address");
                 }
                 FormsHost.Invoke(() => app.MainPage.Navigation.PopAsync(false));
-                Assert.True(AppFixture.WaitFor(() => AppFixture.CurrentPage(app) is UtilityPaymentsPage), "back from " + title);
+                Assert.True(AppFixture.WaitFor(() => AppFixture.CurrentPage(app) is UtilityPaymentsDetailsPage), "back from " + title);
             }
 
             UserDialogs.ConfirmAnswers.Enqueue(true);
@@ -155,7 +155,7 @@ namespace NorteZa.Tests.Menu
             {
                 Choose(menu, title);
                 Assert.True(AppFixture.WaitFor(() => PopupNavigation.Instance.PopupStack.LastOrDefault() is NorteZa.PartialViews.Popups.GuestUserPopups.GuestUserConfirmPopup), title + " prompt");
-                Assert.IsType<UtilityPaymentsPage>(AppFixture.CurrentPage(app));
+                Assert.IsType<UtilityPaymentsDetailsPage>(AppFixture.CurrentPage(app));
                 FormsHost.Invoke(() => PopupNavigation.Instance.PopAllAsync(false));
                 Assert.True(AppFixture.WaitFor(() => PopupNavigation.Instance.PopupStack.Count == 0));
                 OpenMenu();
@@ -178,7 +178,7 @@ namespace NorteZa.Tests.Menu
 
             Assert.True(AppFixture.WaitFor(() => UserDialogs.Log.Any(d => d.Kind == "confirm" && d.Title == "Logout")), "confirm asked");
             System.Threading.Thread.Sleep(300);
-            Assert.IsType<UtilityPaymentsPage>(AppFixture.CurrentPage(app));
+            Assert.IsType<UtilityPaymentsDetailsPage>(AppFixture.CurrentPage(app));
             Assert.Equal(token, NorteZa.Helpers.Settings.Settings.CurrentAccessToken);
             Assert.Empty(PopupNavigation.Instance.PopupStack);
         }
