@@ -53,7 +53,7 @@ namespace NorteZa.Tests.Home
             HomeSteps.Press(page, "+");
             HomeSteps.Press(page, "+");
             Assert.True(AppFixture.WaitFor(() => donation.Total == 1000));
-            FormsHost.Invoke(() => PopupNavigation.Instance.PopAllAsync(false));
+            HomeSteps.PopAll();
             HomeSteps.Press(page, "Pay Rs. 1000.00");
             HomeSteps.Run(HomeSteps.Vm<SelectCardPaymentViewModel>(HomeSteps.WaitPage<SelectCardPaymentPage>(app)).ICommandPay);
             var card = HomeSteps.Vm<CardDetailsViewModel>(HomeSteps.WaitPage<CardDetailsPage>(app));
@@ -83,7 +83,7 @@ namespace NorteZa.Tests.Home
             Assert.True(AppFixture.WaitFor(() => donation.Total == 1000));
             Assert.Equal("Pay Rs. 1000.00", FormsHost.Invoke(() => donation.PayButtonText));
             Assert.True(FormsHost.Invoke(() => donation.IsPayButtonVisible));
-            FormsHost.Invoke(() => PopupNavigation.Instance.PopAllAsync(false));
+            HomeSteps.PopAll();
 
             HomeSteps.Run(donation.PayCommand);
             HomeSteps.WaitPage<SelectCardPaymentPage>(app);
@@ -100,7 +100,7 @@ namespace NorteZa.Tests.Home
             Assert.True(AppFixture.WaitFor(() => PopupNavigation.Instance.PopupStack.Count == 2));
             Assert.Equal("Pay Now", FormsHost.Invoke(() => donation.PayButtonText));
             Assert.False(FormsHost.Invoke(() => donation.IsPayButtonVisible));
-            FormsHost.Invoke(() => PopupNavigation.Instance.PopAllAsync(false));
+            HomeSteps.PopAll();
 
             UserDialogs.ClearLog();
             HomeSteps.Run(donation.PayCommand);

@@ -90,6 +90,16 @@ namespace NorteZa.Tests.Home
                 : ((IElementController)element).LogicalChildren.Select(FindTapped).FirstOrDefault(v => v != null);
         }
 
+        /// <summary>
+        /// Closes the popups once the toasts have closed themselves: a toast taken off early still pops
+        /// the top popup when its time ends, which may be a later test's.
+        /// </summary>
+        public static void PopAll()
+        {
+            Assert.True(AppFixture.WaitFor(() => !Rg.Plugins.Popup.Services.PopupNavigation.Instance.PopupStack.OfType<NotificationPopup>().Any()), "toasts closed");
+            FormsHost.Invoke(() => Rg.Plugins.Popup.Services.PopupNavigation.Instance.PopAllAsync(false));
+        }
+
         /// <summary>A press on the button with the text inside the element (the item's button when an item is given).</summary>
         public static void Press(Element root, string text, object item = null)
         {
