@@ -122,7 +122,7 @@ namespace NorteZa
 
                 CrossConnectivity.Current.ConnectivityChanged += async (sender, args) =>
                 {
-                    if (args.IsConnected)
+                    if (args.IsConnected && !IsInternet)
                     {
                         await NavigationService.PopAsync(true);
                         // The flag is reset only after the pop, so the next drop in connection
@@ -299,7 +299,7 @@ namespace NorteZa
                         await DialogService.ShowAlertAsync("An update is required to use this app.", "Update Required", "Update Now");
                         await Launcher.OpenAsync(StoreURI);
                         await clearData();
-                        System.Diagnostics.Process.GetCurrentProcess().CloseMainWindow();
+                        DependencyService.Get<IApplicationService>()?.closeApplication();
                     }
                     else
                     {
