@@ -182,7 +182,7 @@ namespace NorteZa.AvailabilityChecker.View
                     Margin = new Thickness(0, 5, 0, 5),
                     BackgroundColor = GetResource<Color>("BackgroundWhite")
                 };
-                Grid.SetRow(separator, 1);
+                Grid.SetRow(separator, 2);
                 productGrid.Children.Add(separator);
 
                 return new ViewCell { View = productGrid };
