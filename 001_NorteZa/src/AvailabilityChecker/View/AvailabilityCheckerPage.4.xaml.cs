@@ -9,7 +9,6 @@ using Xamarin.Forms.Xaml;
 
 namespace NorteZa.AvailabilityChecker.View
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class AvailabilityCheckerPage : ContentPage
     {
         /// <summary>
