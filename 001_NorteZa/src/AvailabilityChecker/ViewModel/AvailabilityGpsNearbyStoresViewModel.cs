@@ -121,8 +121,8 @@ namespace NorteZa.AvailabilityChecker.ViewModel
 
         bool _showSearchResults;
         /// <summary>
-        /// Raises no change notification, so the view picks up a new value only when it reads the
-        /// property for another reason.
+        /// Raises a change notification, so the view shows or hides the search results as soon as
+        /// the value changes.
         /// </summary>
         public bool ShowSearchResults
         {
@@ -133,6 +133,7 @@ namespace NorteZa.AvailabilityChecker.ViewModel
             set
             {
                 this._showSearchResults = value;
+                OnPropertyChanged(nameof(ShowSearchResults));
             }
         }
 
