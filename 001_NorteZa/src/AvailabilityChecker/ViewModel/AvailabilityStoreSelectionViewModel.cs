@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Net.Http;
 using System.Threading.Tasks;
 using System.Windows.Input;
@@ -97,9 +98,9 @@ namespace NorteZa.AvailabilityChecker.ViewModel
                         try
                         {
                             var parameters = new NearbyOutletParametersModel();
-                            // Coordinates are sent as strings formatted with the current culture.
-                            parameters.latitude = location.Latitude.ToString();
-                            parameters.longitude = location.Longitude.ToString();
+                            // Coordinates are sent as strings formatted with the invariant culture.
+                            parameters.latitude = location.Latitude.ToString(CultureInfo.InvariantCulture);
+                            parameters.longitude = location.Longitude.ToString(CultureInfo.InvariantCulture);
                             var _requestModel = new GetNearbyOutletsRequestModel();
                             _requestModel.action = Constants.GET_NEARBY_OUTLETS_ACTION;
                             _requestModel.parameters = parameters;
