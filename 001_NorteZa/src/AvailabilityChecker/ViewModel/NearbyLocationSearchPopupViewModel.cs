@@ -1,5 +1,6 @@
 using System;
 using System.Collections.ObjectModel;
+using System.Globalization;
 using System.Net.Http;
 using System.Threading.Tasks;
 using System.Windows.Input;
@@ -133,8 +134,8 @@ namespace NorteZa.AvailabilityChecker.ViewModel
                     parameters.requiredCount = Constants.SEARCH_OUTLETS_REQUIRED_COUNT;
                     // Without a last known position the coordinates go out as empty strings and
                     // the search is by text only.
-                    parameters.latitude = location == null || string.IsNullOrEmpty(location.Latitude.ToString()) ? string.Empty : location.Latitude.ToString();
-                    parameters.longitude = location == null || string.IsNullOrEmpty(location.Longitude.ToString()) ? string.Empty : location.Longitude.ToString();
+                    parameters.latitude = location == null || string.IsNullOrEmpty(location.Latitude.ToString(CultureInfo.InvariantCulture)) ? string.Empty : location.Latitude.ToString(CultureInfo.InvariantCulture);
+                    parameters.longitude = location == null || string.IsNullOrEmpty(location.Longitude.ToString(CultureInfo.InvariantCulture)) ? string.Empty : location.Longitude.ToString(CultureInfo.InvariantCulture);
                     var _requestModel = new SearchOutletsRequestModel();
                     _requestModel.action = Constants.SEARCH_OUTLETS_ACTION;
                     _requestModel.parameters = parameters;
