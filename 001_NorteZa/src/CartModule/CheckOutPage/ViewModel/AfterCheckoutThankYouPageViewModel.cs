@@ -57,9 +57,8 @@ namespace NorteZa.CartModule.CheckOutPage.ViewModel
                 {
                     NavData = (AfterCheckoutNavigationModel)navigationData;
 
-                    // CheckoutNavData can be null, but the branch below still reads
-                    // CurrentCheckoutType, so the checkout type decides the server call either
-                    // way.
+                    // CheckoutNavData can be null; without it no server call is made and the
+                    // decline message is shown instead.
                     if (NavData != null && NavData.CheckoutNavData != null)
                     {
                         paymentRequest = NavData.CheckoutNavData;
@@ -73,7 +72,11 @@ namespace NorteZa.CartModule.CheckOutPage.ViewModel
 
                     // The label and Description4 are set before the await so the screen shows them
                     // while the server call runs.
-                    if (NavData.CurrentCheckoutType == CheckoutType.CartCheckout)
+                    if (NavData.CheckoutNavData == null)
+                    {
+                        await DialogService.ShowAlertAsync(Constants.PAYMENT_DECLINE_MESSAGE, "Message", "OK");
+                    }
+                    else if (NavData.CurrentCheckoutType == CheckoutType.CartCheckout)
                     {
                         OrderOrTransactionNoLabel = "Order No. ";
                         await paymentConfirmationAsync();
