@@ -58,6 +58,7 @@ namespace NorteZa.Helpers.DIBaseViewModel
             // before the first view model is created.
             NavigationService = Locator.Instance.Resolve<INavigationService>();
             ApiManager = new ApiManager(makeUpApi);
+            base.PropertyChanged += (sender, e) => PropertyChanged?.Invoke(this, e);
 
             DialogService = Locator.Instance.Resolve<IDialogService>();
             LocationService = Locator.Instance.Resolve<ILocationService>();
