@@ -19,9 +19,9 @@ namespace NorteZa.Helpers.Extensions
                 // the UI then.
                 await task.ConfigureAwait(returnToCallingContext);
             }
-            catch (Exception ex) when (onEx != null)
+            catch (Exception ex)
             {
-                onEx(ex);
+                onEx?.Invoke(ex);
             }
         }
     }
