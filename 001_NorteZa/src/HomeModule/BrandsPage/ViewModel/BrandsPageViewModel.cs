@@ -431,9 +431,9 @@ namespace NorteZa.HomeModule.BrandsPage.ViewModel
                             iObject.IsLiquorAvailable = item.isLiquorAvailable;
                             iObject.LiquorType = item.liquorType;
                             iObject.itmUnit = item.itmUnit;
-                            // Only the first promotion in the list is used. A non-null but empty
-                            // list would throw here and abort the whole page through the catch.
-                            if (item.promotions != null)
+                            // Only the first promotion in the list is used. A null or empty list
+                            // leaves the promotion fields unset.
+                            if (item.promotions != null && item.promotions.Any())
                             {
                                 iObject.PromotionLable = item.promotions[0].label;
                                 iObject.DiscountType = item.promotions[0].discountType;
