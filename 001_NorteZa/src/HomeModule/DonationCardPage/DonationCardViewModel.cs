@@ -140,10 +140,10 @@ namespace NorteZa.HomeModule.DonationCardPage
                 {
                     try
                     {
-                        // Text that double.Parse rejects throws, and the catch below ignores it.
+                        // Text that int.Parse rejects throws, and the catch below ignores it.
                         // The stored text changes, but the count, total and button keep their
                         // previous values.
-                        DisplayAddQty = double.Parse(displayQuantity);
+                        DisplayAddQty = int.Parse(displayQuantity);
 
                         // Zero hides the button and resets its caption. A negative count matches
                         // neither branch, so visibility is left as it was.
