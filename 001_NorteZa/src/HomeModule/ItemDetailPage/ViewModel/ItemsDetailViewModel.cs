@@ -219,7 +219,7 @@ namespace NorteZa.HomeModule.ItemDetailPage.ViewModel
                         // The first gallery image wins; the single ItemImage is used only when the
                         // gallery is empty. A null ItemImages list makes the comparison false and
                         // also falls back to ItemImage.
-                        if (data?.ItemImages.Count > 0)
+                        if (data?.ItemImages?.Count > 0)
                         {
                             itemDetailModel.DisplayImage = data?.ItemImages[0];
                         }
@@ -271,8 +271,8 @@ namespace NorteZa.HomeModule.ItemDetailPage.ViewModel
 
                             // Any promotion whose name contains "Nexus Deals" is shown as a Nexus
                             // deal, every other promotion as Rentenor; both show the deal badge. A
-                            // null PromotionName throws here.
-                            if (ItemDetailModel.PromotionName.Contains("Nexus Deals"))
+                            // null PromotionName is shown as Rentenor.
+                            if (ItemDetailModel.PromotionName?.Contains("Nexus Deals") == true)
                             {
                                 DealType = DealsType.Nexus;
                                 IsVisibleDealsDiscount = true;
