@@ -88,11 +88,11 @@ namespace NorteZa.HomeModule.ItemListPage.View
                 grid.Children.Add(frame);
 
                 var tapGesture = new TapGestureRecognizer();
-                // The source is the element named "currentPage", so the command resolves on the
+                // The source is the page itself, so the command resolves on the
                 // page's BindingContext and not on the item. The "." parameter passes the tapped
                 // item itself.
                 tapGesture.SetBinding(TapGestureRecognizer.CommandProperty,
-                    new Binding("BindingContext.SubCategorySelectedCommand", source: page.FindByName<Element>("currentPage")));
+                    new Binding("BindingContext.SubCategorySelectedCommand", source: page));
                 tapGesture.SetBinding(TapGestureRecognizer.CommandParameterProperty, new Binding("."));
 
                 // This is added after the frame in the same cell, so it sits on top and receives

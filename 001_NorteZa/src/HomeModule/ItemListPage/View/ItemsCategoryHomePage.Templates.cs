@@ -1,6 +1,5 @@
 using FFImageLoading.Forms;
 using Xamarin.Forms;
-using Xamarin.Forms.Internals;
 
 namespace NorteZa.HomeModule.ItemListPage.View
 {
@@ -9,18 +8,8 @@ namespace NorteZa.HomeModule.ItemListPage.View
     /// </summary>
     public partial class ItemsCategoryHomePage
     {
-        /// <summary>
-        /// The chip template finds the page as "currentPage" in the page's name scope, which this
-        /// page built in code registers on first use.
-        /// </summary>
         private object LoadCategoryTemplate()
         {
-            if (NameScope.GetNameScope(this) == null)
-            {
-                INameScope nameScope = new NameScope();
-                NameScope.SetNameScope(this, nameScope);
-                nameScope.RegisterName("currentPage", this);
-            }
             return new SubCategoryTemplate(this).LoadDataTemplate();
         }
 
