@@ -12,6 +12,7 @@ namespace NorteZa.HomeModule.ItemSearchPage.View
     public partial class ItemSearchPage : ContentPage
     {
         public bool isFocus { get; set; } = true;
+        private Task updateListTask = Task.CompletedTask;
         public ItemSearchPage()
         {
             InitializeComponent();
@@ -27,13 +28,13 @@ namespace NorteZa.HomeModule.ItemSearchPage.View
         private void searchBar_ValueChanged(object sender, Syncfusion.SfAutoComplete.XForms.ValueChangedEventArgs e)
         {
             // The handler returns at once and the list refresh runs on a pool thread, so
-            // keystrokes never wait on it; overlapping refreshes can finish in any order, and any
+            // keystrokes never wait on it; refreshes run one after another in keystroke order, and any
             // fault stays in the discarded task.
-            Task.Run(() =>
+            updateListTask = updateListTask.ContinueWith(_ =>
             {
                 return (BindingContext as ItemSearchPageViewModel).UpdateList(e.Value);
 
-            });
+            }, TaskScheduler.Default).Unwrap();
 
         }
 
