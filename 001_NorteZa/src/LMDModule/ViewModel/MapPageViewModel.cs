@@ -82,7 +82,7 @@ namespace NorteZa.LMDModule.ViewModel
         /// <summary>
         /// The sender decides the starting pin. SetupDeliveryMap always geocodes the address.
         /// SetupDeliveryInfo geocodes only when the stored location is missing or at 0,0, and
-        /// places no pin for a stored location. ChangeDeliveryEditAddress geocodes or pins the
+        /// otherwise pins the stored location. ChangeDeliveryEditAddress geocodes or pins the
         /// stored location.
         /// </summary>
         public override async Task Initialize(object navigationData)
@@ -113,6 +113,10 @@ namespace NorteZa.LMDModule.ViewModel
                     if (data.location == null || (data.location.latitude == 0 && data.location.longitude == 0))
                     {
                         await GetLocationByAddress();
+                    }
+                    else
+                    {
+                        GeneratePin(new LocationCode { latitude = data.location.latitude, longitude = data.location.longitude });
                     }
                 }
                 else if (NavigationData.NavData.SenderView == NavigationSender.ChangeDeliveryEditAddress)
