@@ -306,9 +306,9 @@ namespace NorteZa.Menu.ViewModel
             CompaintsColor =Color.FromHex("#cfcfcf");
             MessageInstructions = string.Empty;
             // GetFeedbackType returns null when the feedback types are not loaded or have no
-            // "Compliment" entry. Reading .id then throws a NullReferenceException, which escapes
-            // this async void handler.
-            FeedbackTypeId = GetFeedbackType("Compliment").id;
+            // "Compliment" entry. The id is then null and no categories are loaded.
+            FeedbackTypeId = GetFeedbackType("Compliment")?.id;
+            if (FeedbackTypeId == null) return;
 
             await loadFeedbackCategoryAsync(FeedbackTypeId);
         }
@@ -324,8 +324,9 @@ namespace NorteZa.Menu.ViewModel
             CommentsColor = Color.FromHex("#cfcfcf");
             CompaintsColor = Color.FromHex("#60ba46");
             MessageInstructions = string.Empty;
-            // Same null risk as in CommentsTapped if no "Complaint" type was loaded.
-            FeedbackTypeId = GetFeedbackType("Complaint").id;
+            // Same null handling as in CommentsTapped if no "Complaint" type was loaded.
+            FeedbackTypeId = GetFeedbackType("Complaint")?.id;
+            if (FeedbackTypeId == null) return;
 
             await loadFeedbackCategoryAsync(FeedbackTypeId);
         }
