@@ -144,7 +144,7 @@ namespace NorteZa.NexusModule.NexusRedemption.Model
             public int questionMode { get; set; }
 
             [JsonProperty(PropertyName = "custChangeMoney")]
-            public int custChangeMoney { get; set; }
+            public double custChangeMoney { get; set; }
 
             [JsonProperty(PropertyName = "scanAndGoStatusID")]
             public int scanAndGoStatusID { get; set; }
