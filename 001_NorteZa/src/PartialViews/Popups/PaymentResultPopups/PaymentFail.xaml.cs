@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Threading.Tasks;
 using NorteZa.CartModule.CheckOutPage.Model;
 using NorteZa.Services.NavigationServices;
@@ -45,7 +46,8 @@ namespace NorteZa.PartialViews.Popups.PaymentResultPopups
         /// </summary>
         private async Task NextPageAsync()
         {
-            await PopupNavigation.Instance.PopAsync(true);
+            if (PopupNavigation.Instance.PopupStack.Contains(this))
+                await PopupNavigation.Instance.RemovePageAsync(this, true);
             await NavigationService.PopAsync(true);
             // Skipped when no callback was given.
             PerformMakePaymentCallback?.Invoke(pgResponse);
