@@ -5,6 +5,7 @@ using Rg.Plugins.Popup.Animations;
 using Rg.Plugins.Popup.Pages;
 using Rg.Plugins.Popup.Services;
 using System;
+using System.Linq;
 using System.Threading.Tasks;
 using Xamarin.Forms;
 using AnimationType = Rg.Plugins.Popup.Enums.AnimationType;
@@ -38,7 +39,8 @@ namespace NorteZa.PartialViews.Popups.PaymentResultPopups
         /// </summary>
         private async Task NextPageAsync(AfterCheckoutNavigationModel navData)
         {
-            await PopupNavigation.Instance.PopAsync(true);
+            if (PopupNavigation.Instance.PopupStack.Contains(this))
+                await PopupNavigation.Instance.PopAsync(true);
             await NavigationService.NavigateToAsync<AfterCheckoutThankYouPageViewModel>(navData);
         }
     }
