@@ -61,11 +61,23 @@ using NorteZa.Helpers.DIBaseViewModel;using NorteZa;namespace NorteZa.PartialVie
         }
 
         /// <summary>
-        /// No guard here: repeated taps each call PopAsync.
+        /// Repeated taps while the pop is still awaited return at once.
         /// </summary>
         private async void PerformStayInCommand(object obj)
         {
-            await PopupNavigation.Instance.PopAsync(true);
+            if (wasPressed)
+            {
+                return;
+            }
+            wasPressed = true;
+            try
+            {
+                await PopupNavigation.Instance.PopAsync(true);
+            }
+            finally
+            {
+                wasPressed = false;
+            }
         }
 
         private async void PerformGoToCommand(object obj)
