@@ -306,7 +306,7 @@ namespace NorteZa.Services.NavigationServices
                 }
                 catch (Exception)
                 {
-
+                    throw;
                 }
                 return page;
             }
@@ -340,7 +340,7 @@ namespace NorteZa.Services.NavigationServices
                 }
                 catch (Exception)
                 {
-
+                    throw;
                 }
                 return popupPage;
             }
@@ -536,7 +536,7 @@ namespace NorteZa.Services.NavigationServices
 
                     for (int i = 0; i < navigationStackCount - 1; i++)
                     {
-                        var page = mainPage.Navigation.NavigationStack[i];
+                        var page = mainPage.Navigation.NavigationStack[0];
 
                         if (page.GetType() != pageType)
                         {
@@ -607,7 +607,8 @@ namespace NorteZa.Services.NavigationServices
                     }
                     // The last page above home is popped rather than removed, so the return to
                     // home uses the normal pop transition.
-                    await mainPage.Navigation.PopAsync();
+                    if (homePageIndex < statckCount)
+                        await mainPage.Navigation.PopAsync();
                 }
             }
             catch (Exception ex)
