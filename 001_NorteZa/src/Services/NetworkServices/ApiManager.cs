@@ -114,7 +114,12 @@ namespace NorteZa.Services.NetworkServices
         /// connection flag first, then a reachability probe, then the request under the retry
         /// policy.
         /// </summary>
-        protected async Task<TData> RemoteRequestAsync<TData>(Task<TData> task) where TData : HttpResponseMessage, new()
+        protected Task<TData> RemoteRequestAsync<TData>(Task<TData> task) where TData : HttpResponseMessage, new()
+        {
+            return RemoteRequestAsync(() => task);
+        }
+
+        private async Task<TData> RemoteRequestAsync<TData>(Func<Task<TData>> request) where TData : HttpResponseMessage, new()
         {
             // A fresh instance is needed only for the two early error returns. On the normal path
             // it is replaced by the awaited response.
@@ -169,6 +174,7 @@ namespace NorteZa.Services.NetworkServices
                 .WaitAndRetryAsync(retryCount: 1, sleepDurationProvider: retryAttempt => TimeSpan.FromSeconds(Math.Pow(2, retryAttempt))).
                 ExecuteAsync(async () =>
                 {
+                    var task = request();
                     var resp = await task;
 
                     // Takes the request out of runningTasks once it has completed. After that, a
@@ -190,7 +196,7 @@ namespace NorteZa.Services.NetworkServices
             // Every call below follows this pattern. The Refit call is created with UserInitiated
             // priority and the current access token is read at call time. The task returned by
             // RemoteRequestAsync is registered in runningTasks by its Id and then awaited.
-            var task = RemoteRequestAsync(RentenorApi.GetApi(Priority.UserInitiated).Availability_CheckAvailability(RentenorApiConfig.Environment, obj, $"Bearer {Settings.CurrentAccessToken}"));
+            var task = RemoteRequestAsync(() => RentenorApi.GetApi(Priority.UserInitiated).Availability_CheckAvailability(RentenorApiConfig.Environment, obj, $"Bearer {Settings.CurrentAccessToken}"));
             runningTasks.Add(task.Id, cn);
             var response = await task;
             return response;
@@ -199,7 +205,7 @@ namespace NorteZa.Services.NetworkServices
         public async Task<HttpResponseMessage> GetAvailabilityHomePageCategories(AvailabilityCategoryRequestModel obj)
         {
             var cn = new CancellationTokenSource();
-            var task = RemoteRequestAsync(RentenorApi.GetApi(Priority.UserInitiated).Availability_GetHomePageCategories(RentenorApiConfig.Environment, obj, $"Bearer {Settings.CurrentAccessToken}"));
+            var task = RemoteRequestAsync(() => RentenorApi.GetApi(Priority.UserInitiated).Availability_GetHomePageCategories(RentenorApiConfig.Environment, obj, $"Bearer {Settings.CurrentAccessToken}"));
             runningTasks.Add(task.Id, cn);
             var response = await task;
             return response;
@@ -208,7 +214,7 @@ namespace NorteZa.Services.NetworkServices
         public async Task<HttpResponseMessage> GetAvailabilityCategoryProducts(AvailabilityProductRequestModel obj)
         {
             var cn = new CancellationTokenSource();
-            var task = RemoteRequestAsync(RentenorApi.GetApi(Priority.UserInitiated).Availability_GetProductsForCategory(RentenorApiConfig.Environment, obj, $"Bearer {Settings.CurrentAccessToken}"));
+            var task = RemoteRequestAsync(() => RentenorApi.GetApi(Priority.UserInitiated).Availability_GetProductsForCategory(RentenorApiConfig.Environment, obj, $"Bearer {Settings.CurrentAccessToken}"));
             runningTasks.Add(task.Id, cn);
             var response = await task;
             return response;
@@ -216,7 +222,7 @@ namespace NorteZa.Services.NetworkServices
         public async Task<HttpResponseMessage> GetNearbyOutlets(GetNearbyOutletsRequestModel obj)
         {
             var cn = new CancellationTokenSource();
-            var task = RemoteRequestAsync(RentenorApi.GetApi(Priority.UserInitiated).GetNearbyOutlets(RentenorApiConfig.Environment, obj, $"Bearer {Settings.CurrentAccessToken}"));
+            var task = RemoteRequestAsync(() => RentenorApi.GetApi(Priority.UserInitiated).GetNearbyOutlets(RentenorApiConfig.Environment, obj, $"Bearer {Settings.CurrentAccessToken}"));
             runningTasks.Add(task.Id, cn);
             var response = await task;
             return response;
@@ -228,7 +234,7 @@ namespace NorteZa.Services.NetworkServices
         public async Task<HttpResponseMessage> Review(FeedbackRequestModel user)
         {
             var cn = new CancellationTokenSource();
-            var task = RemoteRequestAsync(RentenorApi.GetApi(Priority.UserInitiated).Review(RentenorApiConfig.Environment, user, $"Bearer {Settings.CurrentAccessToken}"));
+            var task = RemoteRequestAsync(() => RentenorApi.GetApi(Priority.UserInitiated).Review(RentenorApiConfig.Environment, user, $"Bearer {Settings.CurrentAccessToken}"));
             runningTasks.Add(task.Id, cn);
             var response = await task;
             return response;
@@ -241,7 +247,7 @@ namespace NorteZa.Services.NetworkServices
             var cn = new CancellationTokenSource();
             // Sends no bearer header: this call obtains a new token, so it must not depend on the
             // current one.
-            var task = RemoteRequestAsync(RentenorApi.GetApi(Priority.UserInitiated).RefreshToken(RentenorApiConfig.Environment, obj));
+            var task = RemoteRequestAsync(() => RentenorApi.GetApi(Priority.UserInitiated).RefreshToken(RentenorApiConfig.Environment, obj));
             runningTasks.Add(task.Id, cn);
             var response = await task;
             return response;
@@ -254,7 +260,7 @@ namespace NorteZa.Services.NetworkServices
             var cn = new CancellationTokenSource();
             // Sign-in sends no bearer header, since no access token exists before the user signs
             // in.
-            var task = RemoteRequestAsync(RentenorApi.GetApi(Priority.UserInitiated).SignInUser(RentenorApiConfig.Environment, user));
+            var task = RemoteRequestAsync(() => RentenorApi.GetApi(Priority.UserInitiated).SignInUser(RentenorApiConfig.Environment, user));
             runningTasks.Add(task.Id, cn);
             var response = await task;
             return response;
@@ -264,7 +270,7 @@ namespace NorteZa.Services.NetworkServices
             var cn = new CancellationTokenSource();
             // Account creation still sends the current token, which may be empty for a user who
             // has not signed in yet.
-            var task = RemoteRequestAsync(RentenorApi.GetApi(Priority.UserInitiated).CreateAccount(RentenorApiConfig.Environment, user, $"Bearer {Settings.CurrentAccessToken}"));
+            var task = RemoteRequestAsync(() => RentenorApi.GetApi(Priority.UserInitiated).CreateAccount(RentenorApiConfig.Environment, user, $"Bearer {Settings.CurrentAccessToken}"));
             runningTasks.Add(task.Id, cn);
             var response = await task;
             return response;
@@ -272,7 +278,7 @@ namespace NorteZa.Services.NetworkServices
         public async Task<HttpResponseMessage> NexusRegistration(NexusRegistrationRequestModel user)
         {
             var cn = new CancellationTokenSource();
-            var task = RemoteRequestAsync(RentenorApi.GetApi(Priority.UserInitiated).NexusRegistration(RentenorApiConfig.Environment, user, $"Bearer {Settings.CurrentAccessToken}"));
+            var task = RemoteRequestAsync(() => RentenorApi.GetApi(Priority.UserInitiated).NexusRegistration(RentenorApiConfig.Environment, user, $"Bearer {Settings.CurrentAccessToken}"));
             runningTasks.Add(task.Id, cn);
             var response = await task;
             return response;
@@ -280,7 +286,7 @@ namespace NorteZa.Services.NetworkServices
         public async Task<HttpResponseMessage> DeliveryAddress(CreateDeliveryRequestModel obj)
         {
             var cn = new CancellationTokenSource();
-            var task = RemoteRequestAsync(RentenorApi.GetApi(Priority.UserInitiated).DeliveryAddress(RentenorApiConfig.Environment, obj, $"Bearer {Settings.CurrentAccessToken}"));
+            var task = RemoteRequestAsync(() => RentenorApi.GetApi(Priority.UserInitiated).DeliveryAddress(RentenorApiConfig.Environment, obj, $"Bearer {Settings.CurrentAccessToken}"));
             runningTasks.Add(task.Id, cn);
             var response = await task;
             return response;
@@ -288,7 +294,7 @@ namespace NorteZa.Services.NetworkServices
         public async Task<HttpResponseMessage> HomeDeliveryAddress(HomeDeliveryRequestModel obj)
         {
             var cn = new CancellationTokenSource();
-            var task = RemoteRequestAsync(RentenorApi.GetApi(Priority.UserInitiated).HomeDeliveryAddress(RentenorApiConfig.Environment, obj, $"Bearer {Settings.CurrentAccessToken}"));
+            var task = RemoteRequestAsync(() => RentenorApi.GetApi(Priority.UserInitiated).HomeDeliveryAddress(RentenorApiConfig.Environment, obj, $"Bearer {Settings.CurrentAccessToken}"));
             runningTasks.Add(task.Id, cn);
             var response = await task;
             return response;
@@ -296,7 +302,7 @@ namespace NorteZa.Services.NetworkServices
         public async Task<HttpResponseMessage> Profile(ProfileRequestModel obj)
         {
             var cn = new CancellationTokenSource();
-            var task = RemoteRequestAsync(RentenorApi.GetApi(Priority.UserInitiated).Profile(RentenorApiConfig.Environment, obj, $"Bearer {Settings.CurrentAccessToken}"));
+            var task = RemoteRequestAsync(() => RentenorApi.GetApi(Priority.UserInitiated).Profile(RentenorApiConfig.Environment, obj, $"Bearer {Settings.CurrentAccessToken}"));
             runningTasks.Add(task.Id, cn);
             var response = await task;
             return response;
@@ -304,7 +310,7 @@ namespace NorteZa.Services.NetworkServices
         public async Task<HttpResponseMessage> VerifyEmail(VerifyEmailRequestModel obj)
         {
             var cn = new CancellationTokenSource();
-            var task = RemoteRequestAsync(RentenorApi.GetApi(Priority.UserInitiated).VerifyEmail(RentenorApiConfig.Environment, obj, $"Bearer {Settings.CurrentAccessToken}"));
+            var task = RemoteRequestAsync(() => RentenorApi.GetApi(Priority.UserInitiated).VerifyEmail(RentenorApiConfig.Environment, obj, $"Bearer {Settings.CurrentAccessToken}"));
             runningTasks.Add(task.Id, cn);
             var response = await task;
             return response;
@@ -312,7 +318,7 @@ namespace NorteZa.Services.NetworkServices
         public async Task<HttpResponseMessage> Feedback(FeedbackSubmitRequest obj)
         {
             var cn = new CancellationTokenSource();
-            var task = RemoteRequestAsync(RentenorApi.GetApi(Priority.UserInitiated).Feedback(RentenorApiConfig.Environment, obj, $"Bearer {Settings.CurrentAccessToken}"));
+            var task = RemoteRequestAsync(() => RentenorApi.GetApi(Priority.UserInitiated).Feedback(RentenorApiConfig.Environment, obj, $"Bearer {Settings.CurrentAccessToken}"));
             runningTasks.Add(task.Id, cn);
             var response = await task;
             return response;
@@ -320,7 +326,7 @@ namespace NorteZa.Services.NetworkServices
         public async Task<HttpResponseMessage> Device(DeviceDataRequest obj)
         {
             var cn = new CancellationTokenSource();
-            var task = RemoteRequestAsync(RentenorApi.GetApi(Priority.UserInitiated).Device(RentenorApiConfig.Environment, obj, $"Bearer {Settings.CurrentAccessToken}"));
+            var task = RemoteRequestAsync(() => RentenorApi.GetApi(Priority.UserInitiated).Device(RentenorApiConfig.Environment, obj, $"Bearer {Settings.CurrentAccessToken}"));
             runningTasks.Add(task.Id, cn);
             var response = await task;
             return response;
@@ -328,7 +334,7 @@ namespace NorteZa.Services.NetworkServices
         public async Task<HttpResponseMessage> UserDelete(UserDeleteRequestModel obj)
         {
             var cn = new CancellationTokenSource();
-            var task = RemoteRequestAsync(RentenorApi.GetApi(Priority.UserInitiated).UserDelete(RentenorApiConfig.Environment, obj, $"Bearer {Settings.CurrentAccessToken}"));
+            var task = RemoteRequestAsync(() => RentenorApi.GetApi(Priority.UserInitiated).UserDelete(RentenorApiConfig.Environment, obj, $"Bearer {Settings.CurrentAccessToken}"));
             runningTasks.Add(task.Id, cn);
             var response = await task;
             return response;
@@ -340,7 +346,7 @@ namespace NorteZa.Services.NetworkServices
         public async Task<HttpResponseMessage> GetCategoryReferenceData(CategoryRequestModel obj)
         {
             var cn = new CancellationTokenSource();
-            var task = RemoteRequestAsync(RentenorApi.GetApi(Priority.UserInitiated).GetCategoryReferenceData(RentenorApiConfig.Environment, obj, $"Bearer {Settings.CurrentAccessToken}"));
+            var task = RemoteRequestAsync(() => RentenorApi.GetApi(Priority.UserInitiated).GetCategoryReferenceData(RentenorApiConfig.Environment, obj, $"Bearer {Settings.CurrentAccessToken}"));
             runningTasks.Add(task.Id, cn);
             var response = await task;
             return response;
@@ -351,7 +357,7 @@ namespace NorteZa.Services.NetworkServices
         public async Task<HttpResponseMessage> GetReferenceData(ReferenceDataRequest obj)
         {
             var cn = new CancellationTokenSource();
-            var task = RemoteRequestAsync(RentenorApi.GetApi(Priority.UserInitiated).GetReferenceData(RentenorApiConfig.Environment, obj, $"Bearer {Settings.CurrentAccessToken}"));
+            var task = RemoteRequestAsync(() => RentenorApi.GetApi(Priority.UserInitiated).GetReferenceData(RentenorApiConfig.Environment, obj, $"Bearer {Settings.CurrentAccessToken}"));
             runningTasks.Add(task.Id, cn);
             var response = await task;
             return response;
@@ -362,7 +368,7 @@ namespace NorteZa.Services.NetworkServices
             var cn = new CancellationTokenSource();
             // The open variant of GetReferenceData sends no bearer header, so it can run before
             // sign-in.
-            var task = RemoteRequestAsync(RentenorApi.GetApi(Priority.UserInitiated).GetReferenceDataOpen(RentenorApiConfig.Environment, obj));
+            var task = RemoteRequestAsync(() => RentenorApi.GetApi(Priority.UserInitiated).GetReferenceDataOpen(RentenorApiConfig.Environment, obj));
             runningTasks.Add(task.Id, cn);
             var response = await task;
             return response;
@@ -373,7 +379,7 @@ namespace NorteZa.Services.NetworkServices
         public async Task<HttpResponseMessage> ClientSettings(ClientSettingRequest obj)
         {
             var cn = new CancellationTokenSource();
-            var task = RemoteRequestAsync(RentenorApi.GetApi(Priority.UserInitiated).ClientSettings(RentenorApiConfig.Environment, obj, $"Bearer {Settings.CurrentAccessToken}"));
+            var task = RemoteRequestAsync(() => RentenorApi.GetApi(Priority.UserInitiated).ClientSettings(RentenorApiConfig.Environment, obj, $"Bearer {Settings.CurrentAccessToken}"));
             runningTasks.Add(task.Id, cn);
             var response = await task;
             return response;
@@ -381,7 +387,7 @@ namespace NorteZa.Services.NetworkServices
         public async Task<HttpResponseMessage> SearchNearbyOutlets(SearchOutletsRequestModel obj)
         {
             var cn = new CancellationTokenSource();
-            var task = RemoteRequestAsync(RentenorApi.GetApi(Priority.UserInitiated).SearchNearbyOutlets(RentenorApiConfig.Environment, obj, $"Bearer {Settings.CurrentAccessToken}"));
+            var task = RemoteRequestAsync(() => RentenorApi.GetApi(Priority.UserInitiated).SearchNearbyOutlets(RentenorApiConfig.Environment, obj, $"Bearer {Settings.CurrentAccessToken}"));
             runningTasks.Add(task.Id, cn);
             var response = await task;
             return response;
@@ -392,7 +398,7 @@ namespace NorteZa.Services.NetworkServices
         public async Task<HttpResponseMessage> GetNotification(NotificationRequestModel obj)
         {
             var cn = new CancellationTokenSource();
-            var task = RemoteRequestAsync(RentenorApi.GetApi(Priority.UserInitiated).GetNotification(RentenorApiConfig.Environment, obj, $"Bearer {Settings.CurrentAccessToken}"));
+            var task = RemoteRequestAsync(() => RentenorApi.GetApi(Priority.UserInitiated).GetNotification(RentenorApiConfig.Environment, obj, $"Bearer {Settings.CurrentAccessToken}"));
             runningTasks.Add(task.Id, cn);
             var response = await task;
             return response;
@@ -402,7 +408,7 @@ namespace NorteZa.Services.NetworkServices
         public async Task<HttpResponseMessage> GetCustomPage(CustomPageRequestModel obj)
         {
             var cn = new CancellationTokenSource();
-            var task = RemoteRequestAsync(RentenorApi.GetApi(Priority.UserInitiated).GetCustomPage(RentenorApiConfig.Environment, obj, $"Bearer {Settings.CurrentAccessToken}"));
+            var task = RemoteRequestAsync(() => RentenorApi.GetApi(Priority.UserInitiated).GetCustomPage(RentenorApiConfig.Environment, obj, $"Bearer {Settings.CurrentAccessToken}"));
             runningTasks.Add(task.Id, cn);
             var response = await task;
             return response;
@@ -411,7 +417,7 @@ namespace NorteZa.Services.NetworkServices
         public async Task<HttpResponseMessage> GetCustomPageDetails(GetCustomPageDetailsRequestModel obj)
         {
             var cn = new CancellationTokenSource();
-            var task = RemoteRequestAsync(RentenorApi.GetApi(Priority.UserInitiated).GetCustomPageDetails(RentenorApiConfig.Environment, obj, $"Bearer {Settings.CurrentAccessToken}"));
+            var task = RemoteRequestAsync(() => RentenorApi.GetApi(Priority.UserInitiated).GetCustomPageDetails(RentenorApiConfig.Environment, obj, $"Bearer {Settings.CurrentAccessToken}"));
             runningTasks.Add(task.Id, cn);
             var response = await task;
             return response;
@@ -421,7 +427,7 @@ namespace NorteZa.Services.NetworkServices
         public async Task<HttpResponseMessage> GetNexusData(GetNexusDataRequestModel obj)
         {
             var cn = new CancellationTokenSource();
-            var task = RemoteRequestAsync(RentenorApi.GetApi(Priority.UserInitiated).GetNexusData(RentenorApiConfig.Environment, obj, $"Bearer {Settings.CurrentAccessToken}"));
+            var task = RemoteRequestAsync(() => RentenorApi.GetApi(Priority.UserInitiated).GetNexusData(RentenorApiConfig.Environment, obj, $"Bearer {Settings.CurrentAccessToken}"));
             runningTasks.Add(task.Id, cn);
             var response = await task;
             return response;
@@ -432,7 +438,7 @@ namespace NorteZa.Services.NetworkServices
         public async Task<HttpResponseMessage> HomeCategories(HomaMaincategoryRequestModel obj)
         {
             var cn = new CancellationTokenSource();
-            var task = RemoteRequestAsync(RentenorApi.GetApi(Priority.UserInitiated).HomeCategories(RentenorApiConfig.Environment, obj, $"Bearer {Settings.CurrentAccessToken}"));
+            var task = RemoteRequestAsync(() => RentenorApi.GetApi(Priority.UserInitiated).HomeCategories(RentenorApiConfig.Environment, obj, $"Bearer {Settings.CurrentAccessToken}"));
             runningTasks.Add(task.Id, cn);
             var response = await task;
             return response;
@@ -442,7 +448,7 @@ namespace NorteZa.Services.NetworkServices
         {
             var cn = new CancellationTokenSource();
             // The public name SearchItems maps to the Refit method Search.
-            var task = RemoteRequestAsync(RentenorApi.GetApi(Priority.UserInitiated).Search(RentenorApiConfig.Environment, obj, $"Bearer {Settings.CurrentAccessToken}"));
+            var task = RemoteRequestAsync(() => RentenorApi.GetApi(Priority.UserInitiated).Search(RentenorApiConfig.Environment, obj, $"Bearer {Settings.CurrentAccessToken}"));
             runningTasks.Add(task.Id, cn);
             var response = await task;
             return response;
@@ -455,7 +461,7 @@ namespace NorteZa.Services.NetworkServices
         public async Task<HttpResponseMessage> UtilityTemplates(UtilityTemplatesRequestModel obj)
         {
             var cn = new CancellationTokenSource();
-            var task = RemoteRequestAsync(RentenorApi.GetApi(Priority.UserInitiated).UtilityTemplates(RentenorApiConfig.Environment, obj, $"Bearer {Settings.CurrentAccessToken}"));
+            var task = RemoteRequestAsync(() => RentenorApi.GetApi(Priority.UserInitiated).UtilityTemplates(RentenorApiConfig.Environment, obj, $"Bearer {Settings.CurrentAccessToken}"));
             runningTasks.Add(task.Id, cn);
             var response = await task;
             return response;
@@ -464,7 +470,7 @@ namespace NorteZa.Services.NetworkServices
         public async Task<HttpResponseMessage> GetInitialUtilityData(UtilityInitialDataRequestModel obj)
         {
             var cn = new CancellationTokenSource();
-            var task = RemoteRequestAsync(RentenorApi.GetApi(Priority.UserInitiated).GetInitialUtilityData(RentenorApiConfig.Environment, obj, $"Bearer {Settings.CurrentAccessToken}"));
+            var task = RemoteRequestAsync(() => RentenorApi.GetApi(Priority.UserInitiated).GetInitialUtilityData(RentenorApiConfig.Environment, obj, $"Bearer {Settings.CurrentAccessToken}"));
             runningTasks.Add(task.Id, cn);
             var response = await task;
             return response;
@@ -474,7 +480,7 @@ namespace NorteZa.Services.NetworkServices
         {
             var cn = new CancellationTokenSource();
             // The public name UtilityPaymentCheckout maps to the Refit method UtilitiesCheckout.
-            var task = RemoteRequestAsync(RentenorApi.GetApi(Priority.UserInitiated).UtilitiesCheckout(RentenorApiConfig.Environment, obj, $"Bearer {Settings.CurrentAccessToken}"));
+            var task = RemoteRequestAsync(() => RentenorApi.GetApi(Priority.UserInitiated).UtilitiesCheckout(RentenorApiConfig.Environment, obj, $"Bearer {Settings.CurrentAccessToken}"));
             runningTasks.Add(task.Id, cn);
             var response = await task;
             return response;
@@ -483,7 +489,7 @@ namespace NorteZa.Services.NetworkServices
         public async Task<HttpResponseMessage> Transactions(UtilityTransactionsRequestModel obj)
         {
             var cn = new CancellationTokenSource();
-            var task = RemoteRequestAsync(RentenorApi.GetApi(Priority.UserInitiated).Transactions(RentenorApiConfig.Environment, obj, $"Bearer {Settings.CurrentAccessToken}"));
+            var task = RemoteRequestAsync(() => RentenorApi.GetApi(Priority.UserInitiated).Transactions(RentenorApiConfig.Environment, obj, $"Bearer {Settings.CurrentAccessToken}"));
             runningTasks.Add(task.Id, cn);
             var response = await task;
             return response;
@@ -492,7 +498,7 @@ namespace NorteZa.Services.NetworkServices
         public async Task<HttpResponseMessage> ValidateAccount(ValidateAccountRequestModel obj)
         {
             var cn = new CancellationTokenSource();
-            var task = RemoteRequestAsync(RentenorApi.GetApi(Priority.UserInitiated).ValidateAccount(RentenorApiConfig.Environment, obj, $"Bearer {Settings.CurrentAccessToken}"));
+            var task = RemoteRequestAsync(() => RentenorApi.GetApi(Priority.UserInitiated).ValidateAccount(RentenorApiConfig.Environment, obj, $"Bearer {Settings.CurrentAccessToken}"));
             runningTasks.Add(task.Id, cn);
             var response = await task;
             return response;
@@ -501,7 +507,7 @@ namespace NorteZa.Services.NetworkServices
         public async Task<HttpResponseMessage> Commission(CommissionRequestModel obj)
         {
             var cn = new CancellationTokenSource();
-            var task = RemoteRequestAsync(RentenorApi.GetApi(Priority.UserInitiated).Commission(RentenorApiConfig.Environment, obj, $"Bearer {Settings.CurrentAccessToken}"));
+            var task = RemoteRequestAsync(() => RentenorApi.GetApi(Priority.UserInitiated).Commission(RentenorApiConfig.Environment, obj, $"Bearer {Settings.CurrentAccessToken}"));
             runningTasks.Add(task.Id, cn);
             var response = await task;
             return response;
@@ -510,7 +516,7 @@ namespace NorteZa.Services.NetworkServices
         public async Task<HttpResponseMessage> UtilityMakePayment(UtilityMakePaymentRequestModel obj)
         {
             var cn = new CancellationTokenSource();
-            var task = RemoteRequestAsync(RentenorApi.GetApi(Priority.UserInitiated).UtilityMakePayment(RentenorApiConfig.Environment, obj, $"Bearer {Settings.CurrentAccessToken}"));
+            var task = RemoteRequestAsync(() => RentenorApi.GetApi(Priority.UserInitiated).UtilityMakePayment(RentenorApiConfig.Environment, obj, $"Bearer {Settings.CurrentAccessToken}"));
             runningTasks.Add(task.Id, cn);
             var response = await task;
             return response;
@@ -521,7 +527,7 @@ namespace NorteZa.Services.NetworkServices
         public async Task<HttpResponseMessage> MyOrders(OrderRequestModel obj)
         {
             var cn = new CancellationTokenSource();
-            var task = RemoteRequestAsync(RentenorApi.GetApi(Priority.UserInitiated).MyOreders(RentenorApiConfig.Environment, obj, $"Bearer {Settings.CurrentAccessToken}"));
+            var task = RemoteRequestAsync(() => RentenorApi.GetApi(Priority.UserInitiated).MyOreders(RentenorApiConfig.Environment, obj, $"Bearer {Settings.CurrentAccessToken}"));
             runningTasks.Add(task.Id, cn);
             var response = await task;
             return response;
@@ -530,7 +536,7 @@ namespace NorteZa.Services.NetworkServices
         public async Task<HttpResponseMessage> ValidateOrderDetails(ValidateOrderDetailsRequest obj)
         {
             var cn = new CancellationTokenSource();
-            var task = RemoteRequestAsync(RentenorApi.GetApi(Priority.UserInitiated).ValidateOrderDetails(RentenorApiConfig.Environment, obj, $"Bearer {Settings.CurrentAccessToken}"));
+            var task = RemoteRequestAsync(() => RentenorApi.GetApi(Priority.UserInitiated).ValidateOrderDetails(RentenorApiConfig.Environment, obj, $"Bearer {Settings.CurrentAccessToken}"));
             runningTasks.Add(task.Id, cn);
             var response = await task;
             return response;
@@ -540,7 +546,7 @@ namespace NorteZa.Services.NetworkServices
         public async Task<HttpResponseMessage> MyOrderDetails(OrderDetailRequest obj)
         {
             var cn = new CancellationTokenSource();
-            var task = RemoteRequestAsync(RentenorApi.GetApi(Priority.UserInitiated).MyOrederDetails(RentenorApiConfig.Environment, obj, $"Bearer {Settings.CurrentAccessToken}"));
+            var task = RemoteRequestAsync(() => RentenorApi.GetApi(Priority.UserInitiated).MyOrederDetails(RentenorApiConfig.Environment, obj, $"Bearer {Settings.CurrentAccessToken}"));
             runningTasks.Add(task.Id, cn);
             var response = await task;
             return response;
@@ -554,7 +560,7 @@ namespace NorteZa.Services.NetworkServices
         public async Task<HttpResponseMessage> ValidateCart(ValidateCartRequestModel obj)
         {
             var cn = new CancellationTokenSource();
-            var task = RemoteRequestAsync(RentenorApi.GetApi(Priority.UserInitiated).ValidateCart(RentenorApiConfig.Environment, obj, $"Bearer {Settings.CurrentAccessToken}"));
+            var task = RemoteRequestAsync(() => RentenorApi.GetApi(Priority.UserInitiated).ValidateCart(RentenorApiConfig.Environment, obj, $"Bearer {Settings.CurrentAccessToken}"));
             runningTasks.Add(task.Id, cn);
             var response = await task;
             return response;
@@ -563,7 +569,7 @@ namespace NorteZa.Services.NetworkServices
         public async Task<HttpResponseMessage> DefaultInfo(DefaultInfoRequestModel obj)
         {
             var cn = new CancellationTokenSource();
-            var task = RemoteRequestAsync(RentenorApi.GetApi(Priority.UserInitiated).DefaultInfo(RentenorApiConfig.Environment, obj, $"Bearer {Settings.CurrentAccessToken}"));
+            var task = RemoteRequestAsync(() => RentenorApi.GetApi(Priority.UserInitiated).DefaultInfo(RentenorApiConfig.Environment, obj, $"Bearer {Settings.CurrentAccessToken}"));
             runningTasks.Add(task.Id, cn);
             var response = await task;
             return response;
@@ -573,7 +579,7 @@ namespace NorteZa.Services.NetworkServices
         {
             var cn = new CancellationTokenSource();
             // Checkout goes through the same single-retry policy as read calls.
-            var task = RemoteRequestAsync(RentenorApi.GetApi(Priority.UserInitiated).Checkout(RentenorApiConfig.Environment, obj, $"Bearer {Settings.CurrentAccessToken}"));
+            var task = RemoteRequestAsync(() => RentenorApi.GetApi(Priority.UserInitiated).Checkout(RentenorApiConfig.Environment, obj, $"Bearer {Settings.CurrentAccessToken}"));
             runningTasks.Add(task.Id, cn);
             var response = await task;
             return response;
@@ -583,7 +589,7 @@ namespace NorteZa.Services.NetworkServices
         {
             var cn = new CancellationTokenSource();
             // Payment goes through the same single-retry policy as the other calls.
-            var task = RemoteRequestAsync(RentenorApi.GetApi(Priority.UserInitiated).MakePayment(RentenorApiConfig.Environment, obj, $"Bearer {Settings.CurrentAccessToken}"));
+            var task = RemoteRequestAsync(() => RentenorApi.GetApi(Priority.UserInitiated).MakePayment(RentenorApiConfig.Environment, obj, $"Bearer {Settings.CurrentAccessToken}"));
             runningTasks.Add(task.Id, cn);
             var response = await task;
             return response;
@@ -594,7 +600,7 @@ namespace NorteZa.Services.NetworkServices
         public async Task<HttpResponseMessage> CheckQuota(QuotaRequestModel obj)
         {
             var cn = new CancellationTokenSource();
-            var task = RemoteRequestAsync(RentenorApi.GetApi(Priority.UserInitiated).CheckQuota(RentenorApiConfig.Environment, obj, $"Bearer {Settings.CurrentAccessToken}"));
+            var task = RemoteRequestAsync(() => RentenorApi.GetApi(Priority.UserInitiated).CheckQuota(RentenorApiConfig.Environment, obj, $"Bearer {Settings.CurrentAccessToken}"));
             runningTasks.Add(task.Id, cn);
             var response = await task;
             return response;
@@ -607,7 +613,7 @@ namespace NorteZa.Services.NetworkServices
             var cn = new CancellationTokenSource();
             // The version check sends no bearer header, unlike ClientSettings, so it can run
             // before a token exists.
-            var task = RemoteRequestAsync(RentenorApi.GetApi(Priority.UserInitiated).ClientSettingsVesrsionCheck(RentenorApiConfig.Environment, obj));
+            var task = RemoteRequestAsync(() => RentenorApi.GetApi(Priority.UserInitiated).ClientSettingsVesrsionCheck(RentenorApiConfig.Environment, obj));
             runningTasks.Add(task.Id, cn);
             var response = await task;
             return response;
@@ -616,7 +622,7 @@ namespace NorteZa.Services.NetworkServices
         public async Task<HttpResponseMessage> CheckOrder(CheckOrderRequestModel obj)
         {
             var cn = new CancellationTokenSource();
-            var task = RemoteRequestAsync(RentenorApi.GetApi(Priority.UserInitiated).CheckOrder(RentenorApiConfig.Environment, obj, $"Bearer {Settings.CurrentAccessToken}"));
+            var task = RemoteRequestAsync(() => RentenorApi.GetApi(Priority.UserInitiated).CheckOrder(RentenorApiConfig.Environment, obj, $"Bearer {Settings.CurrentAccessToken}"));
             runningTasks.Add(task.Id, cn);
             var response = await task;
             return response;
@@ -625,7 +631,7 @@ namespace NorteZa.Services.NetworkServices
         public async Task<HttpResponseMessage> SaveCart(SaveCartRequestModel obj)
         {
             var cn = new CancellationTokenSource();
-            var task = RemoteRequestAsync(RentenorApi.GetApi(Priority.UserInitiated).SaveCart(RentenorApiConfig.Environment, obj, $"Bearer {Settings.CurrentAccessToken}"));
+            var task = RemoteRequestAsync(() => RentenorApi.GetApi(Priority.UserInitiated).SaveCart(RentenorApiConfig.Environment, obj, $"Bearer {Settings.CurrentAccessToken}"));
             runningTasks.Add(task.Id, cn);
             var response = await task;
             return response;
@@ -634,7 +640,7 @@ namespace NorteZa.Services.NetworkServices
         public async Task<HttpResponseMessage> NexusRedeemRequest(NexusRedeemRequest obj)
         {
             var cn = new CancellationTokenSource();
-            var task = RemoteRequestAsync(RentenorApi.GetApi(Priority.UserInitiated).NexusRedeemRequest(RentenorApiConfig.Environment, obj, $"Bearer {Settings.CurrentAccessToken}"));
+            var task = RemoteRequestAsync(() => RentenorApi.GetApi(Priority.UserInitiated).NexusRedeemRequest(RentenorApiConfig.Environment, obj, $"Bearer {Settings.CurrentAccessToken}"));
             runningTasks.Add(task.Id, cn);
             var response = await task;
             return response;
@@ -643,7 +649,7 @@ namespace NorteZa.Services.NetworkServices
         public async Task<HttpResponseMessage> NexusRedeemConfirm(NexusRedeemConfirmRequest obj)
         {
             var cn = new CancellationTokenSource();
-            var task = RemoteRequestAsync(RentenorApi.GetApi(Priority.UserInitiated).NexusRedeemConfirm(RentenorApiConfig.Environment, obj, $"Bearer {Settings.CurrentAccessToken}"));
+            var task = RemoteRequestAsync(() => RentenorApi.GetApi(Priority.UserInitiated).NexusRedeemConfirm(RentenorApiConfig.Environment, obj, $"Bearer {Settings.CurrentAccessToken}"));
             runningTasks.Add(task.Id, cn);
             var response = await task;
             return response;
@@ -652,7 +658,7 @@ namespace NorteZa.Services.NetworkServices
         public async Task<HttpResponseMessage> NexusRedeemReverse(NexusReverseRequest obj)
         {
             var cn = new CancellationTokenSource();
-            var task = RemoteRequestAsync(RentenorApi.GetApi(Priority.UserInitiated).NexusRedeemReverse(RentenorApiConfig.Environment, obj, $"Bearer {Settings.CurrentAccessToken}"));
+            var task = RemoteRequestAsync(() => RentenorApi.GetApi(Priority.UserInitiated).NexusRedeemReverse(RentenorApiConfig.Environment, obj, $"Bearer {Settings.CurrentAccessToken}"));
             runningTasks.Add(task.Id, cn);
             var response = await task;
             return response;
