@@ -26,8 +26,8 @@ namespace NorteZa.ShopingCart.View
     {
 
         /// <summary>
-        /// These three lists are only ever added to here and never cleared. Errors from an earlier
-        /// check therefore stay in the lists and are shown again on the next validation.
+        /// These three lists are filled during validation and cleared at the start of each check,
+        /// so only the errors of the latest validation are shown.
         /// </summary>
         private List<ExceedMaxQtyError> lstExceedMaxQtyError = new List<ExceedMaxQtyError>();
         private List<LiquorError> lstLiquorError = new List<LiquorError>();
@@ -112,13 +112,13 @@ namespace NorteZa.ShopingCart.View
         protected override void OnDisappearing()
         {
             base.OnDisappearing();
-            // The bars come back after a short delay on a worker thread, so they are not restored
+            // The bars come back after a short delay on the main thread, so they are not restored
             // until this page has moved off screen.
             Task.Delay(100).ContinueWith(p =>
             {
                 NavigationPage.SetHasNavigationBar(this, true);
                 NavigationPage.SetHasBackButton(this, true);
-            });
+            }, TaskScheduler.FromCurrentSynchronizationContext());
             BusyPopup.Instance?.Hide();
         }
         /// <summary>
@@ -341,6 +341,7 @@ namespace NorteZa.ShopingCart.View
                 MainThread.BeginInvokeOnMainThread(delegate
                 {
                     UserDiologs.Instance.HideLoading();
+                    proceedToCheckoutButton.Clicked -= ProceedToCheckoutButton_Clicked;
                     proceedToCheckoutButton.Clicked += ProceedToCheckoutButton_Clicked;
                     proceedToCheckoutButton.SendClicked();
                 });
@@ -1207,6 +1208,10 @@ namespace NorteZa.ShopingCart.View
                             {
                                 await Task.Delay(10);
 
+                                lstExceedMaxQtyError.Clear();
+                                lstLiquorError.Clear();
+                                lstHolidayError.Clear();
+
                                 foreach (ShoppingCartModel model in viewModel.ShoppingCollection)
                                 {
                                     //Exceed Max Qty Logic
@@ -1248,14 +1253,13 @@ namespace NorteZa.ShopingCart.View
                         }
                         finally
                         {
-                            // The reload runs on a worker thread after the delay, not on the main
-                            // thread.
+                            // The reload runs on the main thread after the delay.
                             Task.Delay(100).ContinueWith(delegate
                             {
                                 DisplayLoader = false;
                                 lvContainer.IsVisible = true;
                                 this.LoadShoppingCart();
-                            });
+                            }, TaskScheduler.FromCurrentSynchronizationContext());
                             viewModel.ActiveValidityCheckObserver = true;
                         }
 
