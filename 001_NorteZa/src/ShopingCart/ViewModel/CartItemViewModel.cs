@@ -356,9 +356,8 @@ namespace NorteZa.ShopingCart.ViewModel
                         var count = 0;
                         foreach (CartItemError itemError in cartResponse.itemError)
                         {
-                            // Out-of-stock and unavailable items are only listed for the shopper
-                            // and stay in SearchedOrderItems. If the popup's callback fires, they
-                            // are still written to the cart by AddToCart.
+                            // Out-of-stock and unavailable items are listed for the shopper and
+                            // removed from SearchedOrderItems, so AddToCart does not write them.
                             if (itemError.exceptionType == "OutOfStock" || itemError.exceptionType == "ItemNotAvailable")
                             {
                                 // Counts every matching error, including ones whose item is not in
@@ -379,6 +378,7 @@ namespace NorteZa.ShopingCart.ViewModel
                                     var itemQtyMetrix = itemUnit;
                                     var concatString = item.ItemName + " - " + item.DisplayAddQty + " " + itemQtyMetrix;
                                     items.Add(new RepeatOrderItem() { Item = item.ItemName, ItemIndex = count, ConcatString = concatString });
+                                    SearchedOrderItems.Remove(item);
                                 }
                             }
                             if (itemError.exceptionType == "ItemHolidayUnavailability")
