@@ -624,6 +624,7 @@ namespace NorteZa.ShopingCart.ViewModel
                                             string Result = unavailableItem.ItemName + " - " + unavailableItem.DisplayAddQty + " " + units;
 
                                             lstUnavailableItem.Add(new RepeatOrderItem { Item = unavailableItem.ItemName, ItemIndex = count, ConcatString = Result });
+                                            SearchedOrderItems.Remove(unavailableItem);
                                         }
                                     }
                                     if (itemError.exceptionType == "ItemHolidayUnavailability")
@@ -655,8 +656,8 @@ namespace NorteZa.ShopingCart.ViewModel
                                     var message = "Sorry, the following items are unavailable in the selected "+locationText+".";
                                     var items = new ObservableCollection<RepeatOrderItem>(lstUnavailableItem);
                                     // The popup's callback adds the items to the cart; items
-                                    // listed here are not removed from SearchedOrderItems, so they
-                                    // are still added.
+                                    // listed here were removed from SearchedOrderItems, so they
+                                    // are not added.
                                     await
                                         PopupNavigation.Instance.PushAsync(new RepeatOrderUnavailablePopup(items,
                                             UpdateCartCallback, message, title), true);
@@ -1222,10 +1223,10 @@ namespace NorteZa.ShopingCart.ViewModel
                                 {
 
                                     var ss = new ObservableCollection<SaveCartModel>(SaveCartList);
-                                    // The lambda assigns IsChecked = true instead of comparing, so
-                                    // every saved cart is marked checked; the list is then rebuilt
-                                    // so the view refreshes.
-                                    var firstobj = ss.FirstOrDefault(x => x.IsChecked = true);
+                                    // The checked cart stays checked; if none is checked, the first
+                                    // cart is checked. The list is then rebuilt so the view refreshes.
+                                    var firstobj = ss.FirstOrDefault(x => x.IsChecked) ?? ss[0];
+                                    firstobj.IsChecked = true;
                                     SaveCartList.Clear();
 
                                     SaveCartList = new ObservableCollection<SaveCartModel>(ss);
