@@ -1085,7 +1085,7 @@ namespace NorteZa.UserModule.Delivery.ViewModel
                                 // fails inside loadSuburbListAsync and suburbList remains
                                 // unchanged.
                                 await loadSuburbListAsync();
-                                var suburb = suburbList.Where(c => c.id == addressParams.suburbId).FirstOrDefault();
+                                var suburb = suburbList?.Where(c => c.id == addressParams.suburbId).FirstOrDefault();
                                 if (suburb != null)
                                 {
                                     suburb1 = suburb;
@@ -1163,7 +1163,7 @@ namespace NorteZa.UserModule.Delivery.ViewModel
                                 // Same order as the SetupDeliveryInfo branch: the suburb list
                                 // depends on city1 already being set from cityList.
                                 await loadSuburbListAsync();
-                                var suburb = suburbList.Where(c => c.id == addressParams.suburbId).FirstOrDefault();
+                                var suburb = suburbList?.Where(c => c.id == addressParams.suburbId).FirstOrDefault();
                                 if (suburb != null)
                                 {
                                     suburb1 = suburb;
