@@ -286,8 +286,8 @@ namespace NorteZa.UserModule.OTP.ViewModel
                                 if (_responseMessage.result.userDefaults != null)
                                 {
                                     // For a returning user the order type is read only when a
-                                    // delivery address exists; orderType is not null-checked here.
-                                    if (_responseMessage.result.isDeliveryAddressAdded)
+                                    // delivery address exists and an order type is present.
+                                    if (_responseMessage.result.isDeliveryAddressAdded && _responseMessage.result.userDefaults.orderType != null)
                                     {
                                         Settings.deliveryOptionFlag = _responseMessage.result.userDefaults.orderType.orderTypeName;
                                         if (Settings.deliveryOptionFlag == "Delivery" && _responseMessage.result.isDeliveryAddressAdded)
