@@ -13,7 +13,8 @@ namespace NorteZa.UserModule.Profile.Custom
 
         public static readonly BindableProperty NullableDateProperty =
             BindableProperty.Create(propertyName:nameof(NullDate), returnType: typeof(DateTime?),
-            declaringType: typeof(CustomDatePicker), defaultBindingMode: BindingMode.TwoWay, propertyChanged: null);
+            declaringType: typeof(CustomDatePicker), defaultBindingMode: BindingMode.TwoWay,
+            propertyChanged: (bindable, oldValue, newValue) => ((CustomDatePicker)bindable).UpdateDate());
 
         public DateTime? NullDate
         {
@@ -33,12 +34,17 @@ namespace NorteZa.UserModule.Profile.Custom
         {
             if (NullDate == null)
             {
-                _format = Format;
+                if (_format == null)
+                    _format = Format;
                 Format = "optional";
             }
-            else if (_format != null)
+            else
             {
-                Format = _format;
+                if (_format != null)
+                {
+                    Format = _format;
+                    _format = null;
+                }
                 Date = NullDate.Value;
             }
         }
