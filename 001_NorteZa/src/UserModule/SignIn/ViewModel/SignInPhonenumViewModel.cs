@@ -581,8 +581,7 @@ namespace NorteZa.UserModule.SignIn.ViewModel
             }
             catch (Exception exception)
             {
-                // The loading dialog is not hidden here, so an exception after ShowLoading leaves
-                // it showing.
+                DialogService.HideLoading();
                 TrackError(exception);
             }
         }
