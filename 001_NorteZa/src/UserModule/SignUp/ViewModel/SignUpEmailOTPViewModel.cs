@@ -257,6 +257,7 @@ namespace NorteZa.UserModule.SignUp.ViewModel
             catch (Exception ex)
             {
                 TrackError(ex);
+                DialogService.HideLoading();
             }
         }
 
