@@ -215,7 +215,7 @@ namespace NorteZa.UtilityModule.Model
         {
                 // item must be a MyTemplateModel. Any other type throws InvalidCastException, and
                 // null throws NullReferenceException.
-                return ((MyTemplateModel)item).IsChecked ? EditTemplate : EditTemplate;
+                return ((MyTemplateModel)item).IsChecked ? EditTemplate : ViewTemplate;
         } 
     }
 
