@@ -214,6 +214,7 @@ namespace NorteZa.UtilityModule.View
             accNumberTitleLbl.TextColor = Color.FromRgb(119, 119, 119);
             gridInside.Children.Add(accNumberTitleLbl);
 
+            Grid.SetRow(accNumberLbl, 1);
             accNumberLbl.FontFamily = Application.Current.Resources["KhulaRegular"] as string;
             accNumberLbl.FontSize = 16;
             accNumberLbl.Margin = new Thickness(0, 5, 0, 0);
@@ -247,6 +248,7 @@ namespace NorteZa.UtilityModule.View
             amountNumberTitleLbl.TextColor = Color.FromRgb(119, 119, 119);
             secondFourFields.Children.Add(amountNumberTitleLbl);
 
+            Grid.SetRow(accountAmountLbl, 1);
             accountAmountLbl.FontFamily = Application.Current.Resources["KhulaRegular"] as string;
             accountAmountLbl.FontSize = 16;
             accountAmountLbl.Margin = new Thickness(0, 5, 0, 0);
