@@ -381,7 +381,7 @@ namespace NorteZa.UtilityModule.ViewModel
                             paymentModel.ErrorMessage = string.Concat("Minimum amount to pay is Rs. ", minimumValue);
                             isValidated = false;
                         }
-                        else if (enteredValue > paymentModel.MaxValue)
+                        else if (paymentModel.MaxValue != 0 && enteredValue > paymentModel.MaxValue)
                         {
                             var maximumValue = paymentModel.MaxValue.ToString("0.00");
                             paymentModel.IsErrorAmountVisible = true;
