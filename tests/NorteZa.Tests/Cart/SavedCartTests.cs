@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Input;
+using Acr.UserDialogs;
 using NorteZa.PartialViews.Popups.OrderPopups;
 using NorteZa.Services.DBServices.DataBaseTables;
 using NorteZa.Services.RepositoryServices.ViewModelRepositoryService;
@@ -121,6 +122,59 @@ namespace NorteZa.Tests.Cart
                     fixture.State.Catalog.Product("P201").IsActive = true;
                 }
             }
+        }
+
+        [Fact]
+        public void SavedItemOutOfStockAtTheStoreIsListedAndConfirmAddsOnlyTheRest()
+        {
+            var (app, vm) = OpenSavedCart("771000604");
+            var keys = fixture.State.Catalog.Outlets.Select(o => o.Id + "|P201").ToList();
+            lock (fixture.State.Sync)
+            {
+                keys.ForEach(k => fixture.State.Stock[k] = 0);
+            }
+            try
+            {
+                Run(vm.ContinueAddToCartCommand);
+                Assert.True(AppFixture.WaitFor(() => Popup<RepeatOrderUnavailablePopup>() != null), "unavailable popup");
+                var popup = Popup<RepeatOrderUnavailablePopup>();
+                Assert.Equal("Items Unavailable", FormsHost.Invoke(() => ((RepeatOrderUnavailableViewModel)popup.BindingContext).Title));
+
+                Press(popup, "ICommandConfirm");
+                Assert.True(AppFixture.WaitFor(() => Popup<RepeatOrderSuccessPopup>() != null), "success popup");
+                Assert.Equal(new[] { "P101" }, CartRows().Select(r => r.ITEM_ID));
+            }
+            finally
+            {
+                lock (fixture.State.Sync)
+                {
+                    keys.ForEach(k => fixture.State.Stock.Remove(k));
+                }
+            }
+        }
+
+        [Fact]
+        public void DeletingAnotherSavedCartKeepsTheChosenCartTheOnlyOneChecked()
+        {
+            var (app, _) = OpenSavedCart("771000605");
+            lock (fixture.State.Sync)
+            {
+                var first = fixture.State.SavedCarts["SCT771000605"];
+                foreach (var name in new[] { "Lunch", "Dinner" })
+                {
+                    fixture.State.SavedCarts[name + first.Id] = new SavedCart { Id = name + first.Id, UserId = first.UserId, Name = name, CreatedOn = DateTime.Now, Lines = first.Lines };
+                }
+            }
+            var page = Open<SaveCartViewModel, SaveCartPage>(app);
+            var vm = FormsHost.Invoke(() => (SaveCartViewModel)page.BindingContext);
+            Assert.True(AppFixture.WaitFor(() => vm.SaveCartList != null && vm.SaveCartList.Count == 3), "listed");
+            var chosen = FormsHost.Invoke(() => vm.SaveCartList[1]);
+            Run(vm.ICheckChangedCommand, chosen);
+
+            UserDialogs.ConfirmAnswers.Enqueue(true);
+            Run(vm.ICommandListRemoveButtonTapped, FormsHost.Invoke(() => vm.SaveCartList[2]));
+            Assert.True(AppFixture.WaitFor(() => vm.SaveCartList.Count == 2), "deleted");
+            Assert.Equal(new[] { chosen.templateName }, FormsHost.Invoke(() => vm.SaveCartList.Where(c => c.IsChecked).Select(c => c.templateName).ToArray()));
         }
 
         [Fact]

@@ -74,16 +74,20 @@ namespace NorteZa.Tests.Services
             Assert.False(answer.isSuccess);
             Assert.Equal("A mobile number for Sri Lanka has 9 digits.", answer.Error.Message);
 
-            // Without a network the call is not sent: a 400 made by the app, status 901.
+            // Without a network the call is not sent: a 400 made by the app, status 901, and the
+            // server sends no code.
             var network = (ConnectivityImplementation)CrossConnectivity.Current;
             FormsHost.Invoke(() => network.SetConnected(false));
             try
             {
+                login.attributes.phoneNumber = "771000901";
                 var offline = NewApiManager().SignInUser(login).GetAwaiter().GetResult();
                 Assert.Equal(HttpStatusCode.BadRequest, offline.StatusCode);
                 var problem = deserializer.GetResponseDeserialized<BaseApiResponseModel>(offline).GetAwaiter().GetResult();
                 Assert.Equal(901, problem.status);
                 Assert.Equal("No Network Connection.", problem.title);
+                System.Threading.Thread.Sleep(500);
+                Assert.Null(fixture.State.LastMessageTo("+94771000901"));
             }
             finally
             {
