@@ -1131,7 +1131,7 @@ namespace NorteZa.UserModule.Delivery.ViewModel
                                 // found, city1 stays unset and loadSuburbListAsync fails on
                                 // city1.id.
                                 await loadSuburbListAsync();
-                                var suburb = suburbList.Where(c => c.id == addressParams.suburbId).FirstOrDefault();
+                                var suburb = suburbList?.Where(c => c.id == addressParams.suburbId).FirstOrDefault();
                                 if (suburb != null)
                                 {
                                     suburb1 = suburb;
@@ -1244,7 +1244,7 @@ namespace NorteZa.UserModule.Delivery.ViewModel
                             if (addressParams.suburbId != null && addressParams.suburbId != string.Empty)
                             {
                                 await loadSuburbListAsync();
-                                var suburb = suburbList.Where(c => c.id == addressParams.suburbId).FirstOrDefault();
+                                var suburb = suburbList?.Where(c => c.id == addressParams.suburbId).FirstOrDefault();
                                 if (suburb != null)
                                 {
                                     suburb1 = suburb;
