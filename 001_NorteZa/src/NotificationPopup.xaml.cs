@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Threading.Tasks;
 using Rg.Plugins.Popup.Services;
 using Xamarin.Forms;
@@ -55,7 +56,8 @@ namespace NorteZa
             // shown for TimeValue milliseconds. Zero closes it at once, -1 waits forever, and
             // below -1 Task.Delay throws.
             await Task.Delay(TimeValue);
-            PopupNavigation.Instance.PopAsync();
+            if (PopupNavigation.Instance.PopupStack.Contains(this))
+                PopupNavigation.Instance.RemovePageAsync(this);
         }
     }
 }

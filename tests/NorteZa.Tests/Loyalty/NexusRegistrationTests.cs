@@ -128,6 +128,8 @@ namespace NorteZa.Tests.Loyalty
             }
             void Tap(NexusRegistrationNotification popup, Func<NexusRegistrationNotificationViewModel, ICommand> bound)
             {
+                // The user taps once the "added to cart" toast above the popup has closed itself.
+                Assert.True(AppFixture.WaitFor(() => !PopupNavigation.Instance.PopupStack.OfType<NotificationPopup>().Any()), "toast closed");
                 FormsHost.Invoke(() =>
                 {
                     var command = bound((NexusRegistrationNotificationViewModel)popup.BindingContext);
