@@ -159,6 +159,9 @@ namespace NorteZa.Tests.Delivery
         {
             WaitForPage<ThankyouStratShopingPage>(app);
             WaitForPage<NorteZa.HomeModule.HomePage.View.HomaMaincategoryPage>(app, 30);
+            // The progress page takes itself off the stack once home has loaded; pages pushed before
+            // that would be taken off in its place.
+            Assert.True(AppFixture.WaitFor(() => !app.MainPage.Navigation.NavigationStack.Any(p => p is NorteZa.PartialViews.Views.ProgressIndicatorPage.View.ProgressIndicatorPage)), "progress page gone");
         }
 
         public static void Navigate(Func<INavigationService, System.Threading.Tasks.Task> go)
