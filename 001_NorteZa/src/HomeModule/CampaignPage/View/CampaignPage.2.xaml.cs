@@ -19,7 +19,7 @@ namespace NorteZa.HomeModule.CampaignPage.View
             InitializeComponent();
             BindableLayout.SetItemTemplate(CategoryStack, CreateCategoryTemplate());
             BindableLayout.SetItemTemplate(BrandStack, CreateBrandItemTemplate());
-            BindableLayout.SetItemTemplate(FeaturedStack, new DataTemplate(() => new amy(this).LoadDataTemplate()));
+            BindableLayout.SetItemTemplate(FeaturedStack, new DataTemplate(() => new FeaturedItemTemplate(this).LoadDataTemplate()));
             BindableLayout.SetItemTemplate(BestSellersStack, new DataTemplate(() => new CampaignItemTemplate(this).LoadDataTemplate()));
         }
     }

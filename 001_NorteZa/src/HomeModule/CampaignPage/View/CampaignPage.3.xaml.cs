@@ -8,7 +8,7 @@ namespace NorteZa.HomeModule.CampaignPage.View
 {
     public partial class CampaignPage : ContentPage
     {
-        private sealed partial class amy
+        private sealed partial class FeaturedItemTemplate
         {
             internal object LoadDataTemplate()
             {

@@ -3,16 +3,16 @@ using Xamarin.Forms;
 namespace NorteZa.HomeModule.CampaignPage.View
 {
     /// <summary>
-    /// The values the card templates (amy in CampaignPage.3, CampaignItemTemplate in
+    /// The values the card templates (FeaturedItemTemplate in CampaignPage.3, CampaignItemTemplate in
     /// CampaignPage.xaml.beltzero) search for "currentPage" and for resources: the page itself.
     /// </summary>
     public partial class CampaignPage
     {
-        private sealed partial class amy
+        private sealed partial class FeaturedItemTemplate
         {
             private readonly object[] parentValues;
 
-            internal amy(params object[] parentValues)
+            internal FeaturedItemTemplate(params object[] parentValues)
             {
                 this.parentValues = parentValues;
             }
