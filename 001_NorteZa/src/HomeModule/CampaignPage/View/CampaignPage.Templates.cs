@@ -4,7 +4,7 @@ namespace NorteZa.HomeModule.CampaignPage.View
 {
     /// <summary>
     /// The values the card templates (FeaturedItemTemplate in CampaignPage.3, CampaignItemTemplate in
-    /// CampaignPage.xaml.beltzero) search for "currentPage" and for resources: the page itself.
+    /// CampaignPage.xaml.g.cs) search for "currentPage" and for resources: the page itself.
     /// </summary>
     public partial class CampaignPage
     {
