@@ -3,8 +3,9 @@ using Xamarin.Forms;
 namespace NorteZa.HomeModule.CampaignPage.View
 {
     /// <summary>
-    /// The values the card templates (FeaturedItemTemplate in CampaignPage.3, CampaignItemTemplate in
-    /// CampaignPage.xaml.g.cs) search for "currentPage" and for resources: the page itself.
+    /// The values the card templates (FeaturedItemTemplate in CampaignPage.FeaturedItemTemplate.cs,
+    /// CampaignItemTemplate in CampaignPage.xaml.g.cs) search for "currentPage" and for resources:
+    /// the page itself.
     /// </summary>
     public partial class CampaignPage
     {

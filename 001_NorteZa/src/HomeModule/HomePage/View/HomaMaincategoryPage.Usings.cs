@@ -1,5 +1,8 @@
-using Autofac;
 using NorteZa.HomeModule.HomePage.ViewModel;
+using NorteZa.Order.ViewModel;
+using NorteZa.Utills;
+using FFImageLoading.Work;
+using Rg.Plugins.Popup.Services;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

@@ -1,9 +1,0 @@
-using Xamarin.Forms;
-using Xamarin.Forms.Xaml;
-
-namespace NorteZa.UserModule.Profile.View
-{
-    public partial class ProfileUpdatePage : ContentPage
-    {
-    }
-}
