@@ -36,11 +36,11 @@ namespace NorteZa.UtilityModule.View
             var lblSloganImage = new Label();
             var gridInside = new Grid();
             var accNumberTitleLbl = new Label();
-            var accNumberLbl = new Entry();
+            var accNumberEntry = new Entry();
             var accountNumberErrorLbl = new RoundedLabel();
             var secondFourFields = new Grid();
             var amountNumberTitleLbl = new Label();
-            var accountAmountLbl = new Entry();
+            var accountAmountEntry = new Entry();
             var amountErrorLbl = new RoundedLabel();
             var agreementStack = new Plugin.InputKit.Shared.Controls.CheckBox();
             var messageForPersonalTxtLbl = new Label();
@@ -214,20 +214,20 @@ namespace NorteZa.UtilityModule.View
             accNumberTitleLbl.TextColor = Color.FromRgb(119, 119, 119);
             gridInside.Children.Add(accNumberTitleLbl);
 
-            Grid.SetRow(accNumberLbl, 1);
-            accNumberLbl.FontFamily = Application.Current.Resources["KhulaRegular"] as string;
-            accNumberLbl.FontSize = 16;
-            accNumberLbl.Margin = new Thickness(0, 5, 0, 0);
-            accNumberLbl.HorizontalOptions = LayoutOptions.FillAndExpand;
-            accNumberLbl.SetDynamicResource(Entry.PlaceholderColorProperty, "OverImageTextColor");
-            accNumberLbl.Style = Application.Current.Resources["SingleLineEntryStyleRentenor"] as Style;
-            accNumberLbl.SetBinding(Entry.TextProperty, new Binding
+            Grid.SetRow(accNumberEntry, 1);
+            accNumberEntry.FontFamily = Application.Current.Resources["KhulaRegular"] as string;
+            accNumberEntry.FontSize = 16;
+            accNumberEntry.Margin = new Thickness(0, 5, 0, 0);
+            accNumberEntry.HorizontalOptions = LayoutOptions.FillAndExpand;
+            accNumberEntry.SetDynamicResource(Entry.PlaceholderColorProperty, "OverImageTextColor");
+            accNumberEntry.Style = Application.Current.Resources["SingleLineEntryStyleRentenor"] as Style;
+            accNumberEntry.SetBinding(Entry.TextProperty, new Binding
             {
                 Mode = BindingMode.TwoWay,
                 Path = "Model.Value1Label"
             });
-            accNumberLbl.TextColor = Color.FromRgb(51, 74, 94);
-            gridInside.Children.Add(accNumberLbl);
+            accNumberEntry.TextColor = Color.FromRgb(51, 74, 94);
+            gridInside.Children.Add(accNumberEntry);
 
             Grid.SetRow(accountNumberErrorLbl, 2);
             accountNumberErrorLbl.SetBinding(Label.IsVisibleProperty, new Binding("IsAccountNumberErrorMessageVisible"));
@@ -248,21 +248,21 @@ namespace NorteZa.UtilityModule.View
             amountNumberTitleLbl.TextColor = Color.FromRgb(119, 119, 119);
             secondFourFields.Children.Add(amountNumberTitleLbl);
 
-            Grid.SetRow(accountAmountLbl, 1);
-            accountAmountLbl.FontFamily = Application.Current.Resources["KhulaRegular"] as string;
-            accountAmountLbl.FontSize = 16;
-            accountAmountLbl.Margin = new Thickness(0, 5, 0, 0);
-            accountAmountLbl.HorizontalOptions = LayoutOptions.FillAndExpand;
-            accountAmountLbl.SetDynamicResource(Entry.PlaceholderColorProperty, "OverImageTextColor");
-            accountAmountLbl.Style = Application.Current.Resources["SingleLineEntryStyleRentenor"] as Style;
-            accountAmountLbl.SetBinding(Entry.TextProperty, new Binding
+            Grid.SetRow(accountAmountEntry, 1);
+            accountAmountEntry.FontFamily = Application.Current.Resources["KhulaRegular"] as string;
+            accountAmountEntry.FontSize = 16;
+            accountAmountEntry.Margin = new Thickness(0, 5, 0, 0);
+            accountAmountEntry.HorizontalOptions = LayoutOptions.FillAndExpand;
+            accountAmountEntry.SetDynamicResource(Entry.PlaceholderColorProperty, "OverImageTextColor");
+            accountAmountEntry.Style = Application.Current.Resources["SingleLineEntryStyleRentenor"] as Style;
+            accountAmountEntry.SetBinding(Entry.TextProperty, new Binding
             {
                 Mode = BindingMode.TwoWay,
                 Path = "Model.Value2Label"
             });
-            accountAmountLbl.Keyboard = Keyboard.Numeric;
-            accountAmountLbl.TextColor = Color.FromRgb(51, 74, 94);
-            secondFourFields.Children.Add(accountAmountLbl);
+            accountAmountEntry.Keyboard = Keyboard.Numeric;
+            accountAmountEntry.TextColor = Color.FromRgb(51, 74, 94);
+            secondFourFields.Children.Add(accountAmountEntry);
 
             Grid.SetRow(amountErrorLbl, 2);
             amountErrorLbl.SetBinding(Label.IsVisibleProperty, new Binding("IsAmountErrorMessageVisible"));
