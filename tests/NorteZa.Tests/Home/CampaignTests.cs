@@ -79,19 +79,22 @@ namespace NorteZa.Tests.Home
             Assert.True(AppFixture.WaitFor(() => brands.Items.Any(i => i.ItemId == "P412")));
             var tea = FormsHost.Invoke(() => brands.Items.First(i => i.ItemId == "P412"));
             Button Shown(string text) => FormsHost.Invoke(() => HomeSteps.Views<Button>(brandsPage).First(b => b.BindingContext == tea && b.Text == text));
+            // A press has ended once the page has reloaded the cart it wrote: the next press starts
+            // from there, as a user's would.
+            bool InCart(double qty) => ItemDetailTests.CartQty("P412") == qty && brands.CartItems.Where(c => c.ItemCode == "P412").Sum(c => c.ItemQty) == qty;
 
             HomeSteps.Press(brandsPage, "ADD", tea);
-            Assert.True(AppFixture.WaitFor(() => ItemDetailTests.CartQty("P412") == 1));
+            Assert.True(AppFixture.WaitFor(() => InCart(1)));
             // Once in the cart, the row shows the quantity between - and + in place of ADD.
             Assert.True(AppFixture.WaitFor(() => !Shown("ADD").IsVisible && ((View)Shown("+").Parent).IsVisible));
             HomeSteps.Press(brandsPage, "+", tea);
-            Assert.True(AppFixture.WaitFor(() => ItemDetailTests.CartQty("P412") == 2));
+            Assert.True(AppFixture.WaitFor(() => InCart(2)));
             Assert.Equal(2, FormsHost.Invoke(() => tea.ItemQty));
             Assert.Equal("2", FormsHost.Invoke(() => HomeSteps.Views<Label>(Shown("+").Parent).Single().Text));
             HomeSteps.Press(brandsPage, "-", tea);
-            Assert.True(AppFixture.WaitFor(() => ItemDetailTests.CartQty("P412") == 1));
+            Assert.True(AppFixture.WaitFor(() => InCart(1)));
             HomeSteps.Press(brandsPage, "-", tea);
-            Assert.True(AppFixture.WaitFor(() => ItemDetailTests.CartQty("P412") == 0));
+            Assert.True(AppFixture.WaitFor(() => InCart(0)));
             Assert.True(AppFixture.WaitFor(() => Shown("ADD").IsVisible));
             FormsHost.Invoke(() => PopupNavigation.Instance.PopAllAsync(false));
         }
