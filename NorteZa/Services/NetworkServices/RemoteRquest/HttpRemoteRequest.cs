@@ -27,7 +27,16 @@ namespace NorteZa.Services.NetworkServices.RemoteRquest
         /// serialized BaseApiResponseModel with status 903, so they can parse it like a server
         /// error body.
         /// </summary>
-        public override async Task<TData> RemoteRequestAsync<TData>(Task<TData> task)
+        public override Task<TData> RemoteRequestAsync<TData>(Task<TData> task)
+        {
+            return RemoteRequestAsync(() => task);
+        }
+
+        /// <summary>
+        /// Takes the request as a factory, so the retry sends it again instead of awaiting the
+        /// same failed task.
+        /// </summary>
+        public async Task<TData> RemoteRequestAsync<TData>(Func<Task<TData>> request) where TData : HttpResponseMessage, new()
         {
 			TData result = new TData();
 			int retries = 1;
@@ -54,6 +63,7 @@ namespace NorteZa.Services.NetworkServices.RemoteRquest
 				   retryAttempt => TimeSpan.FromSeconds(Math.Pow(2, retryAttempt))
 				).ExecuteAsync(async () =>
 				{
+                    var task = request();
                     var response = await task;
                     _ = response.StatusCode;
                     // The completed task no longer needs a cancellation entry in runningTasks.
