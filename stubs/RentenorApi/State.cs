@@ -220,6 +220,8 @@ namespace RentenorApi
         public readonly Dictionary<string, List<JsonObject>> Notifications = new Dictionary<string, List<JsonObject>>();
         /// <summary>Routes that answer a server error (500) until removed; only tests fill this.</summary>
         public readonly HashSet<string> FailingRoutes = new HashSet<string>();
+        /// <summary>Routes whose connection is dropped without an answer until removed; only tests fill this.</summary>
+        public readonly HashSet<string> DroppedRoutes = new HashSet<string>();
         private int sequence = 1000;
 
         public Catalog Catalog { get; }

@@ -1,4 +1,5 @@
 using System.Linq;
+using Acr.UserDialogs;
 using NorteZa.Helpers.Settings;
 using NorteZa.LMDModule.View;
 using NorteZa.LMDModule.ViewModel;
@@ -58,6 +59,44 @@ namespace NorteZa.Tests.Delivery
                 Assert.Equal("2", saved["contactNoCountryId"].ToString());
                 Assert.False((bool)saved["isMe"]);
             }
+
+            // Editing it later restores the number's country with that country's digit limits.
+            var edit = EditSavedAddress(app);
+            Assert.True(AppFixture.WaitFor(() => edit.CountryCode == "+91" && edit.HouseNo == "4"));
+            Assert.Equal((10, 10, "2"), FormsHost.Invoke(() => (edit.MinPhoneDigits, edit.MaxPhoneDigits, edit.countryId)));
+
+            // When the reference data cannot be reached, the page still takes its loading off.
+            const string route = "shared-service/getreferencedata";
+            lock (fixture.State.Sync)
+            {
+                fixture.State.DroppedRoutes.Add(route);
+            }
+            try
+            {
+                edit = EditSavedAddress(app);
+                Assert.True(AppFixture.WaitFor(() => edit.PageTitle == "Save Address"));
+                Assert.False(((UserDialogsImpl)UserDialogs.Instance).IsLoading);
+            }
+            finally
+            {
+                lock (fixture.State.Sync)
+                {
+                    fixture.State.DroppedRoutes.Remove(route);
+                }
+            }
+        }
+
+        private static SetupDeliveryInfoDetailRecipientPageViewModel EditSavedAddress(App app)
+        {
+            UserDialogs.ClearLog();
+            Navigate(n => n.NavigateToAsync<ChangeDeliveryLocationViewModel>());
+            var change = (ChangeDeliveryLocationViewModel)Vm(WaitForPage<ChangeDeliveryLocation>(app));
+            // "Someone else" is tapped once the page's first list (the shopper's own) is in.
+            Assert.True(AppFixture.WaitFor(() => UserDialogs.Log.Any(d => d.Kind == "hideloading")));
+            Run(change.ICommandSomeOneElseTapped);
+            Assert.True(AppFixture.WaitFor(() => change.AddressList?.Count > 0));
+            FormsHost.Invoke(() => change.ICommandListEditButtonTapped.Execute(change.AddressList.First(a => a.Address.deliveryAddressId == Settings.deliveryAddressIdFlag)));
+            return (SetupDeliveryInfoDetailRecipientPageViewModel)Vm(WaitForPage<SetupDeliveryInfoDetailRecipientPage>(app));
         }
 
         [Fact]

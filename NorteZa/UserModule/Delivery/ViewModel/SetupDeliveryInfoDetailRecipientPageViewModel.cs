@@ -811,8 +811,8 @@ namespace NorteZa.UserModule.Delivery.ViewModel
                 _ref.deviceId = Constants.DEVICE_ID;
                 _ref.deviceType = Constants.DEVICE_TYPE;
                 var countryListResponse = await ApiManager.GetReferenceDataOpen(_ref);
-                // The loading dialog is hidden on both HTTP outcomes, but an exception thrown
-                // before this point skips both paths, so it stays shown.
+                // The loading dialog is hidden on both HTTP outcomes, and by the catch when the
+                // request throws.
                 if (countryListResponse.IsSuccessStatusCode)
                 {
                     DialogService.HideLoading();
@@ -857,6 +857,7 @@ namespace NorteZa.UserModule.Delivery.ViewModel
             }
             catch (Exception ex)
             {
+                DialogService.HideLoading();
                 TrackError(ex);
             }
         }
@@ -902,6 +903,7 @@ namespace NorteZa.UserModule.Delivery.ViewModel
             }
             catch (Exception ex)
             {
+                DialogService.HideLoading();
                 TrackError(ex);
             }
         }
@@ -958,6 +960,7 @@ namespace NorteZa.UserModule.Delivery.ViewModel
             }
             catch (Exception ex)
             {
+                DialogService.HideLoading();
                 TrackError(ex);
             }
         }
@@ -974,8 +977,8 @@ namespace NorteZa.UserModule.Delivery.ViewModel
                 ReferenceDataRequest _ref = new ReferenceDataRequest();
                 _ref.type = Constants.REF_SUBURB;
                 // Requires a selected city, since the suburbs are requested as children of city1.
-                // With no city picked, the exception is tracked and the list keeps its old
-                // contents.
+                // With no city picked, the catch hides the loader and tracks the error, and the
+                // list keeps its old contents.
                 _ref.parentId = city1.id;
                 _ref.deliveryAddressId = "";
                 _ref.storeId = "";
@@ -1014,6 +1017,7 @@ namespace NorteZa.UserModule.Delivery.ViewModel
             }
             catch (Exception ex)
             {
+                DialogService.HideLoading();
                 TrackError(ex);
             }
         }
@@ -1090,9 +1094,7 @@ namespace NorteZa.UserModule.Delivery.ViewModel
                             if (!string.IsNullOrWhiteSpace(addressParams.contactNoCountryId))
                             {
 
-                                // Restores the saved phone country but not MaxPhoneDigits,
-                                // MinPhoneDigits or countryId, so those keep the Order == 1
-                                // defaults.
+                                // Restores the saved phone country with its digit limits and id.
                                 var code = _phoneCodeList.Where(p => p.Id == addressParams.contactNoCountryId)
                                     .FirstOrDefault();
 
@@ -1100,6 +1102,9 @@ namespace NorteZa.UserModule.Delivery.ViewModel
                                 {
                                     CountryCode = code.Name;
                                     CountryImage = code.Thumbnail;
+                                    MaxPhoneDigits = code.Max;
+                                    MinPhoneDigits = code.Min;
+                                    countryId = code.Id;
                                 }
                             }
 
@@ -1220,6 +1225,9 @@ namespace NorteZa.UserModule.Delivery.ViewModel
                                 {
                                     CountryCode = code.Name;
                                     CountryImage = code.Thumbnail;
+                                    MaxPhoneDigits = code.Max;
+                                    MinPhoneDigits = code.Min;
+                                    countryId = code.Id;
                                 }
                             }
 
