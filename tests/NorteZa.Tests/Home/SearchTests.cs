@@ -103,6 +103,8 @@ namespace NorteZa.Tests.Home
             HomeSteps.WaitPage<ItemSearchPage>(app);
             Assert.True(AppFixture.WaitFor(() => search.ItemList.Count == 1));
             Assert.Equal("P410", FormsHost.Invoke(() => search.ItemList[0].ItemId));
+            // Paging follows the filtered total, so no further page is asked for.
+            Assert.False(FormsHost.Invoke(() => search.ItemList.CanLoadMore));
         }
 
         [Fact]

@@ -727,6 +727,7 @@ namespace NorteZa.HomeModule.ItemSearchPage.ViewModel
                             item.ItemSlab = res.slab;
                             item.ItemUnitMesure = res.unitMeasure;
                             item.totalItemCount = res.totalItemCount;
+                            _lastResultCount = res.totalItemCount;
                             item.AvailableStock = res.availableStock;
                             item.IsItemAvailable = res.availableStock > 0;
                             item.BaseQty = res.baseQty;
