@@ -110,7 +110,7 @@ namespace NorteZa.Tests.Home
         [Fact]
         public void ShortTextDoesNotSearchUnknownTextShowsTheEmptyFooterAndResultsPageThrough()
         {
-            var extra = Enumerable.Range(1, 23).Select(i => new Product
+            var extra = Enumerable.Range(1, 53).Select(i => new Product
             {
                 Id = "PQ" + i, ItemCode = "PQ" + i, Name = "Quinoa Pack " + i, DepartmentId = "D3", SubDepartmentId = "S31",
                 Price = 200 + i, DefaultStock = 50
@@ -133,15 +133,33 @@ namespace NorteZa.Tests.Home
                 FormsHost.Invoke(() => search.SearchString = "quinoa");
                 Assert.True(AppFixture.WaitFor(() => search.ItemList.Count == 20));
                 Assert.False(FormsHost.Invoke(() => search.IsFooterVisible));
-                Assert.True(FormsHost.Invoke(() => search.ItemList.CanLoadMore));
-                FormsHost.Invoke(() => search.ItemList.LoadMoreAsync());
-                Assert.True(AppFixture.WaitFor(() => search.ItemList.Count == 23));
-                Assert.False(FormsHost.Invoke(() => search.ItemList.CanLoadMore));
+                PageThrough(search, extra.Count);
+
+                // A price filter over the same items pages through them the same way.
+                HomeSteps.Run(search.PriceFilterTappedCommand);
+                var filter = HomeSteps.Vm<PriceFilterPageViewModel>(HomeSteps.WaitPage<PriceFilterPage>(app));
+                FormsHost.Invoke(() => { filter.MinValue = 200; filter.MaxValue = 300; });
+                HomeSteps.Run(filter.ICommandConfirmButtonTapped);
+                Assert.True(AppFixture.WaitFor(() => search.ItemList.Count != extra.Count));
+                PageThrough(search, extra.Count);
             }
             finally
             {
                 fixture.State.Catalog.Products.RemoveAll(extra.Contains);
             }
+        }
+
+        /// <summary>Scrolls to the end of the results, a page at a time; each item is listed once.</summary>
+        private static void PageThrough(ItemSearchPageViewModel search, int total)
+        {
+            while (FormsHost.Invoke(() => search.ItemList.CanLoadMore))
+            {
+                var count = FormsHost.Invoke(() => search.ItemList.Count);
+                FormsHost.Invoke(() => search.ItemList.LoadMoreAsync());
+                Assert.True(AppFixture.WaitFor(() => search.ItemList.Count > count));
+            }
+            Assert.Equal(total, FormsHost.Invoke(() => search.ItemList.Count));
+            Assert.Equal(total, FormsHost.Invoke(() => search.ItemList.Select(i => i.ItemId).Distinct().Count()));
         }
     }
 }

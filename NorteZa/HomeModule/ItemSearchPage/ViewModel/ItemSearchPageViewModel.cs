@@ -650,10 +650,9 @@ namespace NorteZa.HomeModule.ItemSearchPage.ViewModel
             {
                 //prepare Search model
                 searchParams.pageNo = 0;
-                // The filtered search always asks for one page of 50 from page 0. OnLoadMore works
-                // out later pages from ItemList.Count with DEFAULT_PAGE_COUNT, so page numbers
-                // only line up when the two sizes agree.
-                searchParams.pageSize = 50;
+                // The filtered search asks for the first page in DEFAULT_PAGE_COUNT, the size
+                // OnLoadMore works out later pages with from ItemList.Count.
+                searchParams.pageSize = Constants.DEFAULT_PAGE_COUNT;
 
                 if (Settings.pickupFlag)
                 {
